@@ -7,6 +7,7 @@ using System.Collections.Generic;
 public class BandOfBandits_GridCell : BandOfBandits_MainCamera {
 
 	public const string NAME_CONTAINER = "container";
+	private const int MAX_SIDES = BandOfBandits_Grid.MAX_SIDES;
 
 	private GameObject MyQuad { set; get; }
 	private GameObject MyId { set; get; }

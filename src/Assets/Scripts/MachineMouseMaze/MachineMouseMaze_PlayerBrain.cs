@@ -134,7 +134,7 @@ public class MachineMouseMaze_PlayerBrain : MonoBehaviour
 
         if(MyLastShades >= 0 && 
             MyLastAction.Equals(MachineMouseMaze_Player.ACTION_FORGE) && 
-            aAction.Equals(MachineMouseMaze_Player.ACTION_TURN)) {
+            aAction.Equals(MachineMouseMaze_Player.ACTION_TURNCLOCKWISE)) {
             GameObject aGo = MyPlayer.transform.Find(string.Format("{0} {1}", MyPlayer.GetComponent<MachineMouseMaze_Player>().GetModuleNamePlayer(), "Player Sensor")).gameObject;
             if(aGo.GetComponent<MachineMouseMaze_PlayerSensor>().GetTouch()) {
                 SetDatasetWallCloser(1);
@@ -156,7 +156,7 @@ public class MachineMouseMaze_PlayerBrain : MonoBehaviour
         SetOutputStatus(string.Empty, -1f);
         float aZ = Random.value;
         if(aZ >= 0.0 && aZ < aTurnLikelihood) {
-            aString = MachineMouseMaze_Player.ACTION_TURN;
+            aString = MachineMouseMaze_Player.ACTION_TURNCLOCKWISE;
             SetOutputStatus(aString, aTurnLikelihood);
         }
 
@@ -284,7 +284,7 @@ public class MachineMouseMaze_PlayerBrain : MonoBehaviour
         xFloat = (float)aShadeMatch / (float)aShadeFuture;
         bFloat = Random.value;
         if(bFloat <= xFloat) {
-            aString = MachineMouseMaze_Player.ACTION_TURN;
+            aString = MachineMouseMaze_Player.ACTION_TURNCLOCKWISE;
         }
 
         return xFloat;

@@ -262,7 +262,7 @@ public class RatByBoss_MainCamera : RatBy_MainCamera {
                 JSONArray i_gameItems = GameMenu_MainCamera.GetGameList();
 
                 // Get the current MiniArcMain data for use with displaying.
-                i_sceneName = i_gameItems[MiniArcadeFour_MainCamera.GetGameItemIndex(MiniArcadeFour_MainCamera.GAMEITEM_RATBY)][MiniArcadeFour_MainCamera.FIELDKEY_GAMEITEM][MiniArcadeFour_MainCamera.FIELDKEY_GAMESCENENAME].Value;
+                i_sceneName = i_gameItems[GetGameItemIndex(GAMEITEM_RATBY)][FIELDKEY_GAMEITEM][FIELDKEY_GAMESCENENAME].Value;
                 // 2016-11-08: Change to the new notation. ---------------
 
                 // Change to the scene for the new game.

@@ -10,6 +10,7 @@ public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 	public const string GAMESTATE_PLAYERROLE = "playerrole";
 	public const string GAMESTATE_PLAYERTEAM = "playerteam";
 	public const int MAX_TEAMPLAYERS = 5; //fixed.
+	public const string ARC_MODE_3D = "00"; //sprites, not 3D.
 
 	public BandOfBandits_MainCamera ()
 	{
