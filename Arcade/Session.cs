@@ -79,6 +79,7 @@ namespace Arcade
 		{
 			List<string> w = Words (line);
 			if (w.Count == 0) return;
+			int loads = Host.SceneLoads;
 			try {
 				switch (w [0]) {
 				case "tap":
@@ -104,6 +105,8 @@ namespace Arcade
 				default: print ("unknown command: " + w [0]); return;
 				}
 				Frames (1);
+				// a scene loaded by the command starts before the next command
+				if (loads != Host.SceneLoads) Frames (1);
 			} catch (Exception e) when (e is FormatException || e is ArgumentException || e is NullReferenceException || e is IndexOutOfRangeException || e is ArgumentOutOfRangeException) {
 				print (string.Format ("can't do '{0}': {1}", line, e.Message));
 			}

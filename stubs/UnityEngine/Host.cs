@@ -23,6 +23,7 @@ namespace UnityEngine
 		public static string ActiveScene { get; private set; }
 		public static bool QuitRequested { get; set; }
 		public static int FrameCount { get; private set; }
+		public static int SceneLoads { get; private set; }
 
 		public static IEnumerable<GameObject> Objects { get { return objects.ToArray (); } }
 
@@ -30,6 +31,7 @@ namespace UnityEngine
 		public static bool LoadScene (string name)
 		{
 			pendingScene = null;
+			SceneLoads++;
 			foreach (GameObject g in objects.ToArray ()) DestroyNow (g);
 			objects.Clear ();
 			coroutines.Clear ();
