@@ -187,6 +187,13 @@ namespace UnityEngine
 			}
 		}
 
+		// a prefab is an asset, not part of the scene: its objects take no frames and no search finds them
+		internal static GameObject Asset (GameObject g)
+		{
+			if (g != null) foreach (Transform t in g.GetComponentsInChildren<Transform> (true)) objects.Remove (t.gameObject);
+			return g;
+		}
+
 		internal static Object Clone (Object original, Transform parent)
 		{
 			GameObject g = original as GameObject;

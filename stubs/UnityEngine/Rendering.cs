@@ -394,7 +394,7 @@ namespace UnityEngine
 		public static Object Load (string path) { return Load (path, typeof (Object)); }
 		public static Object Load (string path, Type type)
 		{
-			if (type == typeof (GameObject)) return Host.BuildPrefab == null ? null : Host.BuildPrefab (path);
+			if (type == typeof (GameObject)) return Host.BuildPrefab == null ? null : Host.Asset (Host.BuildPrefab (path));
 			if (type == typeof (Font)) return new Font { name = path };
 			if (type == typeof (AudioClip)) return new AudioClip { name = path };
 			if (type == typeof (Sprite)) {

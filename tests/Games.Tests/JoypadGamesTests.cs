@@ -1,0 +1,106 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+using Xunit;
+
+namespace Games.Tests
+{
+	public class JoypadGamesTests
+	{
+		// where a joypad button shows on the screen, as `look` prints it
+		static string At (string button)
+		{
+			Vector3 s = Camera.main.WorldToScreenPoint (GameObject.Find ("Joypad Prefab(Clone)/Joypad Controller/Joypad Button " + button).transform.position);
+			return string.Format (CultureInfo.InvariantCulture, "{0:F0} {1:F0}", s.x, s.y);
+		}
+
+		[Fact]
+		public void WordNameJumpsAndShootsTheSpinningTargetForTenPointsUntilTheTimeIsUp ()
+		{
+			Play play = new Play ("scene_wordname").Run ("tap 640 360", "wait 0.2");
+			Transform target = GameObject.Find ("WordName Layer Targets/WordName Target(Clone)").transform;
+			Transform player = GameObject.Find ("WordName Player").transform;
+			float turn = target.eulerAngles.z;
+			Assert.Equal (5f, Math.Abs (target.position.x), 3);
+
+			if (target.position.x < 0) play.Run ("down " + At ("Left"), "up " + At ("Left"));
+			Assert.Equal (target.position.x < 0, player.GetComponent<SpriteRenderer> ().flipX);
+			play.Run ("down " + At ("B"), "up " + At ("B"));
+			while (player.position.y < target.position.y - 0.8f) play.Session.Frames (1);
+			play.Run ("down " + At ("A"), "up " + At ("A"));
+			Assert.NotEqual (turn, target.eulerAngles.z);
+			for (int i = 0; i < 30 && target != null; i++) play.Session.Frames (1);
+
+			Assert.True (target == null);
+			Assert.Contains ("Score:10\\n", play.Look ());
+			play.Run ("wait 10");
+			Assert.Contains ("\\nGame Ended. Tap Again.", play.Look ());
+			play.Run ("tap 640 360");
+			Assert.Contains ("Score:0\\nTap to Start.", play.Look ());
+		}
+
+		[Fact]
+		public void HanamichiWalksAndThrowsAtTheComputerThenEndsOnTheSplashAndEndingTheme ()
+		{
+			Play play = new Play ("scene_hanamichiversussakuragi").Run ("wait 0.1");
+			AudioSource music = GameObject.Find ("HanamichiVersusSakuragi Main Camera").GetComponent<AudioSource> ();
+			Assert.True (music.isPlaying);
+			Assert.Equal ("sakuragihanamichi_openingtheme", music.clip.name);
+			play.Run ("tap 640 360");
+			Assert.False (music.isPlaying);
+			Transform a = GameObject.Find ("HanamichiVersusSakuragi Player playertype_a").transform;
+			Transform b = GameObject.Find ("HanamichiVersusSakuragi Player playertype_b").transform;
+			Assert.True (a.position.x < b.position.x && a.localScale.x > 0 && b.localScale.x < 0);
+
+			float x = a.position.x;
+			play.Run ("down " + At ("Right"), "wait 0.3", "up " + At ("Right"));
+			Assert.True (a.position.x > x);
+			play.Run ("down " + At ("A"), "up " + At ("A"), "wait 0.4");
+			Transform ball = a.Find ("HanamichiVersusSakuragi Projectile playertype_a");
+			Assert.Equal (a.position.x + 0.5f, ball.position.x, 3);
+			// the animator controller (an asset not held) releases the throw at half its length: the test does
+			ball.GetComponent<HanamichiVersusSakuragi_Projectile> ().IsLaunched = true;
+			play.Run ("wait 0.5");
+			Assert.Contains ("Score:10\\n", play.Look ());
+
+			play.Run ("wait 10");
+			Assert.True (ball == null);
+			Assert.Contains ("Score:10\\nGame Ended. Tap Again.", play.Look ());
+			Assert.Equal ("sakuragihanamichi_splash", GameObject.Find ("HanamichiVersusSakuragi Background").GetComponent<SpriteRenderer> ().sprite.name);
+			Assert.True (music.isPlaying);
+			Assert.Equal ("sakuragihanamichi_endingtheme", music.clip.name);
+			play.Run ("tap 640 360");
+			Assert.Contains ("Score:0\\nTap to Start.", play.Look ());
+		}
+
+		[Fact]
+		public void HanamichiHitScoresForTheThrowersSideOnlyOnTheOtherPlayer ()
+		{
+			Play play = new Play ("scene_hanamichiversussakuragi").Run ("tap 640 360");
+			play.Run ("down " + At ("A"), "up " + At ("A"));
+			GameObject a = GameObject.Find ("HanamichiVersusSakuragi Player playertype_a");
+			GameObject b = GameObject.Find ("HanamichiVersusSakuragi Player playertype_b");
+			HanamichiVersusSakuragi_Projectile ball = GameObject.Find ("HanamichiVersusSakuragi Projectile playertype_a").GetComponent<HanamichiVersusSakuragi_Projectile> ();
+
+			ball.SendMessage ("OnTriggerEnter2D", a.GetComponent<Collider2D> ());
+			Assert.Contains ("Score:0\\n", play.Run ("wait 0.1").Look ());
+			ball.SendMessage ("OnTriggerEnter2D", b.GetComponent<Collider2D> ());
+			Assert.Contains ("Score:10\\n", play.Run ("wait 0.1").Look ());
+			ball.MyParent = b;
+			ball.SendMessage ("OnTriggerEnter2D", a.GetComponent<Collider2D> ());
+			Assert.Contains ("Score:0\\n", play.Run ("wait 0.1").Look ());
+		}
+
+		[Fact]
+		public void JoypadListsTheButtonPressedUnderThePointerUntilReleased ()
+		{
+			Play play = new Play ("scene_wordname").Run ("wait 0.1");
+			Joypad_Controller pad = Assert.Single (UnityEngine.Object.FindObjectsOfType<Joypad_Controller> ());
+
+			play.Run ("down " + At ("Left"));
+			Assert.Equal (new object[] { "Left" }, pad.GetButtonsStates ().ToArray ());
+			play.Run ("up " + At ("Left"));
+			Assert.Empty (pad.GetButtonsStates ());
+		}
+	}
+}
