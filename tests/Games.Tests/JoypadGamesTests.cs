@@ -26,7 +26,7 @@ namespace Games.Tests
 			if (target.position.x < 0) play.Run ("down " + At ("Left"), "up " + At ("Left"));
 			Assert.Equal (target.position.x < 0, player.GetComponent<SpriteRenderer> ().flipX);
 			play.Run ("down " + At ("B"), "up " + At ("B"));
-			while (player.position.y < target.position.y - 0.8f) play.Session.Frames (1);
+			for (int i = 0; i < 30 && player.position.y < target.position.y - 0.8f; i++) play.Session.Frames (1);
 			play.Run ("down " + At ("A"), "up " + At ("A"));
 			Assert.NotEqual (turn, target.eulerAngles.z);
 			for (int i = 0; i < 30 && target != null; i++) play.Session.Frames (1);
