@@ -189,6 +189,7 @@ namespace UnityEngine
 					Bounds ba = a.bounds, bb = b.bounds;
 					ba.extents = new Vector3 (ba.extents.x, ba.extents.y, 1f);
 					bb.extents = new Vector3 (bb.extents.x, bb.extents.y, 1f);
+					ba.center.z = bb.center.z = 0f;
 					if (ba.Intersects (bb)) now.Add (Tuple.Create (a, b));
 				}
 			}

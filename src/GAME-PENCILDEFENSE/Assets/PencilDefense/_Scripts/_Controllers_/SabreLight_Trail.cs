@@ -94,7 +94,7 @@ public class SabreLight_Trail : SabreLight_MainCamera
                         aPos = aV3;
                         aPos = new Vector3(aPos.x, aPos.y, -1f);
                         aLineRenderer.SetPosition(i, aPos);
-                        aPositionPoints[i] = new Vector2(aPos.x, aPos.y);
+                        aPositionPoints[i] = gameObject.transform.InverseTransformPoint(aPos);
                         i += 1;
                     }
 
