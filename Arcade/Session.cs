@@ -162,7 +162,7 @@ namespace Arcade
 				GUIText gt = g.GetComponent<GUIText> ();
 				if (gt != null && gt.enabled && gt.text.Length > 0) print (string.Format ("text \"{0}\": {1}", g.name, Quote (gt.text)));
 				TextMesh tm = g.GetComponent<TextMesh> ();
-				if (tm != null && tm.text.Length > 0) print (string.Format ("text \"{0}\": {1} at {2}", Path (g), Quote (tm.text), Screen (cam, g.transform.position)));
+				if (tm != null && tm.text.Length > 0 && (g.GetComponent<Renderer> () == null || g.GetComponent<Renderer> ().enabled)) print (string.Format ("text \"{0}\": {1} at {2}", Path (g), Quote (tm.text), Screen (cam, g.transform.position)));
 				Text t = g.GetComponent<Text> ();
 				if (t != null && t.enabled && t.text.Length > 0) print (string.Format ("text \"{0}\": {1}", Path (g), Quote (t.text)));
 				RectTransform rt = g.transform as RectTransform;

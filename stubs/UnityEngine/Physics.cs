@@ -181,15 +181,15 @@ namespace UnityEngine
 			}
 			List<Collider2D> live = Live ();
 			HashSet<Tuple<Collider2D, Collider2D>> now = new HashSet<Tuple<Collider2D, Collider2D>> ();
+			// each collider's body and bounds, once a step
+			Rigidbody2D[] bodies = live.ConvertAll (c => c.attachedRigidbody).ToArray ();
+			Bounds[] boxes = live.ConvertAll (c => { Bounds b = c.bounds; b.extents = new Vector3 (b.extents.x, b.extents.y, 1f); return b; }).ToArray ();
 			for (int i = 0; i < live.Count; i++) {
 				for (int j = i + 1; j < live.Count; j++) {
 					Collider2D a = live [i], b = live [j];
-					Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					Rigidbody2D ra = bodies [i], rb = bodies [j];
 					if ((ra == null && rb == null) || ra == rb) continue;
-					Bounds ba = a.bounds, bb = b.bounds;
-					ba.extents = new Vector3 (ba.extents.x, ba.extents.y, 1f);
-					bb.extents = new Vector3 (bb.extents.x, bb.extents.y, 1f);
-					if (ba.Intersects (bb)) now.Add (Tuple.Create (a, b));
+					if (boxes [i].Intersects (boxes [j])) now.Add (Tuple.Create (a, b));
 				}
 			}
 			foreach (Tuple<Collider2D, Collider2D> p in now) {
@@ -370,12 +370,14 @@ namespace UnityEngine
 			}
 			List<Collider> live = Live ();
 			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>> ();
+			Rigidbody[] bodies = live.ConvertAll (c => c.attachedRigidbody).ToArray ();
+			Bounds[] boxes = live.ConvertAll (c => c.bounds).ToArray ();
 			for (int i = 0; i < live.Count; i++) {
 				for (int j = i + 1; j < live.Count; j++) {
 					Collider a = live [i], b = live [j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					Rigidbody ra = bodies [i], rb = bodies [j];
 					if ((ra == null && rb == null) || ra == rb) continue;
-					if (a.bounds.Intersects (b.bounds)) now.Add (Tuple.Create (a, b));
+					if (boxes [i].Intersects (boxes [j])) now.Add (Tuple.Create (a, b));
 				}
 			}
 			foreach (Tuple<Collider, Collider> p in now) if (!touching.Contains (p)) Both (p, "Enter");
