@@ -249,7 +249,11 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static void Quit () { Host.QuitRequested = true; }
+		public static void Quit ()
+		{
+			Host.QuitRequested = true;
+			foreach (MonoBehaviour m in Host.Scripts ()) Host.Send (m, "OnApplicationQuit", null);
+		}
 		public static void OpenURL (string url) { Host.Log ("OpenURL " + url); }
 	}
 
