@@ -27,7 +27,9 @@ namespace UnityEngine
 
 		internal void Step (float dt)
 		{
-			if (!isKinematic) velocity += new Vector2 (0f, Physics2D.gravity.y * gravityScale * dt);
+			// a kinematic body is under the script's control: its velocity does not move it
+			if (isKinematic) return;
+			velocity += new Vector2 (0f, Physics2D.gravity.y * gravityScale * dt);
 			transform.position += (Vector3)(velocity * dt);
 			if (angularVelocity != 0f) transform.Rotate (new Vector3 (0f, 0f, angularVelocity * dt), Space.World);
 		}
@@ -196,6 +198,7 @@ namespace UnityEngine
 				if (touching.Contains (p)) {
 					if (p.Item1.isTrigger || p.Item2.isTrigger) Both (p, "OnTriggerStay2D", false);
 				} else {
+					if (!p.Item1.isTrigger && !p.Item2.isTrigger) { Stop (p.Item1, p.Item2); Stop (p.Item2, p.Item1); }
 					Both (p, p.Item1.isTrigger || p.Item2.isTrigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", true);
 				}
 			}
@@ -205,6 +208,18 @@ namespace UnityEngine
 				}
 			}
 			touching = now;
+		}
+
+		// a solid touch stops a moving body's approach along the contact normal (no bounce), before the message
+		static void Stop (Collider2D self, Collider2D other)
+		{
+			Rigidbody2D body = self.attachedRigidbody;
+			if (body == null || body.isKinematic) return;
+			Bounds a = self.bounds, b = other.bounds;
+			Vector3 lo = Vector3.Max (a.min, b.min), hi = Vector3.Min (a.max, b.max);
+			if (hi.x - lo.x < hi.y - lo.y) {
+				if (body.velocity.x * (a.center.x - b.center.x) < 0f) body.velocity = new Vector2 (0f, body.velocity.y);
+			} else if (body.velocity.y * (a.center.y - b.center.y) < 0f) body.velocity = new Vector2 (body.velocity.x, 0f);
 		}
 
 		static void Both (Tuple<Collider2D, Collider2D> p, string message, bool enter)
