@@ -1,0 +1,158 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Games.Tests
+{
+	public class MenuGamesTests
+	{
+		// waits frame by frame until the player riding a ball is turned to an angle
+		static GameObject TurnedTo (Play p, float z)
+		{
+			GameObject player = GameObject.Find ("TurnNJump Player(Clone)");
+			for (int i = 0; i < 40 && Math.Abs ((player.transform.eulerAngles.z - z + 540f) % 360f - 180f) > 1f; i++) p.Run ("wait 0.034");
+			return player;
+		}
+
+		[Fact]
+		public void TurnNJumpLandsJumpsOnToTheNextBallAndEndsBelowTheView ()
+		{
+			UnityEngine.Random.InitState (1);
+			Play p = new Play ("scene_turnnjump").Run ("tap 640 360", "wait 2");
+			Assert.Contains ("Score:1", p.Look ());
+
+			TurnedTo (p, 0f);
+			p.Run ("tap 640 360", "wait 3");
+			Assert.Contains ("Score:2", p.Look ());
+			Transform ball = GameObject.Find ("TurnNJump Player(Clone)").transform.parent;
+			Assert.StartsWith ("TurnNJump Target(Clone)", ball.name);
+			Assert.Equal (0f, ball.position.x, 3);
+
+			TurnedTo (p, 180f);
+			p.Run ("tap 640 360", "wait 2");
+			Assert.Contains ("Game Ended. Tap Again.", p.Look ());
+			p.Run ("tap 640 360");
+			Assert.Contains ("Tap to Play.", p.Look ());
+		}
+
+		[Fact]
+		public void TurnNJumpScoresOneALandingUpToAHundred ()
+		{
+			Play p = new Play ("scene_turnnjump").Run ("tap 640 360", "wait 2");
+			TurnNJump_MainCamera game = GameObject.Find ("TurnNJump Main Camera").GetComponent<TurnNJump_MainCamera> ();
+			for (int i = 0; i < 98; i++) game.SetScoreAdd ();
+			Assert.Contains ("Score:99\\n", p.Run ("wait 0.034").Look ());
+			game.SetScoreAdd ();
+			game.SetScoreAdd ();
+			Assert.Contains ("Score:100+\\n", p.Run ("wait 0.034").Look ());
+		}
+
+		// a news feed of one headline in a folder standing in for the web
+		sealed class Feed : IDisposable
+		{
+			readonly string saved = WWW.root;
+			public Feed () { WWW.root = Directory.CreateTempSubdirectory ().FullName; }
+			public void Set (string headline)
+			{
+				string dir = Path.Combine (WWW.root, "news.google.com", "news", "rss");
+				Directory.CreateDirectory (dir);
+				File.WriteAllText (Path.Combine (dir, "index"), "<rss><channel><item><title>" + headline + "</title></item></channel></rss>");
+			}
+			public void Dispose () { Directory.Delete (WWW.root, true); WWW.root = saved; }
+		}
+
+		static string Info (Play p) { return p.Look ().Split ("\"Hermit Info Message\": ") [1].Split ('\n') [0]; }
+
+		[Fact]
+		public void HermitFetchesTheFirstHeadlineWhenTapped ()
+		{
+			Play p = new Play ("scene_hermit").Run ("tap 50 50");
+			Assert.DoesNotContain ("Info Message", p.Look ());
+			p.Run ("tap 640 380");
+			string look = p.Look ();
+			Assert.Contains ("\"Hermit Info Message\": \"City council backs new park as city grows - The Da...\\n2.city 1.council 1.backs", look);
+			Assert.Contains ("Power:100%", look);
+		}
+
+		[Fact]
+		public void HermitPowerRisesOnNewsFallsOnRepeatsWithinBounds ()
+		{
+			using (Feed feed = new Feed ()) {
+				feed.Set ("Old news");
+				Play p = new Play ("scene_hermit").Run ("tap 50 50", "tap 640 380");
+				Assert.Contains ("Power:100%", p.Look ());
+				p.Run ("tap 640 380");
+				Assert.Contains ("Power:90%", p.Look ());
+				for (int i = 0; i < 9; i++) p.Run ("tap 640 380");
+				Assert.Contains ("Power:0%", p.Look ());
+				feed.Set ("New news");
+				p.Run ("tap 640 380");
+				Assert.Contains ("Power:10%", p.Look ());
+			}
+		}
+
+		[Fact]
+		public void HermitRanksWordsByCountThenFirstSeen ()
+		{
+			using (Feed feed = new Feed ()) {
+				feed.Set ("Sun rises - Daily Sun");
+				Play p = new Play ("scene_hermit").Run ("tap 50 50", "tap 640 380");
+				feed.Set ("Rain, and rain: RAIN - Daily");
+				p.Run ("tap 640 380");
+				Assert.Equal ("\"Rain, and rain: RAIN - Daily...\\n3.rain 2.sun 2.daily 1.rises 1.and ...\\n\"", Info (p));
+			}
+		}
+
+		// the maze on a small screen: the brain reads every pixel of half the screen at each step
+		static Play Maze (int seed)
+		{
+			Screen.width = 128;
+			Screen.height = 72;
+			UnityEngine.Random.InitState (seed);
+			return new Play ("scene_machinemousemaze").Run ("tap 10 10");
+		}
+
+		static void FullScreen () { Screen.width = 1280; Screen.height = 720; }
+
+		[Fact]
+		public void MachineMouseMazeWalksToTheCheeseAndStartsOver ()
+		{
+			try {
+				Play p = Maze (3);
+				string look = p.Look ();
+				for (int s = 0; s < 300 && !look.Contains ("Cheese !"); s += 5) look = p.Run ("wait 5").Look ();
+				Assert.Contains ("Cheese !", look);
+				Assert.Matches ("Distance from Scent:[0-9.]+\\\\n#[0-9]+ Hue:4608\\\\n", look);
+				GameObject mouse = GameObject.Find ("MachineMouseMaze Player");
+				Assert.True (Vector3.Distance (mouse.transform.localPosition, GameObject.Find ("target").transform.localPosition) < 0.2f);
+
+				p.Run ("click \"MachineMouseMaze Button Current\"");
+				Assert.DoesNotContain ("Cheese !", p.Look ());
+				Assert.Equal (new Vector3 (-0.35f, 1f, -0.35f), mouse.transform.localPosition);
+			} finally {
+				FullScreen ();
+			}
+		}
+
+		[Fact]
+		public void MachineMouseMazeTurnsAwayFromWallsInsteadOfWalkingIn ()
+		{
+			try {
+				Play p = Maze (2);
+				Transform mouse = GameObject.Find ("MachineMouseMaze Player").transform;
+				BoxCollider[] walls = GameObject.Find ("MachineMouseMaze Grid").GetComponentsInChildren<BoxCollider> ();
+				int turns = 0;
+				for (int i = 0; i < 400; i++) {
+					float y = mouse.eulerAngles.y;
+					p.Run ("wait 0.1");
+					if (mouse.eulerAngles.y != y) turns++;
+					foreach (BoxCollider wall in walls) Assert.False (wall.name.StartsWith ("wall") && wall.bounds.Contains (mouse.position), wall.name);
+				}
+				Assert.True (turns > 0);
+			} finally {
+				FullScreen ();
+			}
+		}
+	}
+}
