@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.dll): plain 2D and 3D physics. Bodies integrate velocity, gravity
 // and impulses; colliders have world bounds; overlaps that start or stop, where one side has a body, send the
-// trigger and collision messages to both sides. No collision response. Raycasts test those bounds.
+// trigger and collision messages to both sides. No collision response, but a solid touch stops a body's approach
+// and a kinematic body is moved by its script only. Raycasts test those bounds.
 using System;
 using System.Collections.Generic;
 

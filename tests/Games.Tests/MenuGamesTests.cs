@@ -8,11 +8,10 @@ namespace Games.Tests
 	public class MenuGamesTests
 	{
 		// waits frame by frame until the player riding a ball is turned to an angle
-		static GameObject TurnedTo (Play p, float z)
+		static void TurnedTo (Play p, float z)
 		{
-			GameObject player = GameObject.Find ("TurnNJump Player(Clone)");
-			for (int i = 0; i < 40 && Math.Abs ((player.transform.eulerAngles.z - z + 540f) % 360f - 180f) > 1f; i++) p.Run ("wait 0.034");
-			return player;
+			Transform player = GameObject.Find ("TurnNJump Player(Clone)").transform;
+			for (int i = 0; i < 40 && Math.Abs ((player.eulerAngles.z - z + 540f) % 360f - 180f) > 1f; i++) p.Run ("wait 0.034");
 		}
 
 		[Fact]
