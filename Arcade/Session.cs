@@ -160,6 +160,7 @@ namespace Arcade
 		{
 			print ("scene: " + Host.ActiveScene);
 			Camera cam = Camera.main;
+			Camera[] cams = UnityEngine.Object.FindObjectsOfType<Camera> ();
 			foreach (GameObject g in Host.Objects) {
 				if (g == null || !g.activeInHierarchy) continue;
 				GUIText gt = g.GetComponent<GUIText> ();
@@ -178,9 +179,16 @@ namespace Arcade
 				Collider c3 = g.GetComponent<Collider> ();
 				if ((rd != null && rd.enabled && !(rd is LineRenderer && ((LineRenderer)rd).positionCount == 0)) || (c2 != null && c2.enabled) || (c3 != null && c3.enabled)) {
 					Vector3 center = rd != null ? rd.bounds.center : c2 != null ? c2.bounds.center : c3.bounds.center;
-					print (string.Format ("object \"{0}\" at {1}", Path (g), Screen (cam, center)));
+					print (string.Format ("object \"{0}\" at {1}", Path (g), Screen (Drawing (cams, cam, g.layer), center)));
 				}
 			}
+		}
+
+		// the camera that draws a layer on top: the deepest enabled one whose culling mask holds it
+		static Camera Drawing (Camera[] cams, Camera main, int layer)
+		{
+			foreach (Camera c in cams) if (c.enabled && (c.cullingMask & (1 << layer)) != 0 && (main == null || c.depth > main.depth)) main = c;
+			return main;
 		}
 
 		static string Quote (string s) { return "\"" + s.Replace ("\r", "").Replace ("\n", "\\n") + "\""; }

@@ -284,6 +284,8 @@ public class RatByTwo_MainCamera : GameTemplate_MainCamera
         { 
             return; 
         }
+
+        aGrid.GetComponent <RatByTwo_Grid>().SetDirectionSensor (aFlag);
     }
 
     public GameObject GetGridCurrent()

@@ -10,6 +10,7 @@ using SimpleJSON;
 public class RatByTwo_Player : RatByTwo_MainCamera 
 {
     private bool MyWalk { get; set; }
+    private int MyCellsUnder { get; set; }
 
     private void Start()
     {
@@ -168,6 +169,7 @@ public class RatByTwo_Player : RatByTwo_MainCamera
 
             if(aItem.StartsWith (string.Format("{0} {1} {2}", GetModuleName(), "Cell", string.Empty)))
             {
+                MyCellsUnder++;
                 MyMainCamera.GetComponent <RatByTwo_MainCamera>().SetGridDirectionSensor (true);
             }
 
@@ -192,7 +194,7 @@ public class RatByTwo_Player : RatByTwo_MainCamera
 
             if(aItem.StartsWith (string.Format("{0} {1} {2}", GetModuleName(), "Cell", string.Empty)))
             {
-                MyMainCamera.GetComponent <RatByTwo_MainCamera>().SetGridDirectionSensor (false);
+                MyMainCamera.GetComponent <RatByTwo_MainCamera>().SetGridDirectionSensor (--MyCellsUnder > 0);
             }
         }
     }
