@@ -370,12 +370,14 @@ namespace UnityEngine
 			}
 			List<Collider> live = Live ();
 			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>> ();
+			// each collider's body and bounds, once a step
+			Rigidbody[] bodies = live.ConvertAll (c => c.attachedRigidbody).ToArray ();
+			Bounds[] bounds = live.ConvertAll (c => c.bounds).ToArray ();
 			for (int i = 0; i < live.Count; i++) {
 				for (int j = i + 1; j < live.Count; j++) {
-					Collider a = live [i], b = live [j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					Rigidbody ra = bodies [i], rb = bodies [j];
 					if ((ra == null && rb == null) || ra == rb) continue;
-					if (a.bounds.Intersects (b.bounds)) now.Add (Tuple.Create (a, b));
+					if (bounds [i].Intersects (bounds [j])) now.Add (Tuple.Create (live [i], live [j]));
 				}
 			}
 			foreach (Tuple<Collider, Collider> p in now) if (!touching.Contains (p)) Both (p, "Enter");
