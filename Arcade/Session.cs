@@ -58,7 +58,7 @@ namespace Arcade
 			EventTriggerType type = down ? EventTriggerType.PointerDown : up ? EventTriggerType.PointerUp : EventTriggerType.Drag;
 			if (down) pressed.Clear ();
 			foreach (EventTrigger t in down ? Under (p).ToArray () : pressed.ToArray ()) {
-				t.Fire (type, new PointerEventData { position = p, pressPosition = p });
+				t.Fire (type, new PointerEventData { position = p });
 				if (down) pressed.Add (t);
 			}
 			Host.Frame ();
@@ -124,7 +124,7 @@ namespace Arcade
 			GameObject g = Find (name);
 			RectTransform rt = g.transform as RectTransform;
 			Vector2 p = rt == null ? (Vector2)Input.mousePosition : rt.ScreenRect ().center;
-			g.GetComponent<EventTrigger> ().Fire (type, new PointerEventData { position = p, pressPosition = p });
+			g.GetComponent<EventTrigger> ().Fire (type, new PointerEventData { position = p });
 		}
 
 		static Vector3 Point (List<string> w)

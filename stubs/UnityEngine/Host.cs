@@ -240,11 +240,10 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get { return 1f / 30f; } }
 		public static float time { get; private set; }
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-		public static int frameCount { get { return Host.FrameCount; } }
 		internal static void Advance () { time += fixedDeltaTime; }
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }
+	public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = LandscapeLeft }
 
 	public static class Screen
 	{
@@ -253,7 +252,7 @@ namespace UnityEngine
 		public static ScreenOrientation orientation { get; set; }
 	}
 
-	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, WindowsPlayer, OSXPlayer }
+	public enum RuntimePlatform { LinuxPlayer, Android }
 
 	public static class Application
 	{
@@ -263,14 +262,12 @@ namespace UnityEngine
 			Host.QuitRequested = true;
 			foreach (MonoBehaviour m in Host.Scripts ()) Host.Send (m, "OnApplicationQuit", null);
 		}
-		public static void OpenURL (string url) { Host.Log ("OpenURL " + url); }
 	}
 
 	public static class Debug
 	{
 		public static void Log (object message) { Host.Log (string.Empty + message); }
 		public static void LogError (object message) { Host.Log ("Error: " + message); }
-		public static void LogWarning (object message) { Host.Log ("Warning: " + message); }
 	}
 
 	// the Android bridge: this host is not Android, so nothing reaches it
@@ -317,6 +314,5 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, string> kv in values) lines.Add (kv.Key + "=" + Uri.EscapeDataString (kv.Value));
 			System.IO.File.WriteAllLines (path, lines);
 		}
-		public static bool HasKey (string key) { return Values ().ContainsKey (key); }
 	}
 }

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, Return = 13 }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	public enum EventType
 	{
-		MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8,
+		MouseDown = 0, MouseUp = 1, MouseDrag = 3, Repaint = 7,
 		mouseDown = 0, mouseUp = 1, mouseDrag = 3
 	}
 
@@ -19,13 +19,9 @@ namespace UnityEngine
 		public Vector2 mousePosition { get { return new Vector2 (Input.mousePosition.x, Screen.height - Input.mousePosition.y); } }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
 		public Vector2 position { get; set; }
-		public TouchPhase phase { get; set; }
-		public int fingerId { get; set; }
 	}
 
 	public class Gyroscope
@@ -44,7 +40,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static bool mousePresent { get; set; }
 		public static Touch[] touches { get; set; }
-		public static int touchCount { get { return touches.Length; } }
 		// a device at rest, unless the host or a test sets it
 		public static Gyroscope gyro { get; set; }
 		public static Vector3 acceleration { get; set; }
@@ -80,9 +75,6 @@ namespace UnityEngine
 		public static bool GetButton (string name) { return name == "Fire1" && fire1Held; }
 		public static bool GetButtonUp (string name) { return name == "Fire1" && fire1Up; }
 		public static bool GetMouseButtonDown (int button) { return button == 0 && fire1Down; }
-		public static bool GetMouseButton (int button) { return button == 0 && fire1Held; }
-		public static bool GetMouseButtonUp (int button) { return button == 0 && fire1Up; }
 		public static bool GetKeyUp (KeyCode key) { return keysUp.Contains (key); }
-		public static bool GetKeyDown (KeyCode key) { return keysDown.Contains (key); }
 	}
 }

@@ -10,13 +10,9 @@ namespace UnityEngine
 		public static Vector2 zero { get { return new Vector2 (0, 0); } }
 		public static Vector2 one { get { return new Vector2 (1, 1); } }
 		public float magnitude { get { return (float)Math.Sqrt (x * x + y * y); } }
-		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public float this [int i] { get { return i == 0 ? x : y; } set { if (i == 0) x = value; else y = value; } }
 		public static Vector2 operator + (Vector2 a, Vector2 b) { return new Vector2 (a.x + b.x, a.y + b.y); }
 		public static Vector2 operator - (Vector2 a, Vector2 b) { return new Vector2 (a.x - b.x, a.y - b.y); }
-		public static Vector2 operator - (Vector2 a) { return new Vector2 (-a.x, -a.y); }
 		public static Vector2 operator * (Vector2 a, float d) { return new Vector2 (a.x * d, a.y * d); }
-		public static Vector2 operator * (float d, Vector2 a) { return new Vector2 (a.x * d, a.y * d); }
 		public static Vector2 operator / (Vector2 a, float d) { return new Vector2 (a.x / d, a.y / d); }
 		public static bool operator == (Vector2 a, Vector2 b) { return (a - b).magnitude < 1e-5f; }
 		public static bool operator != (Vector2 a, Vector2 b) { return !(a == b); }
@@ -36,11 +32,8 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3 (0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3 (1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3 (0, 1, 0); } }
-		public static Vector3 down { get { return new Vector3 (0, -1, 0); } }
 		public static Vector3 right { get { return new Vector3 (1, 0, 0); } }
-		public static Vector3 left { get { return new Vector3 (-1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3 (0, 0, 1); } }
-		public static Vector3 back { get { return new Vector3 (0, 0, -1); } }
 		public float magnitude { get { return (float)Math.Sqrt (x * x + y * y + z * z); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -60,7 +53,6 @@ namespace UnityEngine
 		public static float Dot (Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross (Vector3 a, Vector3 b) { return new Vector3 (a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Scale (Vector3 a, Vector3 b) { return new Vector3 (a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01 (t); return a + (b - a) * t; }
 		public static Vector3 Min (Vector3 a, Vector3 b) { return new Vector3 (Math.Min (a.x, b.x), Math.Min (a.y, b.y), Math.Min (a.z, b.z)); }
 		public static Vector3 Max (Vector3 a, Vector3 b) { return new Vector3 (Math.Max (a.x, b.x), Math.Max (a.y, b.y), Math.Max (a.z, b.z)); }
 		public static Vector3 MoveTowards (Vector3 current, Vector3 target, float maxDistanceDelta)
@@ -73,12 +65,6 @@ namespace UnityEngine
 		public override bool Equals (object o) { return o is Vector3 && this == (Vector3)o; }
 		public override int GetHashCode () { return x.GetHashCode () ^ y.GetHashCode () << 2 ^ z.GetHashCode () >> 2; }
 		public override string ToString () { return string.Format ("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
-	}
-
-	public struct Vector4
-	{
-		public float x, y, z, w;
-		public Vector4 (float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 	}
 
 	public struct Quaternion
@@ -161,7 +147,6 @@ namespace UnityEngine
 			}
 			return Normalize (q);
 		}
-		public static Quaternion LookRotation (Vector3 forward) { return LookRotation (forward, Vector3.up); }
 
 		static Quaternion Normalize (Quaternion q)
 		{
@@ -224,7 +209,6 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public static float Abs (float f) { return Math.Abs (f); }
 		public static int Abs (int i) { return Math.Abs (i); }
@@ -238,15 +222,6 @@ namespace UnityEngine
 		public static int FloorToInt (float f) { return (int)Math.Floor (f); }
 		public static int CeilToInt (float f) { return (int)Math.Ceiling (f); }
 		public static int RoundToInt (float f) { return (int)Math.Round (f, MidpointRounding.ToEven); }
-		public static float Round (float f) { return (float)Math.Round (f, MidpointRounding.ToEven); }
-		public static float Floor (float f) { return (float)Math.Floor (f); }
-		public static float Sqrt (float f) { return (float)Math.Sqrt (f); }
-		public static float Sin (float f) { return (float)Math.Sin (f); }
-		public static float Cos (float f) { return (float)Math.Cos (f); }
-		public static float Atan2 (float y, float x) { return (float)Math.Atan2 (y, x); }
-		public static float Pow (float f, float p) { return (float)Math.Pow (f, p); }
-		public static float Sign (float f) { return f >= 0f ? 1f : -1f; }
-		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01 (t); }
 		public static bool Approximately (float a, float b)
 		{
 			return Math.Abs (b - a) < Math.Max (1E-06f * Math.Max (Math.Abs (a), Math.Abs (b)), float.Epsilon * 8f);
@@ -265,18 +240,9 @@ namespace UnityEngine
 		public static Color blue { get { return new Color (0, 0, 1, 1); } }
 		public static Color yellow { get { return new Color (1, 0.92156863f, 0.015686275f, 1); } }
 		public static Color cyan { get { return new Color (0, 1, 1, 1); } }
-		public static Color magenta { get { return new Color (1, 0, 1, 1); } }
 		public static Color gray { get { return new Color (0.5f, 0.5f, 0.5f, 1); } }
-		public static Color grey { get { return gray; } }
 		public static Color clear { get { return new Color (0, 0, 0, 0); } }
 		public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
-		public static Color Lerp (Color a, Color b, float t)
-		{
-			t = Mathf.Clamp01 (t);
-			return new Color (a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-		}
-		public static Color operator * (Color c, float f) { return new Color (c.r * f, c.g * f, c.b * f, c.a * f); }
-		public static Color operator + (Color x, Color y) { return new Color (x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
 		public static bool operator == (Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
 		public static bool operator != (Color x, Color y) { return !(x == y); }
 		public override bool Equals (object o) { return o is Color && this == (Color)o; }
@@ -296,7 +262,6 @@ namespace UnityEngine
 		public Vector2 size { get { return new Vector2 (width, height); } }
 		public bool Contains (Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
 		public bool Contains (Vector3 p) { return Contains ((Vector2)p); }
-		public bool Overlaps (Rect o) { return o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax; }
 	}
 
 	public struct Bounds

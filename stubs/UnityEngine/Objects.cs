@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public enum Space { World, Self }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None }
 
 	public class Object
 	{
@@ -28,7 +27,6 @@ namespace UnityEngine
 		public override bool Equals (object o) { return o is Object ? this == (Object)o : o == null && destroyed; }
 		public override int GetHashCode () { return base.GetHashCode (); }
 		public override string ToString () { return destroyed ? "null" : string.Format ("{0} ({1})", name, GetType ().FullName); }
-		public int GetInstanceID () { return base.GetHashCode (); }
 
 		public static void Destroy (Object o) { Destroy (o, 0f); }
 		public static void Destroy (Object o, float t)
@@ -46,7 +44,6 @@ namespace UnityEngine
 			t.rotation = rotation;
 			return o;
 		}
-		public static Object Instantiate (Object original, Transform parent) { return Host.Clone (original, parent); }
 		public static T Instantiate<T> (T original) where T : Object { return (T)Host.Clone (original, null); }
 
 		public static T[] FindObjectsOfType<T> () where T : Object
@@ -92,7 +89,6 @@ namespace UnityEngine
 			get { return active && (myTransform.parent == null || myTransform.parent.gameObject.activeInHierarchy); }
 		}
 		public void SetActive (bool value) { active = value; }
-		public bool CompareTag (string t) { return tag == t; }
 
 		public static GameObject Find (string path)
 		{
@@ -146,11 +142,6 @@ namespace UnityEngine
 			foreach (Component c in components) if (!c.destroyed && c is T) r.Add ((T)(object)c);
 			return r.ToArray ();
 		}
-		public T GetComponentInChildren<T> ()
-		{
-			T[] all = GetComponentsInChildren<T> ();
-			return all.Length > 0 ? all [0] : default (T);
-		}
 		public T[] GetComponentsInChildren<T> () { return GetComponentsInChildren<T> (false); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive)
 		{
@@ -199,11 +190,8 @@ namespace UnityEngine
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public T GetComponent<T> () { return owner.GetComponent<T> (); }
 		public Component GetComponent (Type type) { return owner.GetComponent (type); }
-		public T[] GetComponents<T> () { return owner.GetComponents<T> (); }
-		public T GetComponentInChildren<T> () { return owner.GetComponentInChildren<T> (); }
 		public T[] GetComponentsInChildren<T> () { return owner.GetComponentsInChildren<T> (); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive) { return owner.GetComponentsInChildren<T> (includeInactive); }
-		public bool CompareTag (string t) { return owner.CompareTag (t); }
 		public void SendMessage (string method) { owner.SendMessage (method); }
 		public void SendMessage (string method, object value) { owner.SendMessage (method, value); }
 		public void SendMessage (string method, SendMessageOptions options) { owner.SendMessage (method, options); }
@@ -265,7 +253,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in Host.coroutines) if (c.owner == this) c.done = true;
 		}
-		public static void print (object message) { Debug.Log (message); }
 	}
 
 	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)]
@@ -294,7 +281,6 @@ namespace UnityEngine
 		}
 
 		public Transform parent { get { return myParent; } set { SetParent (value, true); } }
-		public Transform root { get { return myParent == null ? this : myParent.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int i) { return children [i]; }
 		public IEnumerator GetEnumerator () { return children.ToArray ().GetEnumerator (); }
@@ -338,8 +324,7 @@ namespace UnityEngine
 			set { localPosition = myParent == null ? value : myParent.InverseTransformPoint (value); }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler (value); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation (value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
@@ -349,12 +334,7 @@ namespace UnityEngine
 			Vector3 s = lossyScale, v = Quaternion.Inverse (rotation) * (p - position);
 			return new Vector3 (Div (v.x, s.x), Div (v.y, s.y), Div (v.z, s.z));
 		}
-		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
 
-		public void Translate (Vector3 v) { Translate (v, Space.Self); }
-		public void Translate (Vector3 v, Space space) { position += space == Space.Self ? rotation * v : v; }
-		public void Rotate (Vector3 eulers) { Rotate (eulers, Space.Self); }
-		public void Rotate (float x, float y, float z) { Rotate (new Vector3 (x, y, z), Space.Self); }
 		public void Rotate (Vector3 eulers, Space space)
 		{
 			Quaternion q = Quaternion.Euler (eulers);
@@ -373,11 +353,6 @@ namespace UnityEngine
 		public void LookAt (Vector3 target, Vector3 worldUp)
 		{
 			if (target != position) rotation = Quaternion.LookRotation (target - position, worldUp);
-		}
-		public bool IsChildOf (Transform p)
-		{
-			for (Transform t = this; t != null; t = t.myParent) if (t == p) return true;
-			return false;
 		}
 
 		internal override void CopyFrom (Component source)

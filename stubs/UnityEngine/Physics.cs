@@ -97,7 +97,6 @@ namespace UnityEngine
 		List<Vector2[]> paths = new List<Vector2[]> ();
 		public int pathCount { get { return paths.Count; } set { while (paths.Count < value) paths.Add (new Vector2[0]); if (paths.Count > value) paths.RemoveRange (value, paths.Count - value); } }
 		public void SetPath (int index, Vector2[] points) { if (index >= paths.Count) pathCount = index + 1; paths [index] = (Vector2[])points.Clone (); }
-		public Vector2[] GetPath (int index) { return paths [index]; }
 
 		List<Vector2> WorldPoints ()
 		{
@@ -130,16 +129,11 @@ namespace UnityEngine
 	public struct ContactPoint2D
 	{
 		public Vector2 point { get; internal set; }
-		public Vector2 normal { get; internal set; }
 	}
 
 	public class Collision2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Collider2D otherCollider { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
 		public ContactPoint2D[] contacts { get; internal set; }
 	}
 
@@ -147,8 +141,6 @@ namespace UnityEngine
 	{
 		public Collider2D collider { get; internal set; }
 		public Vector2 point { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics2D
@@ -236,11 +228,9 @@ namespace UnityEngine
 			if (message.StartsWith ("OnCollision")) {
 				Bounds a = self.bounds, b = other.bounds;
 				Vector3 lo = Vector3.Max (a.min, b.min), hi = Vector3.Min (a.max, b.max);
-				Vector2 normal = (Vector2)(a.center - b.center);
-				normal = Math.Abs (hi.x - lo.x) < Math.Abs (hi.y - lo.y) ? new Vector2 (Math.Sign (normal.x), 0) : new Vector2 (0, Math.Sign (normal.y));
 				arg = new Collision2D {
-					collider = other, otherCollider = self,
-					contacts = new ContactPoint2D[] { new ContactPoint2D { point = (lo + hi) * 0.5f, normal = normal } }
+					collider = other,
+					contacts = new ContactPoint2D[] { new ContactPoint2D { point = (lo + hi) * 0.5f } }
 				};
 			}
 			self.gameObject.SendMessage (message, arg, SendMessageOptions.DontRequireReceiver);
@@ -339,16 +329,12 @@ namespace UnityEngine
 
 	public class MeshCollider : Collider
 	{
-		public bool convex;
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
@@ -372,7 +358,7 @@ namespace UnityEngine
 			List<RaycastHit> hits = new List<RaycastHit> ();
 			foreach (Collider c in Live ()) {
 				float d;
-				if (c.bounds.IntersectRay (ray, out d) && d <= maxDistance) hits.Add (new RaycastHit { collider = c, point = ray.GetPoint (d), distance = d });
+				if (c.bounds.IntersectRay (ray, out d) && d <= maxDistance) hits.Add (new RaycastHit { collider = c, point = ray.GetPoint (d) });
 			}
 			return hits.ToArray ();
 		}

@@ -5,16 +5,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+	public enum ShadowCastingMode { Off, On }
 }
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum CameraClearFlags { Skybox = 1, Color = 2 }
+	public enum TextAnchor { UpperLeft, MiddleCenter = 4 }
 	public enum TextAlignment { Left, Center, Right }
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB = 3 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum TextureFormat { RGB24 = 3 }
 
 	public static class LayerMask
 	{
@@ -28,7 +27,6 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public Color backgroundColor = new Color (0.19f, 0.3f, 0.47f, 0f);
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public int cullingMask = -1;
@@ -122,7 +120,6 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode { get; set; }
 	}
 
 	public class Texture2D : Texture
@@ -212,11 +209,8 @@ namespace UnityEngine
 		Material myMaterial;
 		public bool enabled = true;
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
 		public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
-		public bool receiveShadows = true;
 
-		public Material sharedMaterial { get { return myMaterial; } set { myMaterial = value; } }
 		// a renderer's own copy of its material, made on first use
 		public Material material {
 			get {
@@ -269,7 +263,7 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
+		public bool flipX;
 
 		internal override Vector3 LocalSize { get { return sprite == null ? Vector3.zero : sprite.bounds.size; } }
 		internal override Vector3 LocalCenter {
@@ -285,7 +279,6 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		List<Vector3> positions = new List<Vector3> ();
-		public bool useWorldSpace = true;
 		public float startWidth = 1f, endWidth = 1f;
 		public Color startColor = Color.white, endColor = Color.white;
 
@@ -296,7 +289,6 @@ namespace UnityEngine
 			if (positions.Count > count) positions.RemoveRange (count, positions.Count - count);
 		}
 		public void SetPosition (int index, Vector3 position) { positions [index] = position; }
-		public Vector3 GetPosition (int index) { return positions [index]; }
 		public void SetWidth (float start, float end) { startWidth = start; endWidth = end; }
 		public void SetColors (Color start, Color end) { startColor = start; endColor = end; }
 		public override Bounds bounds {
@@ -313,7 +305,6 @@ namespace UnityEngine
 	{
 		public string text = string.Empty;
 		public int fontSize;
-		public float characterSize = 1f;
 		public Color color = Color.white;
 		public TextAnchor anchor;
 		public TextAlignment alignment;
@@ -339,21 +330,15 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
-		public bool playOnAwake = true;
 		public bool isPlaying { get; private set; }
 		public void Play () { isPlaying = clip != null; }
 		public void Stop () { isPlaying = false; }
-		public void PlayOneShot (AudioClip c) { }
 	}
 
 	public struct AnimatorStateInfo
 	{
 		public int fullPathHash { get; internal set; }
-		public int shortNameHash { get; internal set; }
 		public float normalizedTime { get; internal set; }
-		public float length { get; internal set; }
-		public bool IsName (string name) { return Animator.StringToHash (name) == fullPathHash || Animator.StringToHash (name) == shortNameHash; }
 	}
 
 	// no controller asset: parameters are recorded, and the state is what Play last set
@@ -361,7 +346,6 @@ namespace UnityEngine
 	{
 		Dictionary<string, object> parameters = new Dictionary<string, object> ();
 		string state = string.Empty;
-		public float speed = 1f;
 
 		public static int StringToHash (string name)
 		{
@@ -376,17 +360,12 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo (int layer)
 		{
 			string full = state.Contains (".") ? state : "Base Layer." + state;
-			string shortName = full.Substring (full.LastIndexOf ('.') + 1);
-			return new AnimatorStateInfo { fullPathHash = StringToHash (full), shortNameHash = StringToHash (shortName) };
+			return new AnimatorStateInfo { fullPathHash = StringToHash (full) };
 		}
 		public void SetBool (string name, bool value) { parameters [name] = value; }
 		public bool GetBool (string name) { object v; return parameters.TryGetValue (name, out v) && (bool)v; }
 		public void SetFloat (string name, float value) { parameters [name] = value; }
-		public float GetFloat (string name) { object v; return parameters.TryGetValue (name, out v) ? (float)v : 0f; }
-		public void SetInteger (string name, int value) { parameters [name] = value; }
 		public void SetTrigger (string name) { parameters [name] = true; }
-		public void ResetTrigger (string name) { parameters.Remove (name); }
-		public bool IsTriggerSet (string name) { return GetBool (name); }
 	}
 
 	public static class Resources

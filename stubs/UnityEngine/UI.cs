@@ -57,7 +57,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> listeners = new List<UnityAction> ();
 		public void AddListener (UnityAction call) { listeners.Add (call); }
-		public void RemoveAllListeners () { listeners.Clear (); }
 		public void Invoke () { foreach (UnityAction a in listeners.ToArray ()) a (); }
 	}
 
@@ -65,7 +64,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction<T0>> listeners = new List<UnityAction<T0>> ();
 		public void AddListener (UnityAction<T0> call) { listeners.Add (call); }
-		public void RemoveAllListeners () { listeners.Clear (); }
 		public void Invoke (T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray ()) a (arg0); }
 	}
 }
@@ -79,8 +77,6 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public Vector2 position { get; set; }
-		public Vector2 pressPosition { get; set; }
-		public Vector2 delta { get; set; }
 	}
 
 	public class EventTrigger : MonoBehaviour
@@ -126,7 +122,6 @@ namespace UnityEngine.UI
 
 	public class Selectable : Behaviour
 	{
-		public bool interactable = true;
 	}
 
 	public class Button : Selectable
@@ -140,8 +135,6 @@ namespace UnityEngine.UI
 		public class OptionData
 		{
 			public string text;
-			public OptionData () { }
-			public OptionData (string text) { this.text = text; }
 		}
 		public class DropdownEvent : UnityEvent<int> { }
 
@@ -161,7 +154,6 @@ namespace UnityEngine.UI
 		}
 		public void ClearOptions () { options.Clear (); myValue = 0; }
 		public void AddOptions (List<OptionData> items) { options.AddRange (items); }
-		public void AddOptions (List<string> items) { foreach (string s in items) options.Add (new OptionData (s)); }
 	}
 
 	public class ScrollRect : Behaviour

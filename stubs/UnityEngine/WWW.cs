@@ -13,7 +13,6 @@ namespace UnityEngine
 
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
 		public string url { get; private set; }
 		public int bytesDownloaded { get { return bytes == null ? 0 : bytes.Length; } }
 		public string text { get { return bytes == null ? string.Empty : System.Text.Encoding.UTF8.GetString (bytes); } }

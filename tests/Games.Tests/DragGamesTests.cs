@@ -76,6 +76,7 @@ namespace Games.Tests
 		[Fact]
 		public void FreelyConfinedSlingFollowsThePointerAndAProjectileOnATargetScores ()
 		{
+			UnityEngine.Random.InitState (1);
 			Play p = new Play ("scene_freelyconfined").Run ("tap 640 360", "down 400 500", "drag 500 450");
 			GameObject sling = GameObject.Find ("FreelyConfined Sling");
 			GameObject shot = GameObject.Find ("FreelyConfined Projectile");
@@ -92,7 +93,7 @@ namespace Games.Tests
 			Assert.Matches ("Score:[1-9]0\\\\n", p.Look ());
 			Assert.True (target == null);
 			Assert.NotNull (GameObject.Find ("FreelyConfined Target(Clone)"));
-			shot.GetComponent<Rigidbody2D> ().velocity = new Vector2 (0f, -100f);
+			shot.transform.position = new Vector3 (0f, -20f, 0f);
 			p.Run ("wait 0.1");
 			Assert.InRange (shot.transform.position.y, -0.1f, 0f);
 			p.Run ("wait 10");
@@ -157,9 +158,9 @@ namespace Games.Tests
 			Color room = GameObject.Find ("RoomAfterRoom Background").GetComponent<SpriteRenderer> ().color;
 
 			Assert.Contains (room, new Color[] { new Color (1, 1, 1, 0.75f), new Color (0, 0, 0, 0.75f), new Color (0.5f, 0.5f, 0.5f, 0.75f) });
-			Assert.True (walker.GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).IsName ("character_walk"));
+			Assert.True (walker.GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).fullPathHash == Animator.StringToHash ("Base Layer.character_walk"));
 			p.Run ("wait 3", "tap 640 360", "wait 0.5");
-			Assert.True (walker.GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).IsName ("character_walk"));
+			Assert.True (walker.GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).fullPathHash == Animator.StringToHash ("Base Layer.character_walk"));
 			Assert.True (Screen (walker).x > 500);
 			p.Run ("wait 4");
 			Assert.True (walker == null);
@@ -173,7 +174,7 @@ namespace Games.Tests
 			GameObject walker = GameObject.Find ("RoomAfterRoom Player");
 
 			Assert.Equal (460f, Screen (walker).x, 2);
-			Assert.True (walker.GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).IsName ("character_idle"));
+			Assert.True (walker.GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).fullPathHash == Animator.StringToHash ("Base Layer.character_idle"));
 			p.Run ("tap 900 360", "wait 0.1");
 			Assert.True (Screen (walker).x > 470);
 		}
