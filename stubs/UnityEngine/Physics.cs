@@ -169,24 +169,10 @@ namespace UnityEngine
 
 		internal static void Simulate ()
 		{
-			foreach (GameObject g in Host.objects.ToArray ()) {
-				if (g.destroyed || !g.activeInHierarchy) continue;
-				Rigidbody2D b = g.GetComponent<Rigidbody2D> ();
-				if (b != null) b.Step (Time.fixedDeltaTime);
-			}
-			List<Collider2D> live = Live ();
-			HashSet<Tuple<Collider2D, Collider2D>> now = new HashSet<Tuple<Collider2D, Collider2D>> ();
-			// each collider's body and bounds, once a step
-			Rigidbody2D[] bodies = live.ConvertAll (c => c.attachedRigidbody).ToArray ();
-			Bounds[] boxes = live.ConvertAll (c => { Bounds b = c.bounds; b.extents = new Vector3 (b.extents.x, b.extents.y, 1f); b.center.z = 0f; return b; }).ToArray ();
-			for (int i = 0; i < live.Count; i++) {
-				for (int j = i + 1; j < live.Count; j++) {
-					Collider2D a = live [i], b = live [j];
-					Rigidbody2D ra = bodies [i], rb = bodies [j];
-					if ((ra == null && rb == null) || ra == rb) continue;
-					if (boxes [i].Intersects (boxes [j])) now.Add (Tuple.Create (a, b));
-				}
-			}
+			Physics.StepBodies<Rigidbody2D> (b => b.Step (Time.fixedDeltaTime));
+			// depth does not count in 2D
+			HashSet<Tuple<Collider2D, Collider2D>> now = Physics.Overlaps (Live (), c => c.attachedRigidbody,
+				c => { Bounds b = c.bounds; b.extents = new Vector3 (b.extents.x, b.extents.y, 1f); b.center.z = 0f; return b; });
 			foreach (Tuple<Collider2D, Collider2D> p in now) {
 				if (touching.Contains (p)) {
 					if (p.Item1.isTrigger || p.Item2.isTrigger) Both (p, "OnTriggerStay2D", false);
@@ -363,25 +349,36 @@ namespace UnityEngine
 			return hits.ToArray ();
 		}
 
-		internal static void Simulate ()
+		// each body on an active object takes its step
+		internal static void StepBodies<B> (Action<B> step) where B : Component
 		{
 			foreach (GameObject g in Host.objects.ToArray ()) {
 				if (g.destroyed || !g.activeInHierarchy) continue;
-				Rigidbody b = g.GetComponent<Rigidbody> ();
-				if (b != null) b.Step (Time.fixedDeltaTime);
+				B b = g.GetComponent<B> ();
+				if (b != null) step (b);
 			}
-			List<Collider> live = Live ();
-			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>> ();
-			Rigidbody[] bodies = live.ConvertAll (c => c.attachedRigidbody).ToArray ();
-			Bounds[] boxes = live.ConvertAll (c => c.bounds).ToArray ();
+		}
+
+		// the pairs whose bounds overlap, where one side has a body and the two are not on the same one;
+		// each collider's body and bounds are worked out once a step
+		internal static HashSet<Tuple<C, C>> Overlaps<C, B> (List<C> live, Func<C, B> body, Func<C, Bounds> box) where B : Object
+		{
+			HashSet<Tuple<C, C>> now = new HashSet<Tuple<C, C>> ();
+			B[] bodies = live.ConvertAll (c => body (c)).ToArray ();
+			Bounds[] boxes = live.ConvertAll (c => box (c)).ToArray ();
 			for (int i = 0; i < live.Count; i++) {
 				for (int j = i + 1; j < live.Count; j++) {
-					Collider a = live [i], b = live [j];
-					Rigidbody ra = bodies [i], rb = bodies [j];
-					if ((ra == null && rb == null) || ra == rb) continue;
-					if (boxes [i].Intersects (boxes [j])) now.Add (Tuple.Create (a, b));
+					if ((bodies [i] == null && bodies [j] == null) || bodies [i] == bodies [j]) continue;
+					if (boxes [i].Intersects (boxes [j])) now.Add (Tuple.Create (live [i], live [j]));
 				}
 			}
+			return now;
+		}
+
+		internal static void Simulate ()
+		{
+			StepBodies<Rigidbody> (b => b.Step (Time.fixedDeltaTime));
+			HashSet<Tuple<Collider, Collider>> now = Overlaps (Live (), c => c.attachedRigidbody, c => c.bounds);
 			foreach (Tuple<Collider, Collider> p in now) if (!touching.Contains (p)) Both (p, "Enter");
 			foreach (Tuple<Collider, Collider> p in touching) if (!now.Contains (p) && !p.Item1.destroyed && !p.Item2.destroyed) Both (p, "Exit");
 			touching = now;
