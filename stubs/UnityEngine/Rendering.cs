@@ -241,14 +241,17 @@ namespace UnityEngine
 			return new Bounds (center, e * 2f);
 		}
 
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy && Camera.main != null && Camera.main.Sees (bounds); } }
+		public bool isVisible { get { return VisibleTo (Camera.main); } }
+		bool VisibleTo (Camera main) { return enabled && gameObject.activeInHierarchy && main != null && main.Sees (bounds); }
 
+		// once a frame, against the main camera of the frame
 		internal static void UpdateVisibility ()
 		{
+			Camera main = Camera.main;
 			foreach (GameObject g in Host.objects.ToArray ()) {
 				if (g.destroyed) continue;
 				foreach (Renderer r in g.GetComponents<Renderer> ()) {
-					bool now = r.isVisible;
+					bool now = r.VisibleTo (main);
 					if (r.wasVisible && !now) g.SendMessage ("OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver);
 					if (!r.wasVisible && now) g.SendMessage ("OnBecameVisible", null, SendMessageOptions.DontRequireReceiver);
 					r.wasVisible = now;
