@@ -32,6 +32,8 @@ namespace Arcade
 		{
 			Module ("HanamichiVersusSakuragi", typeof (HanamichiVersusSakuragi_MainCamera));
 			GameObject player = Obj ("HanamichiVersusSakuragi Player", null, typeof (Animator));
+			// the player's animator controller: shooting leads to the throw
+			player.GetComponent<Animator> ().boolStates ["aShooting"] = "character_shoot";
 			player.AddComponent<BoxCollider2D> ().size = new Vector2 (4f, 8f);
 			Transform lower = SpriteObj ("lowerbody", player.transform).transform;
 			foreach (string part in new string[] { "upperleg_r", "upperleg_l", "upperbody" }) SpriteObj (part, lower);

@@ -210,7 +210,7 @@ namespace UnityEngine
 					object v = f.GetValue (source);
 					if (v is Events.UnityEventBase) v = Activator.CreateInstance (v.GetType ());
 					else if (v is Array) v = ((Array)v).Clone ();
-					else if (v is IList && v.GetType ().IsGenericType) v = Activator.CreateInstance (v.GetType (), v);
+					else if ((v is IList || v is IDictionary) && v.GetType ().IsGenericType) v = Activator.CreateInstance (v.GetType (), v);
 					f.SetValue (this, v);
 				}
 			}

@@ -344,11 +344,15 @@ namespace UnityEngine
 		public float normalizedTime { get; internal set; }
 	}
 
-	// no controller asset: parameters are recorded, and the state is what Play last set
+	// no controller asset: parameters are recorded, and the state is what Play last set, or the state that a bool
+	// parameter leads to while it is true, where the scene table names one; each state's clip lasts 1 s
 	public class Animator : Behaviour
 	{
 		Dictionary<string, object> parameters = new Dictionary<string, object> ();
 		string state = string.Empty;
+		float entered;
+		// host: what the controller asset would hold, the state each bool parameter leads to
+		public Dictionary<string, string> boolStates = new Dictionary<string, string> ();
 
 		public static int StringToHash (string name)
 		{
@@ -359,13 +363,18 @@ namespace UnityEngine
 			}
 		}
 		public void Play (string stateName) { Play (stateName, -1); }
-		public void Play (string stateName, int layer) { state = stateName; }
+		public void Play (string stateName, int layer) { state = stateName; entered = Time.time; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo (int layer)
 		{
 			string full = state.Contains (".") ? state : "Base Layer." + state;
-			return new AnimatorStateInfo { fullPathHash = StringToHash (full) };
+			return new AnimatorStateInfo { fullPathHash = StringToHash (full), normalizedTime = Time.time - entered };
 		}
-		public void SetBool (string name, bool value) { parameters [name] = value; }
+		public void SetBool (string name, bool value)
+		{
+			string to;
+			if (value != GetBool (name) && boolStates.TryGetValue (name, out to)) Play (value ? to : string.Empty);
+			parameters [name] = value;
+		}
 		public bool GetBool (string name) { object v; return parameters.TryGetValue (name, out v) && (bool)v; }
 		public void SetFloat (string name, float value) { parameters [name] = value; }
 		public void SetTrigger (string name) { parameters [name] = true; }

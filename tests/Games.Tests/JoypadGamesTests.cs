@@ -40,8 +40,9 @@ namespace Games.Tests
 		}
 
 		[Fact]
-		public void HanamichiWalksAndThrowsAtTheComputerThenEndsOnTheSplashAndEndingTheme ()
+		public void HanamichiWalksAndThrowsAtTheComputerWhoThrowsBackThenEndsOnTheSplashAndEndingTheme ()
 		{
+			UnityEngine.Random.InitState (1);
 			Play play = new Play ("scene_hanamichiversussakuragi").Run ("wait 0.1");
 			AudioSource music = GameObject.Find ("HanamichiVersusSakuragi Main Camera").GetComponent<AudioSource> ();
 			Assert.True (music.isPlaying);
@@ -55,17 +56,28 @@ namespace Games.Tests
 			float x = a.position.x;
 			play.Run ("down " + At ("Right"), "wait 0.3", "up " + At ("Right"));
 			Assert.True (a.position.x > x);
-			play.Run ("down " + At ("A"), "up " + At ("A"), "wait 0.4");
+			GameObject back = GameObject.Find ("HanamichiVersusSakuragi Projectile playertype_b");
+			Assert.NotNull (back);
+			// the throw leaves the hand at half the shoot clip, flies and hits the computer
+			play.Run ("down " + At ("A"), "up " + At ("A"), "wait 0.3");
 			Transform ball = a.Find ("HanamichiVersusSakuragi Projectile playertype_a");
 			Assert.Equal (a.position.x + 0.5f, ball.position.x, 3);
-			// the animator controller (an asset not held) releases the throw at half its length: the test does
-			ball.GetComponent<HanamichiVersusSakuragi_Projectile> ().IsLaunched = true;
-			play.Run ("wait 0.5");
+			play.Run ("wait 0.3");
+			Assert.Null (ball.parent);
+			Assert.Contains ("Score:10\\n", play.Run ("wait 0.5").Look ());
+
+			// the computer's ball is thrown, it takes another, and the hit takes 10 off
+			GUIText message = GameObject.Find ("HanamichiVersusSakuragi Game Message").GetComponent<GUIText> ();
+			for (int i = 0; i < 90 && !message.text.Contains ("Score:0\r"); i++) play.Session.Frames (1);
+			Assert.Contains ("Score:0\r", message.text);
+			GameObject again = GameObject.Find ("HanamichiVersusSakuragi Projectile playertype_b");
+			Assert.True (again != back && again.transform.parent == null);
+			play.Run ("down " + At ("A"), "up " + At ("A"), "wait 1");
 			Assert.Contains ("Score:10\\n", play.Look ());
 
 			play.Run ("wait 10");
 			Assert.True (ball == null);
-			Assert.Contains ("Score:10\\nGame Ended. Tap Again.", play.Look ());
+			Assert.Contains ("\\nGame Ended. Tap Again.", play.Look ());
 			Assert.Equal ("sakuragihanamichi_splash", GameObject.Find ("HanamichiVersusSakuragi Background").GetComponent<SpriteRenderer> ().sprite.name);
 			Assert.True (music.isPlaying);
 			Assert.Equal ("sakuragihanamichi_endingtheme", music.clip.name);
