@@ -175,7 +175,9 @@ namespace Games.Tests
 		[Fact]
 		public void NewsHuntFillsOneSlotALetterInOrderAndOnlyWhereTheLetterIs ()
 		{
-			WithFeed ("newsfeed.example", "news", "{\"responseData\":{\"feed\":{\"entries\":[{\"title\":\"Boo\"}]}}}", () => {
+			// no empty piece between ", " is ever the word
+			UnityEngine.Random.InitState (1);
+			WithFeed ("newsfeed.example", "news", "{\"responseData\":{\"feed\":{\"entries\":[{\"title\":\"Boo, Boo\"}]}}}", () => {
 				Play play = new Play ("scene_newshunt").Run ("wait 0.1", "tap 640 360");
 				NewsHunt_MainCamera game = Play.Find<NewsHunt_MainCamera> ();
 				string[] seen = new string[4];
@@ -189,7 +191,7 @@ namespace Games.Tests
 				Assert.Contains ("Attempts:-o-\\n", seen [0]);
 				Assert.Contains ("Attempts:-o-\\n", seen [1]);
 				Assert.Contains ("Attempts:-oo\\n", seen [2]);
-				Assert.Contains ("Attempts:Boo\\nGame Ended. Tap Again.\\nBoo...", seen [3]);
+				Assert.Contains ("Attempts:Boo\\nGame Ended. Tap Again.\\nBoo, Boo...", seen [3]);
 			});
 		}
 

@@ -101,7 +101,7 @@ public class NewsHunt_MainCamera : GameTemplate_MainCamera {
                 MyList = aJsonClass[@"responseData"][@"feed"][@"entries"].AsArray;
 
                 MyListIndex = Random.Range(0, MyList.Count);
-                MyTokenIndex = Random.Range(0, MyList[MyListIndex]["title"].Value.Split(MyTokenSeparators, System.StringSplitOptions.None).Length);
+                MyTokenIndex = Random.Range(0, MyList[MyListIndex]["title"].Value.Split(MyTokenSeparators, System.StringSplitOptions.RemoveEmptyEntries).Length);
                 MyAttempts = GetToken().ToCharArray();
                 for(int i = 0; i < MyAttempts.Length; i++) {
                     MyAttempts[i] = MyNotAttempted;
@@ -292,7 +292,7 @@ public class NewsHunt_MainCamera : GameTemplate_MainCamera {
             return aResult;
         }
 
-        aResult = string.Empty + MyList[MyListIndex]["title"].Value.Split(MyTokenSeparators, System.StringSplitOptions.None)[MyTokenIndex];
+        aResult = string.Empty + System.Linq.Enumerable.ElementAtOrDefault(MyList[MyListIndex]["title"].Value.Split(MyTokenSeparators, System.StringSplitOptions.RemoveEmptyEntries), MyTokenIndex);
         return aResult;
     }
 
