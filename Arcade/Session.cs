@@ -93,6 +93,7 @@ namespace Arcade
 				case "choose": Find (w [1]).GetComponent<Dropdown> ().value = int.Parse (w [2]); break;
 				case "press": Trigger (w [1], EventTriggerType.PointerDown); break;
 				case "release": Trigger (w [1], EventTriggerType.PointerUp); break;
+				case "tilt": Input.gyro.attitude = Quaternion.Euler (Point (w)); break;
 				case "key":
 					KeyCode key = (KeyCode)Enum.Parse (typeof (KeyCode), w [1], true);
 					Input.SetKey (key, true);
@@ -127,9 +128,10 @@ namespace Arcade
 			g.GetComponent<EventTrigger> ().Fire (type, new PointerEventData { position = p });
 		}
 
+		// X Y, or X Y Z
 		static Vector3 Point (List<string> w)
 		{
-			return new Vector3 (float.Parse (w [1], CultureInfo.InvariantCulture), float.Parse (w [2], CultureInfo.InvariantCulture), 0f);
+			return new Vector3 (float.Parse (w [1], CultureInfo.InvariantCulture), float.Parse (w [2], CultureInfo.InvariantCulture), w.Count > 3 ? float.Parse (w [3], CultureInfo.InvariantCulture) : 0f);
 		}
 
 		// words, with "quoted words" kept together
@@ -155,11 +157,13 @@ namespace Arcade
 			return r;
 		}
 
-		// the scene's name, every active text, and each active object with a renderer or a collider, on the screen
+		// the scene's name, the main camera's rotation, every active text, and each active object with a renderer or a
+		// collider, on the screen
 		public void Look ()
 		{
 			print ("scene: " + Host.ActiveScene);
 			Camera cam = Camera.main;
+			if (cam != null) print (string.Format (CultureInfo.InvariantCulture, "camera rotation: ({0:F0}, {1:F0}, {2:F0})", cam.transform.eulerAngles.x, cam.transform.eulerAngles.y, cam.transform.eulerAngles.z));
 			Camera[] cams = UnityEngine.Object.FindObjectsOfType<Camera> ();
 			foreach (GameObject g in Host.Objects) {
 				if (g == null || !g.activeInHierarchy) continue;

@@ -53,13 +53,12 @@ namespace Games.Tests
 			Assert.Equal ("Streetviews/africa_up", Play.Find<Skybox> ().material.GetTexture ("_UpTex").name);
 			Assert.True (Input.gyro.enabled);
 			Vector3 rest = cam.forward;
-			try {
-				Input.gyro.attitude = Quaternion.Euler (0f, 90f, 0f);
-				p.Run ("wait 0.1");
-				Assert.True (Vector3.Dot (rest, cam.forward) < 0.7f);
-			} finally {
-				Input.gyro.attitude = Quaternion.identity;
-			}
+			Assert.Contains ("scene: scene_boardrealityboss\ncamera rotation: (90, 0, 0)", p.Look ());
+			p.Run ("tilt 0 90 0");
+			Assert.True (Vector3.Dot (rest, cam.forward) < 0.7f);
+			Assert.DoesNotContain ("camera rotation: (90, 0, 0)", p.Look ());
+			p.Run ("tilt 0 0 0");
+			Assert.Contains ("camera rotation: (90, 0, 0)", p.Look ());
 			p.Run ("tap 640 360");
 			Assert.Equal ("scene_boardreality", Host.ActiveScene);
 		}
