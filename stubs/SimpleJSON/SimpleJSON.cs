@@ -31,11 +31,6 @@ namespace SimpleJSON
             get { float v; return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0f; }
             set { Value = value.ToString(CultureInfo.InvariantCulture); }
         }
-        public virtual bool AsBool
-        {
-            get { bool v; return bool.TryParse(Value, out v) ? v : !string.IsNullOrEmpty(Value); }
-            set { Value = value ? "true" : "false"; }
-        }
         public virtual JSONArray AsArray { get { return this as JSONArray; } }
         public virtual JSONClass AsObject { get { return this as JSONClass; } }
 

@@ -13,34 +13,27 @@ public class TextureScale
         Color[] src = tex.GetPixels();
         Color[] dst = new Color[newWidth * newHeight];
 
-        if (w > 0 && h > 0 && src != null && src.Length >= w * h)
+        // Corners map to corners: new pixel 0 -> old 0, new last -> old last.
+        float ratioX = newWidth > 1 ? (float)(w - 1) / (newWidth - 1) : 0f;
+        float ratioY = newHeight > 1 ? (float)(h - 1) / (newHeight - 1) : 0f;
+        for (int y = 0; y < newHeight; y++)
         {
-            // Corners map to corners: new pixel 0 -> old 0, new last -> old last.
-            float ratioX = newWidth > 1 ? (float)(w - 1) / (newWidth - 1) : 0f;
-            float ratioY = newHeight > 1 ? (float)(h - 1) / (newHeight - 1) : 0f;
-            for (int y = 0; y < newHeight; y++)
+            float fy = y * ratioY;
+            int y0 = (int)fy;
+            if (y0 > h - 1) y0 = h - 1;
+            int y1 = y0 + 1 < h ? y0 + 1 : y0;
+            float ty = fy - y0;
+            for (int x = 0; x < newWidth; x++)
             {
-                float fy = y * ratioY;
-                int y0 = (int)fy;
-                if (y0 > h - 1) y0 = h - 1;
-                int y1 = y0 + 1 < h ? y0 + 1 : y0;
-                float ty = fy - y0;
-                for (int x = 0; x < newWidth; x++)
-                {
-                    float fx = x * ratioX;
-                    int x0 = (int)fx;
-                    if (x0 > w - 1) x0 = w - 1;
-                    int x1 = x0 + 1 < w ? x0 + 1 : x0;
-                    float tx = fx - x0;
-                    Color bottom = Lerp(src[y0 * w + x0], src[y0 * w + x1], tx);
-                    Color top = Lerp(src[y1 * w + x0], src[y1 * w + x1], tx);
-                    dst[y * newWidth + x] = Lerp(bottom, top, ty);
-                }
+                float fx = x * ratioX;
+                int x0 = (int)fx;
+                if (x0 > w - 1) x0 = w - 1;
+                int x1 = x0 + 1 < w ? x0 + 1 : x0;
+                float tx = fx - x0;
+                Color bottom = Lerp(src[y0 * w + x0], src[y0 * w + x1], tx);
+                Color top = Lerp(src[y1 * w + x0], src[y1 * w + x1], tx);
+                dst[y * newWidth + x] = Lerp(bottom, top, ty);
             }
-        }
-        else
-        {
-            for (int i = 0; i < dst.Length; i++) dst[i] = new Color(0f, 0f, 0f, 0f);
         }
 
         tex.Resize(newWidth, newHeight);

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public EventType type;
 		public Event (EventType type) { this.type = type; }
 		public static Event current { get; set; }
-		public Vector2 mousePosition { get { return new Vector2 (Input.mousePosition.x, Screen.height - Input.mousePosition.y); } }
 	}
 
 	public struct Touch

@@ -259,7 +259,6 @@ namespace UnityEngine
 		public float xMax { get { return x + width; } }
 		public float yMax { get { return y + height; } }
 		public Vector2 center { get { return new Vector2 (x + width / 2, y + height / 2); } }
-		public Vector2 size { get { return new Vector2 (width, height); } }
 		public bool Contains (Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
 		public bool Contains (Vector3 p) { return Contains ((Vector2)p); }
 	}

@@ -190,8 +190,6 @@ namespace UnityEngine
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public T GetComponent<T> () { return owner.GetComponent<T> (); }
 		public Component GetComponent (Type type) { return owner.GetComponent (type); }
-		public T[] GetComponentsInChildren<T> () { return owner.GetComponentsInChildren<T> (); }
-		public T[] GetComponentsInChildren<T> (bool includeInactive) { return owner.GetComponentsInChildren<T> (includeInactive); }
 		public void SendMessage (string method) { owner.SendMessage (method); }
 		public void SendMessage (string method, object value) { owner.SendMessage (method, value); }
 		public void SendMessage (string method, SendMessageOptions options) { owner.SendMessage (method, options); }

@@ -311,7 +311,6 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public TextAnchor anchor;
 		public TextAlignment alignment;
-		public Font font;
 	}
 
 	public class GUIText : Behaviour
@@ -324,10 +323,7 @@ namespace UnityEngine
 		public Font font;
 	}
 
-	public class AudioClip : Object
-	{
-		public float length { get { return 0f; } }
-	}
+	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour
 	{

@@ -115,10 +115,7 @@ namespace UnityEngine.UI
 		public TextAnchor alignment;
 	}
 
-	public class Image : Graphic
-	{
-		public Sprite sprite;
-	}
+	public class Image : Graphic { }
 
 	public class Selectable : Behaviour
 	{

@@ -36,13 +36,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Texture2D texture {
-			get {
-				Texture2D t = new Texture2D (2, 2);
-				LoadImageIntoTexture (t);
-				return t;
-			}
-		}
 		public void LoadImageIntoTexture (Texture2D tex) { if (bytes != null) tex.LoadImage (bytes); }
 		public void Dispose () { }
 	}

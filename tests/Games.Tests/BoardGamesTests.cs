@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -8,12 +7,6 @@ namespace Games.Tests
 {
 	public class BoardGamesTests
 	{
-		static string At (GameObject g)
-		{
-			Vector3 s = Camera.main.WorldToScreenPoint (g.transform.position);
-			return string.Format (CultureInfo.InvariantCulture, "{0:F0} {1:F0}", s.x, s.y);
-		}
-
 		static int[] Coord (GameObject cell) { return MiniArcadeThree_MainCamera.GetString2dIntCoord (cell.name.Substring (cell.name.LastIndexOf (' ') + 1)); }
 
 		static string Continent (GameObject cell)
@@ -33,10 +26,11 @@ namespace Games.Tests
 
 			p.Run ("click \"BoardReality Button Die\"");
 			Assert.True (pawn.GetBool ("aWalk"));
+			Assert.Matches ("Die/Text\": \"[1-6]\"", p.Look ());
 			p.Run ("wait 1");
 			Assert.False (pawn.GetBool ("aWalk"));
 			Assert.Matches ("Position:\\[(Australia|Asia)\\]", p.Look ());
-			Assert.Contains ("\"0\"", p.Look ());
+			Assert.Contains ("Die/Text\": \"0\"", p.Look ());
 
 			for (int i = 0; i < 60 && Host.ActiveScene == "scene_boardreality"; i++) p.Run ("click \"BoardReality Button Die\"", "wait 1");
 			Assert.Equal ("scene_boardrealityboss", Host.ActiveScene);
@@ -98,9 +92,9 @@ namespace Games.Tests
 			UnityEngine.Random.InitState (5);
 			Play p = new Play ("scene_bandofbandits").Run ("tap 640 650");
 			Assert.Contains ("Step 1/3", p.Look ());
-			p.Run ("tap " + At (GameObject.Find ("BandOfBandits PlayerLocationUI home")));
+			p.Run ("tap " + Play.At (GameObject.Find ("BandOfBandits PlayerLocationUI home").transform.position));
 			Assert.Contains ("Step 2/3", p.Look ());
-			for (int i = 0; i < 5; i++) p.Run ("tap " + At (GameObject.Find ("BandOfBandits PlayerRoleUI attacker")));
+			for (int i = 0; i < 5; i++) p.Run ("tap " + Play.At (GameObject.Find ("BandOfBandits PlayerRoleUI attacker").transform.position));
 			p.Run ("wait 1.2");
 			Assert.Contains ("Step 3/3", p.Look ());
 			return p;
@@ -113,17 +107,17 @@ namespace Games.Tests
 			BandOfBandits_Player mine = Team ("human") [0];
 			Assert.Equal (5, Team ("human").Length);
 			GameObject cell = EmptyCell ();
-			p.Run ("down " + At (mine.gameObject), "up " + At (cell));
+			p.Run ("down " + Play.At (mine.transform.position), "up " + Play.At (cell.transform.position));
 			Assert.Same (cell.transform.parent, mine.transform.parent.parent);
 
-			p.Run ("tap " + At (GameObject.Find ("BandOfBandits PlayerTeamUI button")), "wait 0.1");
+			p.Run ("tap " + Play.At (GameObject.Find ("BandOfBandits PlayerTeamUI button").transform.position), "wait 0.1");
 			Assert.Contains ("Move: [ Drag/Drop to empty space ]", p.Look ());
 			BandOfBandits_Player other = Array.Find (Team ("machine"), x => x.MyRoleType == "attacker");
 			GameObject next = null;
 			foreach (GameObject c in Play.Find<BandOfBandits_Grid> ().GetAdjacentCellList (other.transform.parent.parent.gameObject)) if (!c.GetComponent<BandOfBandits_GridCell> ().IsCellOccupied ()) next = c.transform.Find ("quad").gameObject;
-			p.Run ("down " + At (mine.gameObject), "up " + At (next));
+			p.Run ("down " + Play.At (mine.transform.position), "up " + Play.At (next.transform.position));
 			Assert.Same (next.transform.parent, mine.transform.parent.parent);
-			p.Run ("down " + At (mine.gameObject), "up " + At (other.gameObject));
+			p.Run ("down " + Play.At (mine.transform.position), "up " + Play.At (other.transform.position));
 			Assert.Same (other.gameObject, mine.MyPlayerTarget);
 			p.Run ("wait 2");
 			Assert.True (Power (other) < 10f);
@@ -148,7 +142,7 @@ namespace Games.Tests
 			Assert.Equal (4, grid.GetAdjacentCellList (cell (10, 0)).Count);
 			Assert.Equal (9, grid.GetAdjacentCellList (cell (3, 7)).Count);
 
-			p.Run ("tap " + At (GameObject.Find ("BandOfBandits PlayerTeamUI button")), "wait 0.1");
+			p.Run ("tap " + Play.At (GameObject.Find ("BandOfBandits PlayerTeamUI button").transform.position), "wait 0.1");
 			BandOfBandits_Player one = Team ("human") [0];
 			PropertyInfo power = typeof (BandOfBandits_Player).GetProperty ("MyPowerValue", BindingFlags.NonPublic | BindingFlags.Instance);
 			power.SetValue (one, 9);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -11,12 +10,6 @@ namespace Games.Tests
 	{
 		static Vector3 Screen (GameObject g) { return Camera.main.WorldToScreenPoint (g.transform.position); }
 
-		static string At (GameObject g)
-		{
-			Vector3 s = Screen (g);
-			return (int)Math.Round (s.x) + " " + (int)Math.Round (s.y);
-		}
-
 		static GameObject Dot (int id)
 		{
 			foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh> ()) {
@@ -27,7 +20,7 @@ namespace Games.Tests
 
 		static void Join (Play p, int from, int to)
 		{
-			p.Run ("down " + At (Dot (from)), "drag " + At (Dot (to)), "up " + At (Dot (to)));
+			p.Run ("down " + Play.At (Dot (from).transform.position), "drag " + Play.At (Dot (to).transform.position), "up " + Play.At (Dot (to).transform.position));
 		}
 
 		static Play LineOverDots ()
@@ -62,7 +55,7 @@ namespace Games.Tests
 			Join (p, 0, 1);
 			Join (p, 1, 2);
 			Join (p, 1, 0);
-			p.Run ("down 300 600", "drag " + At (Dot (3)), "up " + At (Dot (3)), "wait 0.1");
+			p.Run ("down 300 600", "drag " + Play.At (Dot (3).transform.position), "up " + Play.At (Dot (3).transform.position), "wait 0.1");
 
 			string look = p.Look ();
 			Assert.Contains ("Score:3/10", look);
@@ -82,7 +75,7 @@ namespace Games.Tests
 			GameObject shot = GameObject.Find ("FreelyConfined Projectile");
 			GameObject target = GameObject.Find ("FreelyConfined Target(Clone)");
 
-			Assert.Equal ("500 450", At (sling));
+			Assert.Equal ("500 450", Play.At (sling.transform.position));
 			Assert.Equal (1000, Screen (target).x, 0);
 			p.Run ("up 500 450", "wait 0.3");
 			Assert.True (Screen (sling).y < 440 && sling.transform.rotation != Quaternion.identity);
@@ -127,11 +120,11 @@ namespace Games.Tests
 			string other = role == "chef" ? "doctor" : "chef";
 
 			Assert.Equal (6, Tiles ("ScratchyAndItchy Background").Count);
-			p.Run ("tap " + At (Tile (other + " head")), "wait 0.1");
+			p.Run ("tap " + Play.At (Tile (other + " head").transform.position), "wait 0.1");
 			Assert.Equal (other + " head", Kind (Tiles ("ScratchyAndItchy Role Head") [0]));
-			p.Run ("tap " + At (Tile (role + " body")), "wait 0.1");
+			p.Run ("tap " + Play.At (Tile (role + " body").transform.position), "wait 0.1");
 			Assert.DoesNotContain ("Game Ended", p.Look ());
-			p.Run ("tap " + At (Tile (role + " head")), "wait 0.1");
+			p.Run ("tap " + Play.At (Tile (role + " head").transform.position), "wait 0.1");
 			Assert.Equal (role + " head", Kind (Tiles ("ScratchyAndItchy Role Head") [0]));
 			Assert.Contains ("Game Ended. Tap Again.", p.Look ());
 			p.Run ("tap 640 600");

@@ -1,5 +1,3 @@
-using System;
-using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -7,27 +5,24 @@ namespace Games.Tests
 {
 	public class JoypadGamesTests
 	{
-		// where a joypad button shows on the screen, as `look` prints it
-		static string At (string button)
-		{
-			Vector3 s = Camera.main.WorldToScreenPoint (GameObject.Find ("Joypad Prefab(Clone)/Joypad Controller/Joypad Button " + button).transform.position);
-			return string.Format (CultureInfo.InvariantCulture, "{0:F0} {1:F0}", s.x, s.y);
-		}
+		// where `look` shows the joypad's buttons
+		const string A = "1144 108", B = "1036 108", Left = "100 108", Right = "316 108";
 
 		[Fact]
 		public void WordNameJumpsAndShootsTheSpinningTargetForTenPointsUntilTheTimeIsUp ()
 		{
+			UnityEngine.Random.InitState (1);
 			Play play = new Play ("scene_wordname").Run ("tap 640 360", "wait 0.2");
 			Transform target = GameObject.Find ("WordName Layer Targets/WordName Target(Clone)").transform;
 			Transform player = GameObject.Find ("WordName Player").transform;
 			float turn = target.eulerAngles.z;
-			Assert.Equal (5f, Math.Abs (target.position.x), 3);
+			Assert.Equal (-5f, target.position.x, 3);
 
-			if (target.position.x < 0) play.Run ("down " + At ("Left"), "up " + At ("Left"));
-			Assert.Equal (target.position.x < 0, player.GetComponent<SpriteRenderer> ().flipX);
-			play.Run ("down " + At ("B"), "up " + At ("B"));
+			play.Run ("down " + Left, "up " + Left);
+			Assert.True (player.GetComponent<SpriteRenderer> ().flipX);
+			play.Run ("down " + B, "up " + B);
 			for (int i = 0; i < 30 && player.position.y < target.position.y - 0.8f; i++) play.Session.Frames (1);
-			play.Run ("down " + At ("A"), "up " + At ("A"));
+			play.Run ("down " + A, "up " + A);
 			Assert.NotEqual (turn, target.eulerAngles.z);
 			for (int i = 0; i < 30 && target != null; i++) play.Session.Frames (1);
 
@@ -54,12 +49,12 @@ namespace Games.Tests
 			Assert.True (a.position.x < b.position.x && a.localScale.x > 0 && b.localScale.x < 0);
 
 			float x = a.position.x;
-			play.Run ("down " + At ("Right"), "wait 0.3", "up " + At ("Right"));
+			play.Run ("down " + Right, "wait 0.3", "up " + Right);
 			Assert.True (a.position.x > x);
 			GameObject back = GameObject.Find ("HanamichiVersusSakuragi Projectile playertype_b");
 			Assert.NotNull (back);
 			// the throw leaves the hand at half the shoot clip, flies and hits the computer
-			play.Run ("down " + At ("A"), "up " + At ("A"), "wait 0.3");
+			play.Run ("down " + A, "up " + A, "wait 0.3");
 			Transform ball = a.Find ("HanamichiVersusSakuragi Projectile playertype_a");
 			Assert.Equal (a.position.x + 0.5f, ball.position.x, 3);
 			play.Run ("wait 0.3");
@@ -72,7 +67,7 @@ namespace Games.Tests
 			Assert.Contains ("Score:0\r", message.text);
 			GameObject again = GameObject.Find ("HanamichiVersusSakuragi Projectile playertype_b");
 			Assert.True (again != back && again.transform.parent == null);
-			play.Run ("down " + At ("A"), "up " + At ("A"), "wait 1");
+			play.Run ("down " + A, "up " + A, "wait 1");
 			Assert.Contains ("Score:10\\n", play.Look ());
 
 			play.Run ("wait 10");
@@ -89,7 +84,7 @@ namespace Games.Tests
 		public void HanamichiHitScoresForTheThrowersSideOnlyOnTheOtherPlayer ()
 		{
 			Play play = new Play ("scene_hanamichiversussakuragi").Run ("tap 640 360");
-			play.Run ("down " + At ("A"), "up " + At ("A"));
+			play.Run ("down " + A, "up " + A);
 			GameObject a = GameObject.Find ("HanamichiVersusSakuragi Player playertype_a");
 			GameObject b = GameObject.Find ("HanamichiVersusSakuragi Player playertype_b");
 			HanamichiVersusSakuragi_Projectile ball = GameObject.Find ("HanamichiVersusSakuragi Projectile playertype_a").GetComponent<HanamichiVersusSakuragi_Projectile> ();
@@ -109,9 +104,9 @@ namespace Games.Tests
 			Play play = new Play ("scene_wordname").Run ("wait 0.1");
 			Joypad_Controller pad = Assert.Single (UnityEngine.Object.FindObjectsOfType<Joypad_Controller> ());
 
-			play.Run ("down " + At ("Left"));
+			play.Run ("down " + Left);
 			Assert.Equal (new object[] { "Left" }, pad.GetButtonsStates ().ToArray ());
-			play.Run ("up " + At ("Left"));
+			play.Run ("up " + Left);
 			Assert.Empty (pad.GetButtonsStates ());
 		}
 	}

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -47,19 +46,8 @@ namespace Games.Tests
 			Assert.Contains ("Score:100+\\n", p.Run ("wait 0.034").Look ());
 		}
 
-		// a news feed of one headline in a folder standing in for the web
-		sealed class Feed : IDisposable
-		{
-			readonly string saved = WWW.root;
-			public Feed () { WWW.root = Directory.CreateTempSubdirectory ().FullName; }
-			public void Set (string headline)
-			{
-				string dir = Path.Combine (WWW.root, "news.google.com", "news", "rss");
-				Directory.CreateDirectory (dir);
-				File.WriteAllText (Path.Combine (dir, "index"), "<rss><channel><item><title>" + headline + "</title></item></channel></rss>");
-			}
-			public void Dispose () { Directory.Delete (WWW.root, true); WWW.root = saved; }
-		}
+		// Hermit's news feed, of one headline
+		static void Headline (Feed feed, string title) { feed.Set ("news.google.com/news/rss/index", "<rss><channel><item><title>" + title + "</title></item></channel></rss>"); }
 
 		static string Info (Play p) { return p.Look ().Split ("\"Hermit Info Message\": ") [1].Split ('\n') [0]; }
 
@@ -78,14 +66,14 @@ namespace Games.Tests
 		public void HermitPowerRisesOnNewsFallsOnRepeatsWithinBounds ()
 		{
 			using (Feed feed = new Feed ()) {
-				feed.Set ("Old news");
+				Headline (feed, "Old news");
 				Play p = new Play ("scene_hermit").Run ("tap 50 50", "tap 640 380");
 				Assert.Contains ("Power:100%", p.Look ());
 				p.Run ("tap 640 380");
 				Assert.Contains ("Power:90%", p.Look ());
 				for (int i = 0; i < 9; i++) p.Run ("tap 640 380");
 				Assert.Contains ("Power:0%", p.Look ());
-				feed.Set ("New news");
+				Headline (feed, "New news");
 				p.Run ("tap 640 380");
 				Assert.Contains ("Power:10%", p.Look ());
 			}
@@ -95,9 +83,9 @@ namespace Games.Tests
 		public void HermitRanksWordsByCountThenFirstSeen ()
 		{
 			using (Feed feed = new Feed ()) {
-				feed.Set ("Sun rises - Daily Sun");
+				Headline (feed, "Sun rises - Daily Sun");
 				Play p = new Play ("scene_hermit").Run ("tap 50 50", "tap 640 380");
-				feed.Set ("Rain, and rain: RAIN - Daily");
+				Headline (feed, "Rain, and rain: RAIN - Daily");
 				p.Run ("tap 640 380");
 				Assert.Equal ("\"Rain, and rain: RAIN - Daily...\\n3.rain 2.sun 2.daily 1.rises 1.and ...\\n\"", Info (p));
 			}

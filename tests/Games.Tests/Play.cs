@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Arcade;
 using Xunit;
@@ -38,5 +39,27 @@ namespace Games.Tests
 		}
 
 		public static T Find<T> () where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T> (); }
+
+		// where a place in the world shows on the screen (dx pixels to the right), as typed after tap, down, drag or up
+		public static string At (UnityEngine.Vector3 world, float dx = 0f)
+		{
+			UnityEngine.Vector3 s = UnityEngine.Camera.main.WorldToScreenPoint (world);
+			return string.Format (CultureInfo.InvariantCulture, "{0:F0} {1:F0}", s.x + dx, s.y);
+		}
+	}
+
+	// a folder of the test's own that stands in for the web while it is in use: a URL with no file set gives an error
+	public sealed class Feed : IDisposable
+	{
+		readonly string saved = UnityEngine.WWW.root;
+		public Feed () { UnityEngine.WWW.root = Directory.CreateTempSubdirectory ().FullName; }
+		// what http://HOST/PATH reads, given as HOST/PATH
+		public void Set (string url, string text)
+		{
+			string file = Path.Combine (UnityEngine.WWW.root, url);
+			Directory.CreateDirectory (Path.GetDirectoryName (file));
+			File.WriteAllText (file, text);
+		}
+		public void Dispose () { Directory.Delete (UnityEngine.WWW.root, true); UnityEngine.WWW.root = saved; }
 	}
 }

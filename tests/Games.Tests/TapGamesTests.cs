@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -7,29 +5,10 @@ namespace Games.Tests
 {
 	public class TapGamesTests
 	{
-		// a typed pointer command at an object's place on the screen
-		static string At (string command, Vector3 world, float dx = 0f, float dy = 0f)
-		{
-			Vector3 s = Camera.main.WorldToScreenPoint (world);
-			return string.Format (System.Globalization.CultureInfo.InvariantCulture, "{0} {1:F0} {2:F0}", command, s.x + dx, s.y + dy);
-		}
-
 		static string Message (Play play)
 		{
 			foreach (string line in play.Look ().Split ('\n')) if (line.Contains ("Game Message")) return line;
 			return "";
-		}
-
-		// runs a game with WWW reading its feeds from a folder of the test's own (null: no feed at all)
-		static void WithFeed (string host, string path, string text, Action run)
-		{
-			string root = Path.Combine (Path.GetTempPath (), Path.GetRandomFileName ()), saved = WWW.root;
-			if (text != null) {
-				Directory.CreateDirectory (Path.Combine (root, host));
-				File.WriteAllText (Path.Combine (root, host, path), text);
-			}
-			WWW.root = root;
-			try { run (); } finally { WWW.root = saved; }
 		}
 
 		[Fact]
@@ -41,7 +20,7 @@ namespace Games.Tests
 			GameObject ball = GameObject.Find ("TripodSpinning Ball red");
 			float angle = baseObj.transform.eulerAngles.z;
 
-			play.Run (At ("tap", red.transform.position));
+			play.Run ("tap " + Play.At (red.transform.position));
 
 			Assert.NotEqual (angle, baseObj.transform.eulerAngles.z);
 			Assert.Contains ("Score:10\\n", Message (play));
@@ -85,7 +64,7 @@ namespace Games.Tests
 			Transform west = GameObject.Find ("CoverMe Cover west").transform;
 			float width = west.localScale.x;
 
-			play.Run (At ("tap", target.transform.position));
+			play.Run ("tap " + Play.At (target.transform.position));
 
 			Assert.True (target == null);
 			Assert.NotNull (GameObject.Find ("CoverMe Target(Clone)"));
@@ -107,7 +86,7 @@ namespace Games.Tests
 				GameObject target = GameObject.Find ("SabreLight Target(Clone)");
 				Vector3 p = target.transform.position;
 				float d = target.transform.Find ("Id").GetComponent<TextMesh> ().text == "1" ? -1f : 1f;
-				play.Run (At ("down", p, d * 300f), At ("drag", p, d * 200f), At ("drag", p, d * 100f), At ("drag", p), At ("up", p));
+				play.Run ("down " + Play.At (p, d * 300f), "drag " + Play.At (p, d * 200f), "drag " + Play.At (p, d * 100f), "drag " + Play.At (p), "up " + Play.At (p));
 				scores [i] = Message (play);
 				Assert.True (target.transform.position.y < p.y);
 				play.Run ("wait 1");
@@ -134,7 +113,7 @@ namespace Games.Tests
 			play.Run ("wait 0.1");
 			Assert.True (target.transform.localScale.x < scale);
 
-			play.Run (At ("tap", target.transform.position));
+			play.Run ("tap " + Play.At (target.transform.position));
 
 			Assert.True (target == null);
 			Assert.Contains (id == "0" ? "Score:30\\n" : "Score:50\\n", Message (play));
@@ -147,29 +126,30 @@ namespace Games.Tests
 		[Fact]
 		public void ShootShootPlaysWithColouredTargetsWithoutAFeed ()
 		{
-			WithFeed ("targets.example", "list", null, () => {
+			using (new Feed ()) {
 				Play play = new Play ("scene_shootshoot").Run ("tap 640 360", "wait 0.1");
 				GameObject target = GameObject.Find ("ShootShoot Target(Clone)");
 				Assert.Equal (100, target.GetComponent<SpriteRenderer> ().sprite.texture.width);
-				play.Run (At ("tap", target.transform.position));
+				play.Run ("tap " + Play.At (target.transform.position));
 				Assert.Contains ("Score:10\\n", Message (play));
-			});
+			}
 		}
 
 		[Fact]
 		public void NewsHuntFillsTheWordFromTappedLettersAndShowsTheHeadline ()
 		{
 			UnityEngine.Random.InitState (3);
-			WithFeed ("newsfeed.example", "news", "{\"responseData\":{\"feed\":{\"entries\":[{\"title\":\"Go\"}]}}}", () => {
+			using (Feed feed = new Feed ()) {
+				feed.Set ("newsfeed.example/news", "{\"responseData\":{\"feed\":{\"entries\":[{\"title\":\"Go\"}]}}}");
 				Play play = new Play ("scene_newshunt").Run ("wait 0.1");
 				Assert.Contains ("Attempts:--\\nTap Background", Message (play));
 				play.Run ("tap 640 360");
 				for (int i = 0; i < 12 && !Message (play).Contains ("Ended"); i++) {
 					GameObject target = GameObject.Find ("NewsHunt Target(Clone)");
-					play.Run (At ("tap", target.transform.position), "wait 1");
+					play.Run ("tap " + Play.At (target.transform.position), "wait 1");
 				}
 				Assert.Contains ("Attempts:Go\\nGame Ended. Tap Again.\\nGo...", Message (play));
-			});
+			}
 		}
 
 		[Fact]
@@ -177,7 +157,8 @@ namespace Games.Tests
 		{
 			// no empty piece between ", " is ever the word
 			UnityEngine.Random.InitState (1);
-			WithFeed ("newsfeed.example", "news", "{\"responseData\":{\"feed\":{\"entries\":[{\"title\":\"Boo, Boo\"}]}}}", () => {
+			using (Feed feed = new Feed ()) {
+				feed.Set ("newsfeed.example/news", "{\"responseData\":{\"feed\":{\"entries\":[{\"title\":\"Boo, Boo\"}]}}}");
 				Play play = new Play ("scene_newshunt").Run ("wait 0.1", "tap 640 360");
 				NewsHunt_MainCamera game = Play.Find<NewsHunt_MainCamera> ();
 				string[] seen = new string[4];
@@ -192,16 +173,16 @@ namespace Games.Tests
 				Assert.Contains ("Attempts:-o-\\n", seen [1]);
 				Assert.Contains ("Attempts:-oo\\n", seen [2]);
 				Assert.Contains ("Attempts:Boo\\nGame Ended. Tap Again.\\nBoo, Boo...", seen [3]);
-			});
+			}
 		}
 
 		[Fact]
 		public void NewsHuntEndsAtOnceWithoutAFeed ()
 		{
-			WithFeed ("newsfeed.example", "news", null, () => {
+			using (new Feed ()) {
 				Play play = new Play ("scene_newshunt").Run ("wait 0.1", "tap 640 360");
 				Assert.Contains ("Attempts:\\nGame Ended. Tap Again.", Message (play));
-			});
+			}
 		}
 	}
 }
