@@ -61,6 +61,7 @@ namespace Arcade
 				t.Fire (type, new PointerEventData { position = p });
 				if (down) pressed.Add (t);
 			}
+			if (up) pressed.Clear ();
 			Host.Frame ();
 		}
 
@@ -88,7 +89,7 @@ namespace Arcade
 					break;
 				case "down": Pointer (Point (w), true, true, false); break;
 				case "drag": Pointer (Point (w), false, true, false); break;
-				case "up": Pointer (Point (w), false, false, true); pressed.Clear (); break;
+				case "up": Pointer (Point (w), false, false, true); break;
 				case "click": Find (w [1]).GetComponent<Button> ().onClick.Invoke (); break;
 				case "choose": Find (w [1]).GetComponent<Dropdown> ().value = int.Parse (w [2]); break;
 				case "press": Trigger (w [1], EventTriggerType.PointerDown); break;

@@ -77,6 +77,7 @@ public class BoardRealityBoss_MainCamera : GameTemplate_MainCamera {
         if (Input.GetButtonDown("Fire1") && Event.current.type.Equals(EventType.MouseDown)) {
             if (MyGameState.Trim().Equals(GAMESTATE_READY)) {
                 MyGameState = GAMESTATE_PLAYING;
+                return;
             }
             if (MyGameState.Trim().Equals(GAMESTATE_PLAYING)) {
                 MyGameState = GAMESTATE_ENDED;

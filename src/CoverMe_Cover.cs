@@ -126,6 +126,11 @@ public class CoverMe_Cover : CoverMe_MainCamera {
         }	
     }
 									   								   
+    private void OnDestroy() {
+        Destroy(gameObject.GetComponent<SpriteRenderer>().sprite.texture);
+        Destroy(gameObject.GetComponent<SpriteRenderer>().sprite);
+    }
+
 	private void OnTriggerEnter2D (Collider2D aCollider2D) {
         if (aCollider2D.gameObject.name.StartsWith(string.Empty + string.Format("{0} {1} ", string.Empty + GetModuleName(), "Cover"))) {
             MyFlagExpand = false;

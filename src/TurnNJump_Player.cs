@@ -148,7 +148,7 @@ public class TurnNJump_Player : TurnNJump_MainCamera
 		{
 			this.gameObject.transform.SetParent(MyStage.transform);
 			this.gameObject.GetComponent<Rigidbody2D>().isKinematic = false;
-			float thrust = Time.deltaTime * 350f;
+			float thrust = Time.fixedDeltaTime * 350f;
 			this.gameObject.GetComponent<Rigidbody2D>().AddForce(this.gameObject.transform.right * thrust,ForceMode2D.Impulse);
 			this.gameObject.GetComponent<Rigidbody2D>().AddForce(this.gameObject.transform.up * thrust,ForceMode2D.Impulse);
 			

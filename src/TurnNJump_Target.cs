@@ -103,7 +103,7 @@ public class TurnNJump_Target : TurnNJump_MainCamera
 		}
 		if(MyMainCamera.GetComponent<TurnNJump_MainCamera>().GetGameState().Equals(GAMESTATE_PLAYING))
 		{
-			this.gameObject.transform.RotateAround(this.gameObject.transform.position, this.gameObject.transform.forward, -10f);
+			this.gameObject.transform.RotateAround(this.gameObject.transform.position, this.gameObject.transform.forward, -300f * Time.deltaTime);
 			if(IsOutOfBound())
 			{
 				Destroy(this.gameObject,0);

@@ -64,7 +64,7 @@ public class GameTemplate_MainCamera : GameMenu_MainCamera {
 		GameObject aTemp;
 		GameObject aUI = MyUI;
 
-		if (aUI.transform.Find (string.Format (@"{0}/{1}", "Canvas", "Button")).gameObject == null) {
+		if (aUI.transform.Find (string.Format (@"{0}/{1}", "Canvas", "Button")) == null) {
 			return;
 		}
 

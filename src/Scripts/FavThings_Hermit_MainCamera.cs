@@ -309,7 +309,15 @@ public class Hermit_MainCamera : GameTemplate_MainCamera
             string iWWWText = iWWW.text;
 
 
-            iWWWText = getXmlItem(iWWWText);
+            try
+            {
+                iWWWText = getXmlItem(iWWWText);
+            }
+            catch (XmlException)
+            {
+                MyPlayer.GetComponent<Hermit_Player>().MyWalk = false;
+                yield break;
+            }
 
 
             if (MySources[string.Empty + iWWWText] == null)

@@ -221,6 +221,12 @@ namespace UnityEngine
 		public static float Clamp01 (float v) { return Clamp (v, 0f, 1f); }
 		public static int FloorToInt (float f) { return (int)Math.Floor (f); }
 		public static int CeilToInt (float f) { return (int)Math.Ceiling (f); }
+		public static float DeltaAngle (float current, float target)
+		{
+			float d = (target - current) % 360f;
+			if (d < 0) d += 360f;
+			return d > 180f ? d - 360f : d;
+		}
 		public static int RoundToInt (float f) { return (int)Math.Round (f, MidpointRounding.ToEven); }
 		public static bool Approximately (float a, float b)
 		{

@@ -18,7 +18,7 @@ namespace Games.Tests
 		[Fact]
 		public void BoardRealityPawnWalksTheRingOnTheDieAndLandingOnTheTargetOpensItsContinent ()
 		{
-			UnityEngine.Random.InitState (3);
+			UnityEngine.Random.InitState (1);
 			Play p = new Play ("scene_boardreality").Run ("tap 640 360", "wait 0.2");
 			string continent = Continent (GameObject.Find ("BoardReality Target(Clone)").transform.parent.gameObject);
 			Animator pawn = GameObject.Find ("BoardReality Player(Clone)").GetComponent<Animator> ();
@@ -26,9 +26,11 @@ namespace Games.Tests
 
 			p.Run ("click \"BoardReality Button Die\"");
 			Assert.True (pawn.GetBool ("aWalk"));
-			Assert.Matches ("Die/Text\": \"[1-6]\"", p.Look ());
+			string die = GameObject.Find ("BoardReality Button Die/Text").GetComponent<UnityEngine.UI.Text> ().text;
+			Assert.Matches ("^[1-6]$", die);
 			p.Run ("wait 1");
 			Assert.False (pawn.GetBool ("aWalk"));
+			Assert.Equal (int.Parse (die), Play.Find<BoardReality_Grid> ().MyGoToIndex);
 			Assert.Matches ("Position:\\[(Australia|Asia)\\]", p.Look ());
 			Assert.Contains ("Die/Text\": \"0\"", p.Look ());
 
@@ -53,7 +55,7 @@ namespace Games.Tests
 			Assert.DoesNotContain ("camera rotation: (90, 0, 0)", p.Look ());
 			p.Run ("tilt 0 0 0");
 			Assert.Contains ("camera rotation: (90, 0, 0)", p.Look ());
-			p.Run ("tap 640 360");
+			p.Run ("tap 640 360", "tap 640 360");
 			Assert.Equal ("scene_boardreality", Host.ActiveScene);
 		}
 

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -66,8 +68,11 @@ namespace Games.Tests
 		public void HermitPowerRisesOnNewsFallsOnRepeatsWithinBounds ()
 		{
 			using (Feed feed = new Feed ()) {
-				Headline (feed, "Old news");
+				// offline, a tap fetches nothing, and the next tap fetches again
 				Play p = new Play ("scene_hermit").Run ("tap 50 50", "tap 640 380");
+				Assert.DoesNotContain ("Info Message", p.Look ());
+				Headline (feed, "Old news");
+				p.Run ("tap 640 380");
 				Assert.Contains ("Power:100%", p.Look ());
 				p.Run ("tap 640 380");
 				Assert.Contains ("Power:90%", p.Look ());
@@ -105,12 +110,17 @@ namespace Games.Tests
 		[Fact]
 		public void MachineMouseMazeWalksToTheCheeseAndStartsOver ()
 		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
 			try {
+				// where a decimal point is written as a comma
+				CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone ();
+				comma.NumberFormat.NumberDecimalSeparator = ",";
+				CultureInfo.CurrentCulture = comma;
 				Play p = Maze (3);
 				string look = p.Look ();
 				for (int s = 0; s < 300 && !look.Contains ("Cheese !"); s += 5) look = p.Run ("wait 5").Look ();
 				Assert.Contains ("Cheese !", look);
-				Assert.Matches ("Distance from Scent:[0-9.]+\\\\n#[0-9]+ Hue:4608\\\\n", look);
+				Assert.Matches ("Distance from Scent:[0-9,]+\\\\n#[0-9]+ Hue:4608\\\\n", look);
 				GameObject mouse = GameObject.Find ("MachineMouseMaze Player");
 				Assert.True (Vector3.Distance (mouse.transform.localPosition, GameObject.Find ("target").transform.localPosition) < 0.2f);
 
@@ -118,7 +128,18 @@ namespace Games.Tests
 				Assert.DoesNotContain ("Cheese !", p.Look ());
 				Assert.Equal (new Vector3 (-0.35f, 1f, -0.35f), mouse.transform.localPosition);
 			} finally {
+				CultureInfo.CurrentCulture = culture;
 				FullScreen ();
+			}
+		}
+
+		[Fact]
+		public void MachineMouseMazeSnapsAHeadingJustBelowAFullTurnToZero ()
+		{
+			foreach (Type t in new[] { typeof (MachineMouseMaze_Player), typeof (MachineMouseMaze_Player1) }) {
+				Component player = new GameObject ().AddComponent (t);
+				object heading = t.GetMethod ("GetFixAngle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke (player, new object[] { new Vector3 (0f, 359.6f, 0f) });
+				Assert.Equal (0f, ((Vector3)heading).y);
 			}
 		}
 

@@ -148,6 +148,13 @@ namespace Games.Tests
 			Assert.Null (At (p.Look (), "RatByTwo celldepart \\w+/Quad"));
 			main.SetGridDirectionSensor (true);
 			Assert.Equal (4, Regex.Matches (p.Look (), "object \"RatByTwo celldepart \\w+/Quad\"").Count);
+
+			// a rat that comes anew stands on the middle tile of the shifted board
+			UnityEngine.Object.Destroy (GameObject.Find ("RatByTwo Player(Clone)"));
+			p.Run ("wait 0.1");
+			Transform rat = GameObject.Find ("RatByTwo Player(Clone)").transform;
+			Assert.Equal (Cell (grid, 2, 2).position.x, rat.position.x, 3);
+			Assert.Equal (Cell (grid, 2, 2).position.z, rat.position.z, 3);
 		}
 	}
 }

@@ -19,10 +19,15 @@ namespace Games.Tests
 			GameObject baseObj = GameObject.Find ("TripodSpinning Base"), red = GameObject.Find ("TripodSpinning Target red");
 			GameObject ball = GameObject.Find ("TripodSpinning Ball red");
 			float angle = baseObj.transform.eulerAngles.z;
+			play.Run ("wait 0.1");
+			float turn = Mathf.DeltaAngle (angle, baseObj.transform.eulerAngles.z);
 
 			play.Run ("tap " + Play.At (red.transform.position));
 
-			Assert.NotEqual (angle, baseObj.transform.eulerAngles.z);
+			// the tap turns the base the other way
+			angle = baseObj.transform.eulerAngles.z;
+			play.Run ("wait 0.1");
+			Assert.True (turn * Mathf.DeltaAngle (angle, baseObj.transform.eulerAngles.z) < 0f);
 			Assert.Contains ("Score:10\\n", Message (play));
 			Assert.Equal (Vector3.one * 2f, red.transform.localScale);
 			play.Run ("wait 3");
@@ -96,6 +101,15 @@ namespace Games.Tests
 			Assert.Contains ("Score:10\\n", scores [0]);
 			Assert.Contains ("Score:20\\n", scores [1]);
 			Assert.Contains ("Score:40\\n", scores [2]);
+
+			// a long slash keeps its trail while it moves, on one material at a time
+			LineRenderer trail = GameObject.Find ("SabreLight Trail").GetComponent<LineRenderer> ();
+			play.Run ("down 100 200", "drag 110 200");
+			Material first = trail.material;
+			for (int x = 120; x < 500; x += 10) play.Run ("drag " + x + " 200");
+			Assert.Equal (2, trail.positionCount);
+			Assert.True (first == null);
+			play.Run ("up 500 200");
 			play.Run ("wait 7");
 			Assert.Contains ("Game Ended. Tap Again.", Message (play));
 			play.Run ("tap 640 360");
@@ -143,9 +157,14 @@ namespace Games.Tests
 				feed.Set ("newsfeed.example/news", "{\"responseData\":{\"feed\":{\"entries\":[{\"title\":\"Go\"}]}}}");
 				Play play = new Play ("scene_newshunt").Run ("wait 0.1");
 				Assert.Contains ("Attempts:--\\nTap Background", Message (play));
+				// a landscape background: the letters fall inside it
+				SpriteRenderer background = GameObject.Find ("NewsHunt Background").GetComponent<SpriteRenderer> ();
+				background.sprite = Sprite.Create (new Texture2D (300, 100), new Rect (0, 0, 300, 100), Vector2.one * 0.5f);
 				play.Run ("tap 640 360");
 				for (int i = 0; i < 12 && !Message (play).Contains ("Ended"); i++) {
 					GameObject target = GameObject.Find ("NewsHunt Target(Clone)");
+					Assert.InRange (target.transform.position.x, background.bounds.size.x * -0.4f, background.bounds.size.x * 0.4f);
+					Assert.InRange (target.transform.position.y, background.bounds.size.y * -0.4f, background.bounds.size.y * 0.4f);
 					play.Run ("tap " + Play.At (target.transform.position), "wait 1");
 				}
 				Assert.Contains ("Attempts:Go\\nGame Ended. Tap Again.\\nGo...", Message (play));
@@ -177,11 +196,13 @@ namespace Games.Tests
 		}
 
 		[Fact]
-		public void NewsHuntEndsAtOnceWithoutAFeed ()
+		public void NewsHuntPlaysOutItsTimeWithoutAFeed ()
 		{
 			using (new Feed ()) {
 				Play play = new Play ("scene_newshunt").Run ("wait 0.1", "tap 640 360");
-				Assert.Contains ("Attempts:\\nGame Ended. Tap Again.", Message (play));
+				Assert.DoesNotContain ("Game Ended", Message (play));
+				play.Run ("wait 10");
+				Assert.Contains ("Attempts:\\nGame Ended. Tap Again.\\n\"", Message (play));
 			}
 		}
 	}

@@ -347,8 +347,8 @@ public class ShootShoot_MainCamera : GameTemplate_MainCamera
 
         if (aWWW.bytesDownloaded > 0) {
             aWWW.LoadImageIntoTexture (aTexture2D);
-            MyImagesLoaded++;
         }
+        MyImagesLoaded++;
 
         aWWW.Dispose ();
         yield return null;

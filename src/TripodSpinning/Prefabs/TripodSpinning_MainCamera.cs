@@ -203,7 +203,6 @@ public class TripodSpinning_MainCamera : GameTemplate_MainCamera{
         if (MyBase != null) {
             GameObject aGameObject = MyBase;
             if (MyGameState.Trim().Equals (GAMESTATE_PLAYING) == true) {
-                MyDirection = -1;
                 float aDegree = MyDirection * 100f * Time.deltaTime;
                 aGameObject.transform.RotateAround (aGameObject.transform.position, aGameObject.transform.forward, aDegree);
                 aGameObject.transform.position = Vector3.zero;

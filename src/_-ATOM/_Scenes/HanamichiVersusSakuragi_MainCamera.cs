@@ -207,9 +207,12 @@ public class HanamichiVersusSakuragi_MainCamera:GameTemplate_MainCamera{
                 Vector2 aVect=Vector2.one*0.5f;
                 GameObject aGameObject = MyBackground;
                 Texture2D aTexture2D = Resources.Load("sakuragihanamichi_splash", typeof(Texture)) as Texture2D;
-                Rect aRect = new Rect(0f, 0f, aTexture2D.width, aTexture2D.height);
-                aGameObject.GetComponent<SpriteRenderer>().sprite = Sprite.Create(aTexture2D, aRect, aVect);
-                SetSpriteScreenFit(aGameObject);
+                if (aGameObject.GetComponent<SpriteRenderer>().sprite == null || aGameObject.GetComponent<SpriteRenderer>().sprite.texture.name != aTexture2D.name)
+                {
+                    Rect aRect = new Rect(0f, 0f, aTexture2D.width, aTexture2D.height);
+                    aGameObject.GetComponent<SpriteRenderer>().sprite = Sprite.Create(aTexture2D, aRect, aVect);
+                    SetSpriteScreenFit(aGameObject);
+                }//End if
             }//End if
         }//End if
     }//End void

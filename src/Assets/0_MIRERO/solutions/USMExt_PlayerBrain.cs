@@ -102,6 +102,7 @@ public class MachineMouseMaze_PlayerBrain1 : MonoBehaviour {
 
 								    yield return null;
 								    aCallback(tex);
+								    Destroy(tex);
 
 				}
 
@@ -264,7 +265,7 @@ public class MachineMouseMaze_PlayerBrain1 : MonoBehaviour {
 								int retVal;
 									int magnitude = 100;
 								retVal = aInt;
-								retVal = Mathf.RoundToInt( (float) (retVal / magnitude) ) * magnitude;						
+								retVal = Mathf.RoundToInt( (float) retVal / magnitude ) * magnitude;						
 								return retVal;
 				}
 

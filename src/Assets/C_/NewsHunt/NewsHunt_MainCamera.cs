@@ -19,6 +19,7 @@ public class NewsHunt_MainCamera : GameTemplate_MainCamera {
 
     public int MyCharacterIndex {get;set;}
     public int MyTokenIndex {get;set;}
+    protected Coroutine MyTimerCoroutine {get;set;}
 
     public string[] MyTokenSeparators = new string[] {" ", ",", ".", "-"};
 
@@ -47,7 +48,7 @@ public class NewsHunt_MainCamera : GameTemplate_MainCamera {
 
         StopAllCoroutines();
         StartCoroutine(SetTapStart());
-        StartCoroutine(SetTimerStart());
+        MyTimerCoroutine = StartCoroutine(SetTimerStart());
         StartCoroutine(SetWebStart());
     }
 
@@ -163,7 +164,7 @@ public class NewsHunt_MainCamera : GameTemplate_MainCamera {
         base.SetUpdate();
         if(MyGameState.Trim().Equals(GAMESTATE_PLAYING)) {
             if(GetIsCompleted()) {
-                StopCoroutine(SetTimerStart());
+                StopCoroutine(MyTimerCoroutine);
                 MyGameState = GAMESTATE_ENDED;
             }
 
@@ -203,7 +204,7 @@ public class NewsHunt_MainCamera : GameTemplate_MainCamera {
             return aResult;
         }
 
-        if(GetToken().Equals(new string(MyAttempts))) {
+        if(GetToken().Length > 0 && GetToken().Equals(new string(MyAttempts))) {
             aResult = true;
         }
 

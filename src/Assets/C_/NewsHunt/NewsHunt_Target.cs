@@ -77,9 +77,9 @@ public class NewsHunt_Target : NewsHunt_MainCamera {
             //Transform
             var aVector = new Vector3();
             aVector = aGameObjectSet.transform.position;
-            float w = MyBackground.GetComponent<SpriteRenderer>().bounds.size.y * 0.4f;
+            float w = MyBackground.GetComponent<SpriteRenderer>().bounds.size.x * 0.4f;
             aVector.x = Random.Range(-1.0f * w, 1.0f * w);
-            w = MyBackground.GetComponent<SpriteRenderer>().bounds.size.x * 0.4f;
+            w = MyBackground.GetComponent<SpriteRenderer>().bounds.size.y * 0.4f;
             aVector.y = Random.Range(-1.0f * w, 1.0f * w);
             aGameObjectSet.transform.position = aVector;
 

@@ -37,6 +37,7 @@ public class MachineMouseMaze_Player : MachineMouseMaze_MainCamera {
     MyActions = SimpleJSON.JSON.Parse("{}") as SimpleJSON.JSONClass;
     MyWalk = false;
     
+    Destroy(MyBrain);
     MyBrain = new GameObject();
     MyBrain.AddComponent<MachineMouseMaze_PlayerBrain>();
     MyBrain.transform.parent = this.gameObject.transform;
@@ -256,10 +257,10 @@ public class MachineMouseMaze_Player : MachineMouseMaze_MainCamera {
           string.Concat(
             "{",
             "x:",
-            v3Temp.x,
+            v3Temp.x.ToString(System.Globalization.CultureInfo.InvariantCulture),
             ",",
             "z:",
-            v3Temp.z,
+            v3Temp.z.ToString(System.Globalization.CultureInfo.InvariantCulture),
             "}"
             )
             ) as SimpleJSON.JSONClass;
@@ -326,12 +327,12 @@ public class MachineMouseMaze_Player : MachineMouseMaze_MainCamera {
         for (int iCount = 0; iCount < fAngleCurrent.Length; iCount++) {
             if (iIndex == -1) {
                 iIndex = iCount;
-                fTemp = Mathf.Abs(v3.y - fAngleCurrent[iCount]);
+                fTemp = Mathf.Abs(Mathf.DeltaAngle(v3.y, fAngleCurrent[iCount]));
                 continue;
             }
-            if (Mathf.Abs(v3.y - fAngleCurrent[iCount]) < fTemp) {
+            if (Mathf.Abs(Mathf.DeltaAngle(v3.y, fAngleCurrent[iCount])) < fTemp) {
                 iIndex = iCount;
-                fTemp = Mathf.Abs(v3.y - fAngleCurrent[iCount]);
+                fTemp = Mathf.Abs(Mathf.DeltaAngle(v3.y, fAngleCurrent[iCount]));
                 continue;
             }
         }

@@ -49,6 +49,7 @@ public class MachineMouseMaze_Player1 : MachineMouseMaze_MainCamera
         MyActions = JSON.Parse("{}") as JSONClass;
         MyWalk = false;
 
+        Destroy(MyBrain);
         MyBrain = new GameObject();
         MyBrain.AddComponent<MachineMouseMaze_PlayerBrain1>();
         MyBrain.transform.parent = gameObject.transform;
@@ -258,8 +259,8 @@ public class MachineMouseMaze_Player1 : MachineMouseMaze_MainCamera
         aVector3.z += aZ;
 
         MyActions[ACTION_FORGE] = JSON.Parse("{" + 
-                                             "x:" + aVector3.x + 
-                                             ",z:" + aVector3.z + 
+                                             "x:" + aVector3.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + 
+                                             ",z:" + aVector3.z.ToString(System.Globalization.CultureInfo.InvariantCulture) + 
                                              "}") as JSONClass;
     }
 
@@ -318,10 +319,10 @@ public class MachineMouseMaze_Player1 : MachineMouseMaze_MainCamera
         for(int i = 0; i < aArray.Length; i++) {
             if(xIndex == -1) {
                 xIndex = i;
-                xValue = Mathf.Abs(fVector3.y - aArray[i]);
-            } else if(Mathf.Abs(fVector3.y - aArray[i]) < xValue) {
+                xValue = Mathf.Abs(Mathf.DeltaAngle(fVector3.y, aArray[i]));
+            } else if(Mathf.Abs(Mathf.DeltaAngle(fVector3.y, aArray[i])) < xValue) {
                 xIndex = i;
-                xValue = Mathf.Abs(fVector3.y - aArray[i]);
+                xValue = Mathf.Abs(Mathf.DeltaAngle(fVector3.y, aArray[i]));
             }
         }
         if(xIndex >= 0) {

@@ -81,6 +81,7 @@ public class MachineMouseMaze_PlayerBrain : MonoBehaviour
 
         // Send final image back to the delegate; allows easy multiple functionality
         aCallback.Invoke(tex);
+        Destroy(tex);
     }
 
     public void SetSnapshot()

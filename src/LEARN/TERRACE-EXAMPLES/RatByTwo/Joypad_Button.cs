@@ -64,10 +64,12 @@ public class Joypad_Button : MonoBehaviour
             aEntry = new EventTrigger.Entry();
             aEntry.eventID = EventTriggerType.PointerEnter;
             aEntry.callback.AddListener((arg0) => { SendMessage("OnPointerEnterDelegate", arg0 as PointerEventData); });
+            aCanvas.GetComponent<EventTrigger>().triggers.Add(aEntry);
 
             aEntry = new EventTrigger.Entry();
             aEntry.eventID = EventTriggerType.PointerExit;
             aEntry.callback.AddListener((arg0) => { SendMessage("OnPointerExitDelegate", arg0 as PointerEventData); });
+            aCanvas.GetComponent<EventTrigger>().triggers.Add(aEntry);
         }
     }
 

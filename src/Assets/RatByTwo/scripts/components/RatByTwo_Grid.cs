@@ -206,7 +206,7 @@ public class RatByTwo_Grid : RatByTwo_MainCamera
             as GameObject;
         aGo.transform.SetParent(this.gameObject.transform);
         aVec = this.MyCells[GetGridSideMid(), GetGridSideMid()].transform.position;
-        aGo.transform.localPosition = aVec;
+        aGo.transform.position = aVec;
         aGo.transform.SetParent(aStage.transform);
         if (aGo.GetComponent<RatByTwo_Player>() == null)
         {
@@ -334,7 +334,7 @@ public class RatByTwo_Grid : RatByTwo_MainCamera
         GameObject aGo = GameObject.Find(GetModuleName() + " Grid(Clone)");
         if (aGo == null)
         {
-            yield return null;
+            yield break;
         }
         aGo = this.gameObject;
         Vector3 v3 = aGo.transform.position;

@@ -50,7 +50,7 @@ public class RatByBoss_Projectile : RatBy_Collectible {
             Vector3 i_aim = MyAim;
             i_aim += this.gameObject.transform.forward*10;
             i_aim += this.gameObject.transform.up*10;
-            float i_step = Time.deltaTime*100f;
+            float i_step = Time.fixedDeltaTime*100f;
             this.gameObject.GetComponent<Rigidbody>().AddForceAtPosition(i_aim*i_step, this.gameObject.transform.position, ForceMode.Impulse);
             this.gameObject.GetComponent<Rigidbody>().AddTorque(i_aim);
         }

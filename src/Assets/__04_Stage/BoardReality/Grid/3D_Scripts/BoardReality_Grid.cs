@@ -240,9 +240,6 @@ public class BoardReality_Grid : BoardReality_MainCamera {
 					MyMainCamera.GetComponent<BoardReality_MainCamera>().MyDieNum--;
 					MyGoToIndex = (MyGoToIndex + 1) % MyCells.Length;
 				}
-				if (MyMainCamera.GetComponent<BoardReality_MainCamera>().MyDieNum == 1) {
-					MyMainCamera.GetComponent<BoardReality_MainCamera>().MyDieNum--;
-				}
 			}
 			MyGoTo = MyCells [MyGoToIndex];
 		}

@@ -81,6 +81,7 @@ public class SabreLight_Trail : SabreLight_MainCamera
                     float aWidth = 0.1f;
                     string aShader = "Custom/Particles Additive Shader";
 
+                    Destroy(aLineRenderer.material);
                     aLineRenderer.material = new Material(Shader.Find(aShader));
                     aLineRenderer.SetColors(aColourA, aColourB);
                     aLineRenderer.SetWidth(aWidth, aWidth);
@@ -101,8 +102,8 @@ public class SabreLight_Trail : SabreLight_MainCamera
                     Vector2[] aColliderPath = new Vector2[(aPositionPoints.Length*2)];
                     for(int j = 0; j < aPositionPoints.Length; j += 1)
                     {
-                        aColliderPath[j*2] = new Vector2(aPositionPoints[j].x, aPositionPoints[j].y-(0.1f));
-                        aColliderPath[(j*2)+1] = new Vector2(aPositionPoints[j].x, aPositionPoints[j].y+(0.1f));
+                        aColliderPath[j*3] = new Vector2(aPositionPoints[j].x, aPositionPoints[j].y-(0.1f));
+                        aColliderPath[j+1] = new Vector2(aPositionPoints[j].x, aPositionPoints[j].y+(0.1f));
                     }
 
                     if(gameObject.GetComponent<PolygonCollider2D>() == null)
@@ -111,9 +112,10 @@ public class SabreLight_Trail : SabreLight_MainCamera
                     }
                     gameObject.GetComponent<PolygonCollider2D>().isTrigger = true;
                     gameObject.GetComponent<PolygonCollider2D>().SetPath(0, aColliderPath);
-                }
 
-                StartCoroutine(SetCleanStart(1f));
+                    StopAllCoroutines();
+                    StartCoroutine(SetCleanStart(1f));
+                }
             }
             else
             {

@@ -418,7 +418,7 @@ public class ScratchyAndItchy_MainCamera : GameTemplate_MainCamera
         {
             GameObject aGo = aGoList[j] as GameObject;
             Vector3 aPos = MyBackground.transform.position;
-            aPos.x += (j * (   aGo.GetComponent<SpriteRenderer>().bounds.size.x * 1.0f ) ) - (aGo.GetComponent<SpriteRenderer>().bounds.size.x * aRoles.Count * 0.5f);
+            aPos.x += (j * (   aGo.GetComponent<SpriteRenderer>().bounds.size.x * 1.0f ) ) - (aGo.GetComponent<SpriteRenderer>().bounds.size.x * aGoList.Count * 0.5f);
             aPos.y += MyRoleBody.transform.position.y - 1f;
             aGo.transform.position = aPos;
         }

@@ -16,6 +16,7 @@ public class LineOverDots_MainCamera:GameTemplate_MainCamera {
     protected GameObject MyTrail{get;set;}
 	string MyIdFrom{get;set;}
 	string MyIdTo{get;set;}
+	Coroutine MyTimerCoroutine{get;set;}
 	#endregion
 	
 	/////////////////////
@@ -41,7 +42,7 @@ public class LineOverDots_MainCamera:GameTemplate_MainCamera {
 		SetItems();
 		StopAllCoroutines();
 		StartCoroutine(SetTapStart());
-		StartCoroutine(SetTimerStart());
+		MyTimerCoroutine=StartCoroutine(SetTimerStart());
 	}
 	protected override void SetGameObjects(){
 		base.SetGameObjects();
@@ -177,7 +178,7 @@ public class LineOverDots_MainCamera:GameTemplate_MainCamera {
     	base.SetUpdate();
 		if(MyGameState.Trim().Equals(GAMESTATE_PLAYING)){
 			if(GetIsCompleted()){
-				StopCoroutine(SetTimerStart());
+				StopCoroutine(MyTimerCoroutine);
 				MyGameState=GAMESTATE_ENDED;
 			}
 			SetTargetsSpawn();

@@ -316,11 +316,11 @@ public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 							rNewPos.y = 2.5f - MyHumanPlayers.Count; //2.5f = left-most.
 							rNewPos.z = -0.1f; //Over UI.
 							rOne.transform.localPosition = rNewPos;
-						}
 
-						if (MyHumanPlayers.Count >= MAX_TEAMPLAYERS)
-						{
-							StartCoroutine(SetGameStateAssignDelayStart(GAMESTATE_PLAYERTEAM));
+							if (MyHumanPlayers.Count >= MAX_TEAMPLAYERS)
+							{
+								StartCoroutine(SetGameStateAssignDelayStart(GAMESTATE_PLAYERTEAM));
+							}
 						}
 
 						break;
