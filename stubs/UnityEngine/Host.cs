@@ -238,9 +238,11 @@ namespace UnityEngine
 		internal static float levelLoadTime;
 		public static float deltaTime { get { return fixedDeltaTime; } }
 		public static float fixedDeltaTime { get { return 1f / 30f; } }
-		public static float time { get; private set; }
+		static long frames;
+		// taken from the frame count, so that the clock never drifts however long the host runs
+		public static float time { get { return (float)(frames / 30.0); } }
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-		internal static void Advance () { time += fixedDeltaTime; }
+		internal static void Advance () { frames++; }
 	}
 
 	public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = LandscapeLeft }
