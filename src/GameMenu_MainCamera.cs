@@ -206,9 +206,9 @@ public class GameMenu_MainCamera : MiniArcadeThree_MainCamera
 		if (MyUI != null)
 		{
 			GameObject lTempObject;
-			var lTempObject01 = MyUI;
+			var lUI = MyUI;
 			//Canvas-Text
-			lTempObject = lTempObject01.transform.Find(string.Format("{0}/{1}", "Canvas", "Text")).gameObject;
+			lTempObject = lUI.transform.Find(string.Format("{0}/{1}", "Canvas", "Text")).gameObject;
 			lTempObject.GetComponent<Text>().text = string.Format("{0} {1}"
 				, string.Empty
 				, string.Empty + MyTimer);
@@ -233,9 +233,9 @@ public class GameMenu_MainCamera : MiniArcadeThree_MainCamera
 			return;
 		}
 
-		var lTempObject01 = MyUI;
+		var lUI = MyUI;
 		//Canvas-Button
-		if (lTempObject01.transform.Find(string.Format("{0}/{1}", "Canvas", "Button")).gameObject == null)
+		if (lUI.transform.Find(string.Format("{0}/{1}", "Canvas", "Button")).gameObject == null)
 		{
 			return;
 		}
@@ -249,9 +249,9 @@ public class GameMenu_MainCamera : MiniArcadeThree_MainCamera
 		{
 			MiniArcadeThree_MainCamera.DestroyByPrefix(lTemp);
 
-			lTempObject = (GameObject)Instantiate(lTempObject01.transform.Find(string.Format("{0}/{1}", "Canvas", "Button")).gameObject);
+			lTempObject = (GameObject)Instantiate(lUI.transform.Find(string.Format("{0}/{1}", "Canvas", "Button")).gameObject);
 			lTempObject.name = lTemp;
-			lTempObject.transform.SetParent(lTempObject01.transform.Find(string.Format("{0}/{1}", "Canvas", "Button")).parent);
+			lTempObject.transform.SetParent(lUI.transform.Find(string.Format("{0}/{1}", "Canvas", "Button")).parent);
 			lTempPosition = Vector3.zero;
 			lTempObject.GetComponent<RectTransform>().anchoredPosition3D = lTempPosition;
 			lTempVector2 = lTempObject.GetComponent<RectTransform>().sizeDelta;
@@ -331,7 +331,7 @@ public class GameMenu_MainCamera : MiniArcadeThree_MainCamera
 			return;
 		}
 
-		#region GEMEITEM
+		#region GAMEITEM
 		JSONArray lJa;
 		string lTempString = SceneManager.GetActiveScene().name;
 		string lNext = string.Empty;
@@ -822,9 +822,9 @@ public class GameMenu_MainCamera : MiniArcadeThree_MainCamera
 		}
 
 		GameObject lTempButton;
-		var lTempObject01 = MyUI;
+		var lUI = MyUI;
 		//Canvas-Button
-		if( lTempObject01.transform.Find(string.Format("{0}/{1}", "Canvas", "Button")).gameObject == null )
+		if( lUI.transform.Find(string.Format("{0}/{1}", "Canvas", "Button")).gameObject == null )
 		{
 			return;
 		}
@@ -836,7 +836,7 @@ public class GameMenu_MainCamera : MiniArcadeThree_MainCamera
 		Vector2 lTempVector2;
 		JSONArray lGameList = GetGameList();
 		lGameList = GetProcessedGameList(lGameList);
-		lTempButton = lTempObject01.transform.Find(string.Format("{0}/{1}", "Canvas", "Button")).gameObject;
+		lTempButton = lUI.transform.Find(string.Format("{0}/{1}", "Canvas", "Button")).gameObject;
 		lTempVector2 = lTempButton.GetComponent<RectTransform>().sizeDelta;
 		lTempVector2.y = Screen.height * 0.075f;
 		lTempButton.GetComponent<RectTransform>().sizeDelta = lTempVector2;
@@ -845,7 +845,7 @@ public class GameMenu_MainCamera : MiniArcadeThree_MainCamera
 		lTempVector2 = lTempButton.GetComponent<RectTransform>().sizeDelta;
 		lTempVector2.y = ((lGameList.Count) * lTempButton.GetComponent<RectTransform>().sizeDelta.y) * 1f; 
 		lTempVector2.x = 0.10f;
-		lTempButton = lTempObject01.transform.Find(string.Format("{0}/{1}/{2}/{3}"
+		lTempButton = lUI.transform.Find(string.Format("{0}/{1}/{2}/{3}"
 			, "Canvas", "Scroll View", "Viewport", "Content")).gameObject;
 		lTempButton.GetComponent<RectTransform>().sizeDelta = lTempVector2;
 		GameObject lTempObject;
@@ -853,9 +853,9 @@ public class GameMenu_MainCamera : MiniArcadeThree_MainCamera
 		{
 			var lGameItem = string.Empty + lGameList[i][FIELDKEY_GAMEITEM][FIELDKEY_GAMEITEMNAME].Value;
 			var lTemp = string.Format("{0} {1} {2}", GetModuleName(), FIELDKEY_GAMEITEM, lGameItem);
-			lTempObject = (GameObject)Instantiate(lTempObject01.transform.Find(string.Format("{0}/{1}", "Canvas", "Button")).gameObject);
+			lTempObject = (GameObject)Instantiate(lUI.transform.Find(string.Format("{0}/{1}", "Canvas", "Button")).gameObject);
 			lTempObject.name = lTemp;
-			lTempObject.transform.SetParent(lTempObject01.transform.Find(string.Format("{0}/{1}/{2}/{3}"
+			lTempObject.transform.SetParent(lUI.transform.Find(string.Format("{0}/{1}/{2}/{3}"
 				, "Canvas", "Scroll View", "Viewport", "Content")));
 			lTempVector2 = Vector2.one;
 			lTempVector2 = new Vector2(lTempVector2.x * 0.5f, lTempVector2.y * 0f);
@@ -877,7 +877,7 @@ public class GameMenu_MainCamera : MiniArcadeThree_MainCamera
 				SetButtonClick(aTemp.name);
 			});
 			lTempVector2 = lTempObject.GetComponent<RectTransform>().sizeDelta;
-			lTempVector2.x = lTempObject01.transform.Find(string.Format("{0}/{1}"
+			lTempVector2.x = lUI.transform.Find(string.Format("{0}/{1}"
 				, "Canvas", "Scroll View")).gameObject.GetComponent<RectTransform>().sizeDelta.x;
 			lTempObject.GetComponent<RectTransform>().sizeDelta = lTempVector2;
 			lTempObject.SetActive(true);
@@ -895,12 +895,12 @@ public class GameMenu_MainCamera : MiniArcadeThree_MainCamera
 		};
 		string lTemp;
 
-		foreach (var lTemp1 in lGames)
+		foreach (var lGameItem in lGames)
 		{
 			for (int i = 0; i < aJa.Count; i++)
 			{
 				lTemp = string.Format("{0}", aJa[i][FIELDKEY_GAMEITEM][FIELDKEY_GAMEITEMNAME].Value);
-				if (lTemp.Trim().Equals(string.Empty + lTemp1))
+				if (lTemp.Trim().Equals(string.Empty + lGameItem))
 				{
 					aResult.Add(aJa[i]);
 					break;
