@@ -4,7 +4,7 @@ using SimpleJSON;
 
 public class SmoothCriminal_MainCamera : GameTemplate_MainCamera{
 
-#region SmoothCriminal Tripodics
+#region SmoothCriminal Properties
 
     private GameObject MyDummy{ get; set; }
 
