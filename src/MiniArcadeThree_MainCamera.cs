@@ -234,7 +234,7 @@ static readonly System.DateTime UnixEpoch =
 
 			    public static void DestroyByPrefix(string aPrefix)
 			    {
-									GameObject[] _oGameObjects = FindObjectsOfType<GameObject>() as GameObject[];
+									GameObject[] _oGameObjects = FindObjectsOfType<GameObject>();
 									foreach (GameObject _oGameObject in _oGameObjects) 
 									{
 													if(_oGameObject.name.StartsWith(""+aPrefix))
@@ -325,7 +325,7 @@ static readonly System.DateTime UnixEpoch =
 			    public static ArrayList GetGameObjectsByPrefix(string aPrefix)
 			    {
 									ArrayList _oArrayList = new ArrayList();
-									GameObject[] _oGameObjects = FindObjectsOfType<GameObject>() as GameObject[];
+									GameObject[] _oGameObjects = FindObjectsOfType<GameObject>();
 									foreach (GameObject _oGameObject in _oGameObjects) 
 									{
 													if(_oGameObject.name.StartsWith(""+aPrefix))
