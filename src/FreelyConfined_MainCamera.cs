@@ -25,7 +25,7 @@ public class FreelyConfined_MainCamera
 	protected override string GetModuleName ()
 	{
 		string aReturn = FreelyConfined_MainCamera.GAMEITEM_FREELYCONFINED ;
-		return ( string ) aReturn ;
+		return aReturn ;
 	}
 
 	protected override void SetReset ()
@@ -128,19 +128,19 @@ public class FreelyConfined_MainCamera
 			{
 				aGameObject.AddComponent <EventTrigger> () ;
 			}
-			EventTrigger.Entry iEventTriggerEntry ;
-			iEventTriggerEntry = new EventTrigger.Entry () ;
-			iEventTriggerEntry.eventID = EventTriggerType.PointerDown ;
-			iEventTriggerEntry.callback.AddListener ((data) => { this.BroadcastMessage ("OnPointerDownDelegate", (PointerEventData) data, SendMessageOptions.RequireReceiver) ; }) ;
-			aGameObject.GetComponent <EventTrigger> ().triggers.Add (iEventTriggerEntry) ;
-			iEventTriggerEntry = new EventTrigger.Entry () ;
-			iEventTriggerEntry.eventID = EventTriggerType.Drag ;
-			iEventTriggerEntry.callback.AddListener ((data) => { this.BroadcastMessage ("OnDragDelegate", (PointerEventData) data, SendMessageOptions.RequireReceiver) ; }) ;
-			aGameObject.GetComponent <EventTrigger> ().triggers.Add (iEventTriggerEntry) ;
-			iEventTriggerEntry = new EventTrigger.Entry () ;
-			iEventTriggerEntry.eventID = EventTriggerType.PointerUp ;
-			iEventTriggerEntry.callback.AddListener ((data) => { this.BroadcastMessage ("OnPointerUpDelegate", (PointerEventData) data, SendMessageOptions.RequireReceiver) ; }) ;
-			aGameObject.GetComponent <EventTrigger> ().triggers.Add (iEventTriggerEntry) ;
+			EventTrigger.Entry aEventTriggerEntry ;
+			aEventTriggerEntry = new EventTrigger.Entry () ;
+			aEventTriggerEntry.eventID = EventTriggerType.PointerDown ;
+			aEventTriggerEntry.callback.AddListener ((data) => { this.BroadcastMessage ("OnPointerDownDelegate", (PointerEventData) data, SendMessageOptions.RequireReceiver) ; }) ;
+			aGameObject.GetComponent <EventTrigger> ().triggers.Add (aEventTriggerEntry) ;
+			aEventTriggerEntry = new EventTrigger.Entry () ;
+			aEventTriggerEntry.eventID = EventTriggerType.Drag ;
+			aEventTriggerEntry.callback.AddListener ((data) => { this.BroadcastMessage ("OnDragDelegate", (PointerEventData) data, SendMessageOptions.RequireReceiver) ; }) ;
+			aGameObject.GetComponent <EventTrigger> ().triggers.Add (aEventTriggerEntry) ;
+			aEventTriggerEntry = new EventTrigger.Entry () ;
+			aEventTriggerEntry.eventID = EventTriggerType.PointerUp ;
+			aEventTriggerEntry.callback.AddListener ((data) => { this.BroadcastMessage ("OnPointerUpDelegate", (PointerEventData) data, SendMessageOptions.RequireReceiver) ; }) ;
+			aGameObject.GetComponent <EventTrigger> ().triggers.Add (aEventTriggerEntry) ;
 		}
 	}
 
@@ -214,12 +214,12 @@ public class FreelyConfined_MainCamera
 	protected override int GetTimerMax ()
 	{
 		int aReturn = 10 ;
-		return ( int ) aReturn ;
+		return aReturn ;
 	}
 
 	protected virtual void SetTargetsSpawn ()
 	{
-		GameObject aGameObject = GameObject.Find (string.Empty + string.Format ("{0} {1}{2}", string.Empty + this.GetModuleName (), "Target", "(Clone)")) as GameObject ;
+		GameObject aGameObject = GameObject.Find (string.Empty + string.Format ("{0} {1}{2}", string.Empty + this.GetModuleName (), "Target", "(Clone)")) ;
 		if (aGameObject != null)
 		{
 			return ;
@@ -240,8 +240,8 @@ public class FreelyConfined_MainCamera
 		this.MySling.GetComponent <Rigidbody2D> ().isKinematic = true ;
 		Vector3 aPosition = this.MySling.transform.position ;
 		aPosition = this.MyMainCamera.GetComponent <Camera> ().WorldToScreenPoint (aPosition) ;
-		Vector2 wTouchPosition = data.position ;
-		aPosition = new Vector3 (wTouchPosition.x, wTouchPosition.y, aPosition.z) ;
+		Vector2 aTouchPosition = data.position ;
+		aPosition = new Vector3 (aTouchPosition.x, aTouchPosition.y, aPosition.z) ;
 		aPosition = this.MyMainCamera.GetComponent <Camera> ().ScreenToWorldPoint (aPosition) ;
 		this.MySling.transform.position = aPosition ;
 	}
@@ -250,8 +250,8 @@ public class FreelyConfined_MainCamera
 	{
 		Vector3 aPosition = this.MySling.transform.position ;
 		aPosition = this.MyMainCamera.GetComponent <Camera> ().WorldToScreenPoint (aPosition) ;
-		Vector2 wTouchPosition = data.position ;
-		aPosition = new Vector3 (wTouchPosition.x, wTouchPosition.y, aPosition.z) ;
+		Vector2 aTouchPosition = data.position ;
+		aPosition = new Vector3 (aTouchPosition.x, aTouchPosition.y, aPosition.z) ;
 		aPosition = this.MyMainCamera.GetComponent <Camera> ().ScreenToWorldPoint (aPosition) ;
 		this.MySling.transform.position = aPosition ;
 	}
