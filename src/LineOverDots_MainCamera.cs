@@ -98,8 +98,7 @@ public class LineOverDots_MainCamera:GameTemplate_MainCamera {
 				positions[i]=positions[itemShuffleIndex];
 				positions[itemShuffleIndex]=itemShuffle;
 			}
-			int iIntSub=MAX_TARGETS;
-			positions.RemoveRange(iIntSub,positions.Count-iIntSub);
+			positions.RemoveRange(MAX_TARGETS,positions.Count-MAX_TARGETS);
 			MyPositions=positions;
 			if(go.GetComponent<BoxCollider2D>()==null){go.AddComponent<BoxCollider2D>();}
 			go.GetComponent<BoxCollider2D>().isTrigger=true;
@@ -112,7 +111,7 @@ public class LineOverDots_MainCamera:GameTemplate_MainCamera {
     }
 	protected override void SetControlHandle () {
 		RaycastHit2D[] hits;
-		Vector3 v3MosuePos;
+		Vector3 v3MousePos;
 		
 		if(Input.GetButtonDown("Fire1")){
 			if(Event.current.type.Equals(EventType.mouseDown)){
@@ -124,9 +123,9 @@ public class LineOverDots_MainCamera:GameTemplate_MainCamera {
 						MyIdFrom=string.Empty;
 						MyIdTo=string.Empty;
 
-						v3MosuePos=MyMainCamera.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition);
+						v3MousePos=MyMainCamera.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition);
 						
-						hits=Physics2D.RaycastAll(v3MosuePos,Vector3.zero,Mathf.Infinity);
+						hits=Physics2D.RaycastAll(v3MousePos,Vector3.zero,Mathf.Infinity);
 						foreach(RaycastHit2D hit in hits) {
 							if(hit.collider==null){continue;}
 							
@@ -134,7 +133,7 @@ public class LineOverDots_MainCamera:GameTemplate_MainCamera {
 								MyIdFrom=hit.collider.gameObject.transform.Find("Id").gameObject.GetComponent<TextMesh>().text.Trim();
 							}
 							if(hit.collider.gameObject.Equals(MyBackground)){
-								if(MyTrail!=null){MyTrail.GetComponent<LineOverDots_Trail>().MyLastPosition=v3MosuePos;}
+								if(MyTrail!=null){MyTrail.GetComponent<LineOverDots_Trail>().MyLastPosition=v3MousePos;}
 							}
 						}
 					}
@@ -146,14 +145,14 @@ public class LineOverDots_MainCamera:GameTemplate_MainCamera {
 		}
 		if(Input.GetButton("Fire1")){
 			if(Event.current.type.Equals(EventType.mouseDrag)){
-				v3MosuePos=MyMainCamera.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition);
-				hits=Physics2D.RaycastAll(v3MosuePos,Vector3.zero,Mathf.Infinity);
+				v3MousePos=MyMainCamera.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition);
+				hits=Physics2D.RaycastAll(v3MousePos,Vector3.zero,Mathf.Infinity);
 				foreach(RaycastHit2D hit in hits) {
 					if(hit.collider==null){continue;}
 					
 					
 					if(hit.collider.gameObject.Equals(MyBackground)){
-						if(MyTrail!=null){MyTrail.GetComponent<LineOverDots_Trail>().SetMove(v3MosuePos,true);}
+						if(MyTrail!=null){MyTrail.GetComponent<LineOverDots_Trail>().SetMove(v3MousePos,true);}
 					}
 					if(hit.collider.gameObject.name.StartsWith(string.Format("{0} {1}{2}",GetModuleName(),"Target","(Clone)"))){
 						MyIdTo=hit.collider.gameObject.transform.Find("Id").gameObject.GetComponent<TextMesh>().text.Trim();
@@ -163,9 +162,9 @@ public class LineOverDots_MainCamera:GameTemplate_MainCamera {
 		}
 		if(Input.GetButtonUp("Fire1")){
 		  if(Event.current.type.Equals(EventType.mouseUp)){
-				v3MosuePos=MyMainCamera.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition);
+				v3MousePos=MyMainCamera.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition);
 				if(MyTrail!=null){
-					MyTrail.GetComponent<LineOverDots_Trail>().SetMove(v3MosuePos,false);
+					MyTrail.GetComponent<LineOverDots_Trail>().SetMove(v3MousePos,false);
 					MyTrail.GetComponent<LineOverDots_Trail>().SetConnectTheDots(MyIdFrom,MyIdTo);
 					
 					MyIdFrom=string.Empty;
