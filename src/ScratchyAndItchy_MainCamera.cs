@@ -166,30 +166,30 @@ public class ScratchyAndItchy_MainCamera : GameTemplate_MainCamera
     {
         JSONClass aRoles = JSON.Parse("{}") as JSONClass;
 
-        foreach(string aR in new string[] { ROLEKEY_CHEF, ROLEKEY_DOCTOR, ROLEKEY_TRADESMAN })
+        foreach(string aRoleKey in new string[] { ROLEKEY_CHEF, ROLEKEY_DOCTOR, ROLEKEY_TRADESMAN })
         {
             JSONClass aRole = JSON.Parse("{}") as JSONClass;
-            aRole.Add(ROLETITLE_KEY, aR);
+            aRole.Add(ROLETITLE_KEY, aRoleKey);
             aRole.Add(ROLEHEAD_KEY, string.Empty);
             aRole.Add(ROLEBODY_KEY, string.Empty);
 
-            if(aR.Trim().Equals(ROLEKEY_CHEF))
+            if(aRoleKey.Trim().Equals(ROLEKEY_CHEF))
             {
                 aRole.Add(ROLEHEAD_KEY, ROLECOLOUR_WHITE);
                 aRole.Add(ROLEBODY_KEY, ROLECOLOUR_WHITE);
             }
-            if(aR.Trim().Equals(ROLEKEY_DOCTOR))
+            if(aRoleKey.Trim().Equals(ROLEKEY_DOCTOR))
             {
                 aRole.Add(ROLEHEAD_KEY, ROLECOLOUR_CYAN);
                 aRole.Add(ROLEBODY_KEY, ROLECOLOUR_CYAN);
             }
-            if(aR.Trim().Equals(ROLEKEY_TRADESMAN))
+            if(aRoleKey.Trim().Equals(ROLEKEY_TRADESMAN))
             {
                 aRole.Add(ROLEHEAD_KEY, ROLECOLOUR_YELLOW);
                 aRole.Add(ROLEBODY_KEY, ROLECOLOUR_RED);
             }
 
-            aRoles.Add(aR, aRole);
+            aRoles.Add(aRoleKey, aRole);
         }
 
         return aRoles;
@@ -210,8 +210,8 @@ public class ScratchyAndItchy_MainCamera : GameTemplate_MainCamera
                 }
                 if(MyGameState.Trim().Equals(GAMESTATE_PLAYING))
                 {
-                    Vector3 aMP = MyMainCamera.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition);
-                    RaycastHit2D[] aHits = Physics2D.RaycastAll((Vector2)aMP, Vector2.zero);
+                    Vector3 aMousePos = MyMainCamera.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition);
+                    RaycastHit2D[] aHits = Physics2D.RaycastAll((Vector2)aMousePos, Vector2.zero);
 
                     foreach(RaycastHit2D aHit in aHits)
                     {
@@ -243,15 +243,15 @@ public class ScratchyAndItchy_MainCamera : GameTemplate_MainCamera
             return;
         }
 
-        foreach(string aP in new string[] { ROLEHEAD_KEY, ROLEBODY_KEY })
+        foreach(string aKey in new string[] { ROLEHEAD_KEY, ROLEBODY_KEY })
         {
             GameObject aParent = MyRoleHead;
-            if(aP.Trim().Equals(ROLEBODY_KEY))
+            if(aKey.Trim().Equals(ROLEBODY_KEY))
             {
                 aParent = MyRoleBody;
             }
 
-            if(aGo.transform.Find("Part Type").GetComponent<TextMesh>().text.Trim().Equals("" + aP))
+            if(aGo.transform.Find("Part Type").GetComponent<TextMesh>().text.Trim().Equals("" + aKey))
             {
                 GameObject aClone = Object.Instantiate(aGo) as GameObject;
                 for(int i = (aParent.transform.childCount-1); i >= 0; i -= 1)
