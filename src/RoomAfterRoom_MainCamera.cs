@@ -72,48 +72,48 @@ public class RoomAfterRoom_MainCamera : GameTemplate_MainCamera {
 		MyGameState = GAMESTATE_PLAYING;
 		
 		// /////////////////////
-		GameObject c;
+		GameObject go;
 		Rect r;
 		Texture2D t;
 		Vector2 p;
-		Color k;
+		Color c;
 		Vector3 v;
 
 		// /////////////////////
 		if (MyBackground != null) {
 
 			// /////////////////////
-			c = MyBackground;
+			go = MyBackground;
 
 			// Inspector
 			r = new Rect(0, 0, 1, 1);
 			t = new Texture2D (2, 2);
-			r = c.GetComponent<SpriteRenderer> ().sprite.textureRect;
+			r = go.GetComponent<SpriteRenderer> ().sprite.textureRect;
 			p = Vector2.one * 0.5f;
-			v = c.GetComponent<SpriteRenderer> ().sprite.bounds.size;
+			v = go.GetComponent<SpriteRenderer> ().sprite.bounds.size;
 			v = MyMainCamera.GetComponent<Camera>().WorldToScreenPoint(v);
-			v.x = c.GetComponent<SpriteRenderer> ().sprite.texture.width;
-			v.y = c.GetComponent<SpriteRenderer> ().sprite.texture.height;
+			v.x = go.GetComponent<SpriteRenderer> ().sprite.texture.width;
+			v.y = go.GetComponent<SpriteRenderer> ().sprite.texture.height;
 			TextureScale.Bilinear (t, (int)v.x, (int)v.y);
 
 			// /////////////////////
-			if (c.GetComponent<SpriteRenderer> () != null) {
-				c.GetComponent<SpriteRenderer> ().sprite = Sprite.Create (t, r, p);
+			if (go.GetComponent<SpriteRenderer> () != null) {
+				go.GetComponent<SpriteRenderer> ().sprite = Sprite.Create (t, r, p);
 
-				k = Color.clear;
+				c = Color.clear;
 				if (MyRoomType.Equals (RoomAfterRoom_MainCamera.ROOMTYPE_EMPTY)) {
-					k = Color.white;
+					c = Color.white;
 				} else if (MyRoomType.Equals (RoomAfterRoom_MainCamera.ROOMTYPE_BLACK)) {
-					k = Color.black;
+					c = Color.black;
 				} else if (MyRoomType.Equals (RoomAfterRoom_MainCamera.ROOMTYPE_BEDROOM)) {
-					k = Color.gray;
+					c = Color.gray;
 				}
-				k.a = 0.75f;
-				c.GetComponent<SpriteRenderer> ().color = k;
+				c.a = 0.75f;
+				go.GetComponent<SpriteRenderer> ().color = c;
 			}
 
 			// /////////////////////
-			if (c.GetComponent<BoxCollider2D> () == null){ c.AddComponent<BoxCollider2D> (); }
+			if (go.GetComponent<BoxCollider2D> () == null){ go.AddComponent<BoxCollider2D> (); }
 
 		}
 
@@ -121,12 +121,12 @@ public class RoomAfterRoom_MainCamera : GameTemplate_MainCamera {
 		if (MyPlayer != null) {
 
 			// /////////////////////
-			c = MyPlayer;
+			go = MyPlayer;
 
 			// Inspector
-			v = c.transform.localScale;
+			v = go.transform.localScale;
 			v *= 0.25f;
-			c.transform.localScale = v;
+			go.transform.localScale = v;
 
 			// /////////////////////
 			v = MyBackground.transform.position;
@@ -135,7 +135,7 @@ public class RoomAfterRoom_MainCamera : GameTemplate_MainCamera {
 			v = MyMainCamera.GetComponent<Camera>().ScreenToWorldPoint(v);
 
 			// /////////////////////
-			c.transform.position = v;
+			go.transform.position = v;
 
 		}
 
@@ -281,8 +281,8 @@ public class RoomAfterRoom_MainCamera : GameTemplate_MainCamera {
 
 	protected override string GetGameStatus() {
 
-		string anGameStatus = string.Empty;
-		return anGameStatus;
+		string aGameStatus = string.Empty;
+		return aGameStatus;
 
 	}
 
