@@ -78,7 +78,7 @@ public class RatByTwo_MainCamera : GameTemplate_MainCamera
     {
         base.SetUpdate ();
 
-        if(MyScore >= 100)
+        if(MyScore >= SCORE_MAX)
         { 
             MyGameState = GAMESTATE_ENDED; 
         }
@@ -207,7 +207,7 @@ public class RatByTwo_MainCamera : GameTemplate_MainCamera
         return (MyUI);
     }
 
-    public void SetGridShift1(string aDirection)
+    public void SetGridShift(string aDirection)
     {
         GameObject aGrid;
         Vector3 aPosition;
@@ -226,24 +226,24 @@ public class RatByTwo_MainCamera : GameTemplate_MainCamera
 
         aPosition = aGrid.transform.position;
 
-        if(aDirection.Equals (string.Format("{0}", "east")))
+        if(aDirection.Equals (string.Format("{0}", RatByTwo_Grid.DIRECTION_EAST)))
         { 
-            aPosition.x += Mathf.FloorToInt (5 * aScale); 
+            aPosition.x += Mathf.FloorToInt (RatByTwo_Grid.MAX_SIDES * aScale); 
         }
 
-        if(aDirection.Equals (string.Format("{0}", "west")))
+        if(aDirection.Equals (string.Format("{0}", RatByTwo_Grid.DIRECTION_WEST)))
         { 
-            aPosition.x -= Mathf.FloorToInt (5 * aScale); 
+            aPosition.x -= Mathf.FloorToInt (RatByTwo_Grid.MAX_SIDES * aScale); 
         }
 
-        if(aDirection.Equals (string.Format("{0}", "north")))
+        if(aDirection.Equals (string.Format("{0}", RatByTwo_Grid.DIRECTION_NORTH)))
         { 
-            aPosition.z += Mathf.FloorToInt (5 * aScale); 
+            aPosition.z += Mathf.FloorToInt (RatByTwo_Grid.MAX_SIDES * aScale); 
         }
 
-        if(aDirection.Equals (string.Format("{0}", "south")))
+        if(aDirection.Equals (string.Format("{0}", RatByTwo_Grid.DIRECTION_SOUTH)))
         { 
-            aPosition.z -= Mathf.FloorToInt (5 * aScale); 
+            aPosition.z -= Mathf.FloorToInt (RatByTwo_Grid.MAX_SIDES * aScale); 
         }
 
         MiniArcadeThree_MainCamera.DestroyByPrefix (MyGrid.name + "(Clone)");

@@ -173,14 +173,14 @@ public class RatByTwo_Player : RatByTwo_MainCamera
                 MyMainCamera.GetComponent <RatByTwo_MainCamera>().SetGridDirectionSensor (true);
             }
 
-            if(aItem.StartsWith (string.Format("{0} {1} {2}", GetModuleName(), "celldepart", string.Empty)))
+            if(aItem.StartsWith (string.Format("{0} {1} {2}", GetModuleName(), RatByTwo_Grid.PREFIX_CELLDEPART, string.Empty)))
             {
                 Vector3 aPosition = aCollider.gameObject.transform.parent.gameObject.transform.position;
                 aPosition.y = gameObject.transform.position.y;
                 gameObject.transform.position = aPosition;
 
                 MyMainCamera.GetComponent <RatByTwo_MainCamera>().GetGridCurrent ().GetComponent <RatByTwo_Grid>().SetShift (
-                    aItem.Replace (string.Format("{0} {1} {2}", GetModuleName(), "celldepart", string.Empty), string.Empty));
+                    aItem.Replace (string.Format("{0} {1} {2}", GetModuleName(), RatByTwo_Grid.PREFIX_CELLDEPART, string.Empty), string.Empty));
             }
         }
     }
