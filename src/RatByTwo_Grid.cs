@@ -52,16 +52,15 @@ public class RatByTwo_Grid : RatByTwo_MainCamera
         if (MyCell != null)
         {
             const int aSides = MAX_SIDES;
-            const int aSidesMid = aSides;
-            MyCells = new GameObject[aSidesMid, aSidesMid];
-            for (int i = 0; i < aSidesMid; i++)
+            MyCells = new GameObject[aSides, aSides];
+            for (int i = 0; i < aSides; i++)
             {
-                for (int j = 0; j < aSidesMid; j++)
+                for (int j = 0; j < aSides; j++)
                 {
-                    GameObject aCelli = Instantiate(MyCell, MyCell.transform.position, MyCell.transform.rotation)
+                    GameObject aCell = Instantiate(MyCell, MyCell.transform.position, MyCell.transform.rotation)
                         as GameObject;
-                    aCelli.name = string.Format("{0} {1},{2}", MyCell.name, i, j);
-                    aCelli.transform.SetParent(this.gameObject.transform);
+                    aCell.name = string.Format("{0} {1},{2}", MyCell.name, i, j);
+                    aCell.transform.SetParent(this.gameObject.transform);
                     Vector3 v3 = new Vector3(i, Vector3.zero.y, j);
 
                     GameObject aQuad = MyCell.transform.Find("Quad").gameObject;
@@ -70,12 +69,12 @@ public class RatByTwo_Grid : RatByTwo_MainCamera
                     v3.x += ((aQuad.GetComponent<Renderer>().bounds.size.x) * 0.5f);
                     v3.z += (aSides * (aQuad.GetComponent<Renderer>().bounds.size.y) * -0.5f);
                     v3.z += ((aQuad.GetComponent<Renderer>().bounds.size.y) * 0.5f);
-                    aCelli.transform.localPosition = v3;
-                    if (aCelli.GetComponent<RatByTwo_Cell>() == null)
+                    aCell.transform.localPosition = v3;
+                    if (aCell.GetComponent<RatByTwo_Cell>() == null)
                     {
-                        aCelli.AddComponent<RatByTwo_Cell>();
+                        aCell.AddComponent<RatByTwo_Cell>();
                     }
-                    MyCells[i, j] = aCelli;
+                    MyCells[i, j] = aCell;
                     SetDirectionCell(i, j, aSides, aSides, v3.y);
                 }
             }
@@ -219,13 +218,13 @@ public class RatByTwo_Grid : RatByTwo_MainCamera
         GameObject aStage = MyMainCamera.GetComponent<RatByTwo_MainCamera>().GetMyStage();
         GameObject aUI = MyMainCamera.GetComponent<RatByTwo_MainCamera>().GetMyUI();
         MyCamera.GetComponent<Camera>().cullingMask = 1 << aStage.layer | 1 << aUI.layer;
-        foreach (GameObject iGoi in new GameObject[] { aStage, aUI })
+        foreach (GameObject aRoot in new GameObject[] { aStage, aUI })
         {
-            if (iGoi == null)
+            if (aRoot == null)
             {
                 continue;
             }
-            foreach (Transform t in iGoi.GetComponentsInChildren<Transform>(true))
+            foreach (Transform t in aRoot.GetComponentsInChildren<Transform>(true))
             {
                 if (t == null)
                 {
@@ -235,7 +234,7 @@ public class RatByTwo_Grid : RatByTwo_MainCamera
                 {
                     continue;
                 }
-                t.gameObject.layer = iGoi.layer;
+                t.gameObject.layer = aRoot.layer;
             }
         }
     }
@@ -245,53 +244,51 @@ public class RatByTwo_Grid : RatByTwo_MainCamera
     }
     public static int GetGridSideMid()
     {
-        int aMid = Mathf.FloorToInt((MAX_SIDES) / (2 * 1.00f));
+        int aMid = Mathf.FloorToInt(MAX_SIDES / 2.0f);
         return aMid;
     }
     private void SetDirectionCell(int aI, int aJ, int aX, int aZ, float aY)
     {
-        int aIMid = aI;
-        int aJMid = aJ;
         GameObject aDepart = null;
         Vector3 v3 = Vector3.zero;
-        v3 += new Vector3(aIMid, aY, aJMid);
-        if ((aIMid == GetGridSideMid()) ||
-            (aJMid == GetGridSideMid()))
+        v3 += new Vector3(aI, aY, aJ);
+        if ((aI == GetGridSideMid()) ||
+            (aJ == GetGridSideMid()))
         {
-            if (aJMid == GetGridSideMid())
+            if (aJ == GetGridSideMid())
             {
-                if ((aIMid == 0) || (aIMid == MAX_SIDES - 1))
+                if ((aI == 0) || (aI == MAX_SIDES - 1))
                 {
                     aDepart = Instantiate(MyCell, MyCell.transform.position, MyCell.transform.rotation)
                         as GameObject;
                     aDepart.name = string.Format("{0} {1} {2}", GetModuleName(),
                         PREFIX_CELLDEPART, string.Empty);
-                    if (aIMid == 0)
+                    if (aI == 0)
                     {
                         aDepart.name += string.Format("{0}", DIRECTION_WEST);
                         v3.x += -(1.00f);
                     }
-                    if (aIMid == MAX_SIDES - 1)
+                    if (aI == MAX_SIDES - 1)
                     {
                         aDepart.name += string.Format("{0}", DIRECTION_EAST);
                         v3.x += (1.00f);
                     }
                 }
             }
-            if (aIMid == GetGridSideMid())
+            if (aI == GetGridSideMid())
             {
-                if ((aJMid == 0) || (aJMid == MAX_SIDES - 1))
+                if ((aJ == 0) || (aJ == MAX_SIDES - 1))
                 {
                     aDepart = Instantiate(MyCell, MyCell.transform.position, MyCell.transform.rotation)
                                             as GameObject;
                     aDepart.name = string.Format("{0} {1} {2}", GetModuleName(),
                             PREFIX_CELLDEPART, string.Empty);
-                    if (aJMid == 0)
+                    if (aJ == 0)
                     {
                         aDepart.name += string.Format("{0}", DIRECTION_SOUTH);
                         v3.z += -(1.00f);
                     }
-                    if (aJMid == MAX_SIDES - 1)
+                    if (aJ == MAX_SIDES - 1)
                     {
                         aDepart.name += string.Format("{0}", DIRECTION_NORTH);
                         v3.z += (1.00f);
@@ -328,7 +325,7 @@ public class RatByTwo_Grid : RatByTwo_MainCamera
             }
         }
     }
-    public IEnumerator SetGridShiftStart1(string aDirection)
+    public IEnumerator SetGridShiftStart(string aDirection)
     {
         float aCellSideMeasure = 1;
         GameObject aGo = GameObject.Find(GetModuleName() + " Grid(Clone)");
@@ -340,19 +337,19 @@ public class RatByTwo_Grid : RatByTwo_MainCamera
         Vector3 v3 = aGo.transform.position;
         if (aDirection.Equals(string.Format("{0}", DIRECTION_EAST)))
         {
-            v3.x += Mathf.FloorToInt(5f * aCellSideMeasure);
+            v3.x += Mathf.FloorToInt(MAX_SIDES * aCellSideMeasure);
         }
         if (aDirection.Equals(string.Format("{0}", DIRECTION_WEST)))
         {
-            v3.x -= Mathf.FloorToInt(5f * aCellSideMeasure);
+            v3.x -= Mathf.FloorToInt(MAX_SIDES * aCellSideMeasure);
         }
         if (aDirection.Equals(string.Format("{0}", DIRECTION_NORTH)))
         {
-            v3.z += (Mathf.FloorToInt(5f * aCellSideMeasure));
+            v3.z += (Mathf.FloorToInt(MAX_SIDES * aCellSideMeasure));
         }
         if (aDirection.Equals(string.Format("{0}", DIRECTION_SOUTH)))
         {
-            v3.z -= (Mathf.FloorToInt(5f * aCellSideMeasure));
+            v3.z -= (Mathf.FloorToInt(MAX_SIDES * aCellSideMeasure));
         }
 
         foreach (Transform t in aGo.transform)
@@ -398,19 +395,19 @@ public class RatByTwo_Grid : RatByTwo_MainCamera
         Vector3 v3 = aGo.transform.position;
         if (aDirection.Equals(string.Format("{0}", DIRECTION_EAST)))
         {
-            v3.x += Mathf.FloorToInt(5f * aCellSideMeasure);
+            v3.x += Mathf.FloorToInt(MAX_SIDES * aCellSideMeasure);
         }
         if (aDirection.Equals(string.Format("{0}", DIRECTION_WEST)))
         {
-            v3.x -= Mathf.FloorToInt(5f * aCellSideMeasure);
+            v3.x -= Mathf.FloorToInt(MAX_SIDES * aCellSideMeasure);
         }
         if (aDirection.Equals(string.Format("{0}", DIRECTION_NORTH)))
         {
-            v3.z += (Mathf.FloorToInt(5f * aCellSideMeasure));
+            v3.z += (Mathf.FloorToInt(MAX_SIDES * aCellSideMeasure));
         }
         if (aDirection.Equals(string.Format("{0}", DIRECTION_SOUTH)))
         {
-            v3.z -= (Mathf.FloorToInt(5f * aCellSideMeasure));
+            v3.z -= (Mathf.FloorToInt(MAX_SIDES * aCellSideMeasure));
         }
 
         foreach (Transform t in aGo.transform)
