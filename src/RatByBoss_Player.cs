@@ -35,7 +35,7 @@ public class RatByBoss_Player : RatBy_Player {
         SetGameObjects();
 
         // We need to make sure the character shows up in the scene the way way wanted it to.
-        Vector3 i_localScale = Vector3.zero;
+        Vector3 i_position = Vector3.zero;
         GameObject i_go;
 
         // MyPlayer ------------------------------
@@ -55,12 +55,12 @@ public class RatByBoss_Player : RatBy_Player {
         if (MyBackground != null) {
             i_go = MyBackground;
             // Let's make sure the player is aligned with the bottom side.
-            i_localScale = i_go.transform.position;
-            i_localScale.y += (i_go.GetComponent<SpriteRenderer>().bounds.size.y * -0.5f);
-            i_localScale.z = i_go.transform.position.z - 5;
+            i_position = i_go.transform.position;
+            i_position.y += (i_go.GetComponent<SpriteRenderer>().bounds.size.y * -0.5f);
+            i_position.z = i_go.transform.position.z - 5;
             
             // Move to the fudged position.
-            this.gameObject.transform.position = i_localScale;
+            this.gameObject.transform.position = i_position;
         } // End if:
         // MyBackground ------------------------------
         

@@ -39,11 +39,11 @@ public class RatByBoss_Target : RatBy_Target
         if (MyMainCamera == null) { return; }
         if (MyMainCamera.GetComponent<RatByBoss_MainCamera>().GetGameState().Equals(GAMESTATE_PLAYING))
         {
-            Animator aAM = this.gameObject.GetComponent<Animator>();
-            if (aAM != null)
+            Animator aAnimator = this.gameObject.GetComponent<Animator>();
+            if (aAnimator != null)
             {
-                aAM.SetTrigger("TriggerFly");
-                if (Animator.StringToHash("Base Layer.ratby_bat_fly") == aAM.GetCurrentAnimatorStateInfo(0).fullPathHash)
+                aAnimator.SetTrigger("TriggerFly");
+                if (Animator.StringToHash("Base Layer.ratby_bat_fly") == aAnimator.GetCurrentAnimatorStateInfo(0).fullPathHash)
                 {
                 }
             }
