@@ -88,7 +88,7 @@ public class BoardReality_MainCamera : GameTemplate_MainCamera {
 	SetUpdate()
 	{
 		base.SetUpdate ();
-		if (MyScore >= 100) {
+		if (MyScore >= SCORE_MAX) {
 			MyGameState = GAMESTATE_ENDED;
 		}
 
@@ -223,8 +223,7 @@ public class BoardReality_MainCamera : GameTemplate_MainCamera {
 			}
 			aGoButton.GetComponent<RectTransform>().anchorMax = aAnchor;
 			aGoButton.GetComponent<RectTransform>().anchorMin = aAnchor;
-			GameObject aTemp = aGoButton;
-			aGoButton.GetComponent<Button> ().onClick.AddListener(()=>{SetButtonClick(aTemp.name);});
+			aGoButton.GetComponent<Button> ().onClick.AddListener(()=>{SetButtonClick(aGoButton.name);});
 			aGoButton.SetActive (true);
 		}
 	}
