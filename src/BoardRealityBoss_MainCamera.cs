@@ -45,19 +45,16 @@ public class BoardRealityBoss_MainCamera : GameTemplate_MainCamera {
     protected override void SetItems() {
         base.SetItems();
         if (MyMainCamera != null) {
-            var theObj = MyMainCamera;
-            theObj.GetComponent<Camera>().orthographic = false;
-            theObj.GetComponent<Camera>().clearFlags = CameraClearFlags.Skybox;
+            MyMainCamera.GetComponent<Camera>().orthographic = false;
+            MyMainCamera.GetComponent<Camera>().clearFlags = CameraClearFlags.Skybox;
         }
 
         if (MyUI != null) {
-            var theObj = MyUI;
-            theObj.SetActive(false);
+            MyUI.SetActive(false);
         }
 
         if (MyStage != null) {
-            var theObj = MyStage;
-            theObj.SetActive(false);
+            MyStage.SetActive(false);
         }
     }
 
@@ -84,8 +81,7 @@ public class BoardRealityBoss_MainCamera : GameTemplate_MainCamera {
             }
             if (GetGameState().Trim().Equals(GAMESTATE_ENDED)) {
                 JSONArray aGameList = GameMenu_MainCamera.GetGameList();
-                string myGameItem = GAMEITEM_BOARDREALITY;
-                string aNewScene = aGameList[GetGameItemIndex(myGameItem)][FIELDKEY_GAMEITEM][FIELDKEY_GAMESCENENAME].Value;
+                string aNewScene = aGameList[GetGameItemIndex(GAMEITEM_BOARDREALITY)][FIELDKEY_GAMEITEM][FIELDKEY_GAMESCENENAME].Value;
                 SceneManager.LoadScene(aNewScene);
             }
         }
@@ -106,19 +102,19 @@ public class BoardRealityBoss_MainCamera : GameTemplate_MainCamera {
     }
 
     private void SetSkybox() {
-        var aSkybox = new string[] { SKYBOXSIDE_UP, SKYBOXSIDE_DOWN, SKYBOXSIDE_LEFT, SKYBOXSIDE_RIGHT, SKYBOXSIDE_FRONT, SKYBOXSIDE_BACK };
+        var aSkyboxSides = new string[] { SKYBOXSIDE_UP, SKYBOXSIDE_DOWN, SKYBOXSIDE_LEFT, SKYBOXSIDE_RIGHT, SKYBOXSIDE_FRONT, SKYBOXSIDE_BACK };
         if (MyLocation == null) { return; }
         if (MyLocation.Trim().Equals(string.Empty)) { return; }
         SetGameObjects();
-        Skybox aGOSkybox = gameObject.GetComponent<Skybox>();
-        string aColorKey;
+        Skybox aSkybox = gameObject.GetComponent<Skybox>();
+        string aTextureName;
         Texture2D aTexture;
         string aStreetviewPath;
-        foreach (var item in aSkybox) {
+        foreach (var item in aSkyboxSides) {
             aStreetviewPath = string.Format("Streetviews/{0}_{1}", MyLocation, item);
-            aColorKey = string.Format("_{0}{1}Tex", item.ToUpper()[0], item.Substring(1));
+            aTextureName = string.Format("_{0}{1}Tex", item.ToUpper()[0], item.Substring(1));
             aTexture = Resources.Load(aStreetviewPath, typeof(Texture)) as Texture2D;
-            aGOSkybox.material.SetTexture(string.Empty + aColorKey, aTexture);
+            aSkybox.material.SetTexture(aTextureName, aTexture);
         }
     }
 }
