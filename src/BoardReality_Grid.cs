@@ -102,8 +102,8 @@ public class BoardReality_Grid : BoardReality_MainCamera {
 
 					if (aRaycastHit.collider.gameObject.transform.parent.gameObject .name .StartsWith (string.Empty + GetModuleName () + " " + "Cell" + " ") == true) {
 						if (aRaycastHit.collider.gameObject.GetComponent<Rigidbody> () != null) {
-							float aForceX = Time.deltaTime * 10f;
-							aRaycastHit.collider.gameObject.GetComponent<Rigidbody> ().AddForceAtPosition (aRay.direction * aForceX, aRaycastHit.point);
+							float aForce = Time.deltaTime * 10f;
+							aRaycastHit.collider.gameObject.GetComponent<Rigidbody> ().AddForceAtPosition (aRay.direction * aForce, aRaycastHit.point);
 						}
 					}
 				}
@@ -279,22 +279,22 @@ public class BoardReality_Grid : BoardReality_MainCamera {
 			int aIndex = 0;
 			for (int i = aLimitJ - 1; i > 0; i--) {
 				int j = aLimitJ - 1;
-				MyCells[aIndex] = GameObject.Find (MyCell.name + " " + j + "," + i) as GameObject;
+				MyCells[aIndex] = GameObject.Find (MyCell.name + " " + j + "," + i);
 				aIndex++;
 			}
 			for (int i = aLimitI - 1; i > 0; i--) {
 				int j = 0;
-				MyCells[aIndex] = GameObject.Find (MyCell.name + " " + i + "," + j) as GameObject;
+				MyCells[aIndex] = GameObject.Find (MyCell.name + " " + i + "," + j);
 				aIndex++;
 			}
 			for (int i = 0; i < aLimitJ - 1; i++) {
 				int j = 0;
-				MyCells[aIndex] = GameObject.Find (MyCell.name + " " + j + "," + i) as GameObject;
+				MyCells[aIndex] = GameObject.Find (MyCell.name + " " + j + "," + i);
 				aIndex++;
 			}
 			for (int i = 0; i < aLimitI - 1; i++) {
 				int j = aLimitJ - 1 ;
-				MyCells[aIndex] = GameObject.Find (MyCell.name + " " + i + "," + j) as GameObject;
+				MyCells[aIndex] = GameObject.Find (MyCell.name + " " + i + "," + j);
 				aIndex++;
 			}
 
