@@ -70,10 +70,10 @@ public class BoardReality_Player : BoardReality_MainCamera {
             if (GameObject.Find(MyGrid.name + "(Clone)") != null) {
                 GameObject aGridClone = GameObject.Find(MyGrid.name + "(Clone)");
                 if (aGridClone.GetComponent<BoardReality_Grid>() == null) { return; }
-                GameObject obj_goto = aGridClone.GetComponent<BoardReality_Grid>().GetMyGoTo();
-                if (obj_goto == null) { return; }
+                GameObject aGoTo = aGridClone.GetComponent<BoardReality_Grid>().GetMyGoTo();
+                if (aGoTo == null) { return; }
                 float moveSpeed = Time.deltaTime * 10f;
-                var posGoto = obj_goto.transform.position;
+                var posGoto = aGoTo.transform.position;
                 posGoto.y = gameObject.transform.position.y;
                 gameObject.transform.position = Vector3.MoveTowards(gameObject.transform.position, posGoto, moveSpeed);
                 gameObject.transform.LookAt(posGoto);

@@ -26,13 +26,12 @@ public class BoardReality_Target : BoardReality_MainCamera {
     protected override void SetItems() {
         SetGameObjects();
         if (gameObject != null) {
-            GameObject obj_sp = gameObject;
             Vector3 sizeBase = Vector3.one;
             sizeBase *= 0.5f; 
-            obj_sp.transform.localScale = sizeBase;
+            gameObject.transform.localScale = sizeBase;
 
-            if (obj_sp.GetComponent<BoxCollider>() == null) { obj_sp.AddComponent<BoxCollider>(); }
-            obj_sp.GetComponent<BoxCollider>().isTrigger = true;
+            if (gameObject.GetComponent<BoxCollider>() == null) { gameObject.AddComponent<BoxCollider>(); }
+            gameObject.GetComponent<BoxCollider>().isTrigger = true;
         }
     }
 
@@ -65,19 +64,19 @@ public class BoardReality_Target : BoardReality_MainCamera {
             if (MyMainCamera.GetComponent<BoardReality_MainCamera>().MyDieNum == 0) {
                 Destroy(gameObject.GetComponent<BoxCollider>());
                 MyMainCamera.GetComponent<BoardReality_MainCamera>().SetScoreAdd();
-                GameObject obj_sp;
+                GameObject aCell;
                 GameObject aGridClone = MyMainCamera.GetComponent<BoardReality_MainCamera>().GetGridCurrent();
                 if (aGridClone != null) {
-                    obj_sp = aGridClone.GetComponent<BoardReality_Grid>().MyCells[aGridClone.GetComponent<BoardReality_Grid>().MyGoToIndex];
-                    string myColorKey = "none";
-                    if (obj_sp.transform.Find("Quad").GetComponent<Renderer>().material.color.Equals(obj_sp.GetComponent<BoardReality_Cell>().COLOR_NONE)) { myColorKey = "none"; }
-                    if (obj_sp.transform.Find("Quad").GetComponent<Renderer>().material.color.Equals(obj_sp.GetComponent<BoardReality_Cell>().COLOR_AUSTRALIA)) { myColorKey = "australia"; }
-                    if (obj_sp.transform.Find("Quad").GetComponent<Renderer>().material.color.Equals(obj_sp.GetComponent<BoardReality_Cell>().COLOR_ASIA)) { myColorKey = "asia"; }
-                    if (obj_sp.transform.Find("Quad").GetComponent<Renderer>().material.color.Equals(obj_sp.GetComponent<BoardReality_Cell>().COLOR_EUROPE)) { myColorKey = "europe"; }
-                    if (obj_sp.transform.Find("Quad").GetComponent<Renderer>().material.color.Equals(obj_sp.GetComponent<BoardReality_Cell>().COLOR_AFRICA)) { myColorKey = "africa"; }
+                    aCell = aGridClone.GetComponent<BoardReality_Grid>().MyCells[aGridClone.GetComponent<BoardReality_Grid>().MyGoToIndex];
+                    string aLocation = BoardRealityBoss_MainCamera.LOCATION_NONE;
+                    if (aCell.transform.Find("Quad").GetComponent<Renderer>().material.color.Equals(aCell.GetComponent<BoardReality_Cell>().COLOR_NONE)) { aLocation = BoardRealityBoss_MainCamera.LOCATION_NONE; }
+                    if (aCell.transform.Find("Quad").GetComponent<Renderer>().material.color.Equals(aCell.GetComponent<BoardReality_Cell>().COLOR_AUSTRALIA)) { aLocation = BoardRealityBoss_MainCamera.LOCATION_AUSTRALIA; }
+                    if (aCell.transform.Find("Quad").GetComponent<Renderer>().material.color.Equals(aCell.GetComponent<BoardReality_Cell>().COLOR_ASIA)) { aLocation = BoardRealityBoss_MainCamera.LOCATION_ASIA; }
+                    if (aCell.transform.Find("Quad").GetComponent<Renderer>().material.color.Equals(aCell.GetComponent<BoardReality_Cell>().COLOR_EUROPE)) { aLocation = BoardRealityBoss_MainCamera.LOCATION_EUROPE; }
+                    if (aCell.transform.Find("Quad").GetComponent<Renderer>().material.color.Equals(aCell.GetComponent<BoardReality_Cell>().COLOR_AFRICA)) { aLocation = BoardRealityBoss_MainCamera.LOCATION_AFRICA; }
 
                     JSONArray aGameList = GameMenu_MainCamera.GetGameList();
-                    BoardRealityBoss_MainCamera.MyLocation = myColorKey;
+                    BoardRealityBoss_MainCamera.MyLocation = aLocation;
                     string aNewScene = aGameList[GetGameItemIndex(GAMEITEM_BOARDREALITYBOSS)][FIELDKEY_GAMEITEM][FIELDKEY_GAMESCENENAME].Value;
                     SceneManager.LoadScene(aNewScene);
                 }
