@@ -305,17 +305,17 @@ public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 						{
 							string rResult = rHitAll [i].collider.gameObject.name.Replace(string.Format("{0} {1}", string.Empty + GetModuleName(), "PlayerRoleUI"), string.Empty).Trim();
 
-							GameObject rOne = BandOfBandits_Player.GetPlayerSpawn(MyPlayer, MyCurrentPlayerLocation, rResult, "human", MyMainCamera);
-							MyHumanPlayers.Add(rOne);
+							GameObject rPlayer = BandOfBandits_Player.GetPlayerSpawn(MyPlayer, MyCurrentPlayerLocation, rResult, "human", MyMainCamera);
+							MyHumanPlayers.Add(rPlayer);
 
-							rOne.name = string.Format("{0} {1}{2} {3}", string.Empty + GetModuleName(), "Player", "human", MyHumanPlayers.Count);
+							rPlayer.name = string.Format("{0} {1}{2} {3}", string.Empty + GetModuleName(), "Player", "human", MyHumanPlayers.Count);
 
-							rOne.transform.SetParent(MyPlayerRoleUI.transform);
-							Vector3 rNewPos = rOne.transform.localPosition;
+							rPlayer.transform.SetParent(MyPlayerRoleUI.transform);
+							Vector3 rNewPos = rPlayer.transform.localPosition;
 							rNewPos.x = 4;
 							rNewPos.y = 2.5f - MyHumanPlayers.Count; //2.5f = left-most.
 							rNewPos.z = -0.1f; //Over UI.
-							rOne.transform.localPosition = rNewPos;
+							rPlayer.transform.localPosition = rNewPos;
 
 							if (MyHumanPlayers.Count >= MAX_TEAMPLAYERS)
 							{
@@ -779,7 +779,7 @@ public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 {
 	private IEnumerator SetGameStateAssignDelayStart(string aGameState)
 	{
-		yield return new WaitForSeconds((float)1.0f);
+		yield return new WaitForSeconds(1.0f);
 
 		MyGameState = aGameState;
 
