@@ -84,16 +84,16 @@ public class BandOfBandits_Grid : BandOfBandits_MainCamera {
 		int iSide1 = MAX_SIDES;
 		this.MyCells = new GameObject[iSide0, iSide1];
 
-		for(int i0 = 0; i0 < iSide0; i0 += 1){
+		for(int iX = 0; iX < iSide0; iX += 1){
 
-			for(int i1 = 0; i1 < iSide1; i1 += 1){
+			for(int iY = 0; iY < iSide1; iY += 1){
 
 				GameObject go = Instantiate (MyCell, MyCell.transform.position, MyCell.transform.rotation) as GameObject;
-				go.name = string.Format("{0} {1},{2}", MyCell.name, i0, i1);
+				go.name = string.Format("{0} {1},{2}", MyCell.name, iX, iY);
 				go.transform.SetParent(this.gameObject.transform);
 
 				if(go.GetComponent<BandOfBandits_GridCell>() == null){ go.AddComponent<BandOfBandits_GridCell>(); }
-				MyCells[i0,i1] = go;
+				MyCells[iX,iY] = go;
 			} // rof
 		} // rof
 	} // fun
@@ -105,22 +105,22 @@ public class BandOfBandits_Grid : BandOfBandits_MainCamera {
 		string sFind = string.Format("{0} {1}{2} ", ""+GetModuleName(), "Player", "machine");
 		DestroyByPrefix (sFind);
 
-		for(int i = 0; i < 5; i += 1){
+		for(int i = 0; i < MAX_TEAMPLAYERS; i += 1){
 
-			string sOption0 = "away";
+			string sLocationType = "away";
 
-			if(MyMainCamera.GetComponent<BandOfBandits_MainCamera>().MyCurrentPlayerLocation.Equals(sOption0)){
-				sOption0 = "home";
+			if(MyMainCamera.GetComponent<BandOfBandits_MainCamera>().MyCurrentPlayerLocation.Equals(sLocationType)){
+				sLocationType = "home";
 			} // fi
 
-			int iOption1 = UnityEngine.Random.Range(0, 2);
-			string sOption1 = "defender";
+			int iRoleRandom = UnityEngine.Random.Range(0, 2);
+			string sRoleType = "defender";
 
-			if(iOption1 != 0){
-				sOption1 = "attacker";
+			if(iRoleRandom != 0){
+				sRoleType = "attacker";
 			} // fi
 
-			GameObject goPlayer = BandOfBandits_Player.GetPlayerSpawn(MyPlayer, sOption0, sOption1, "machine", MyMainCamera);
+			GameObject goPlayer = BandOfBandits_Player.GetPlayerSpawn(MyPlayer, sLocationType, sRoleType, "machine", MyMainCamera);
 
 			MyMainCamera.GetComponent<BandOfBandits_MainCamera>().MyMachinePlayers.Add (goPlayer);
 			goPlayer.name = string.Format("{0} {1}{2} {3}", ""+GetModuleName(), "Player", "machine", MyMainCamera.GetComponent<BandOfBandits_MainCamera>().MyMachinePlayers.Count);
@@ -140,46 +140,46 @@ public class BandOfBandits_Grid : BandOfBandits_MainCamera {
 
 		if(MyTarget == null){ return; }
 
-		GameObject goOld;
+		GameObject goTarget;
 
 		string sFind = string.Format("{0}(Clone)", MyTarget.name);
-		goOld = GameObject.Find (sFind);
+		goTarget = GameObject.Find (sFind);
 
-		if(goOld != null){ return; }
+		if(goTarget != null){ return; }
 
 		DestroyByPrefix (sFind);
 
 		int iSideMid = GetGridSideMid();
-		goOld = Instantiate (MyTarget, MyTarget.transform.position, MyTarget.transform.rotation) as GameObject;
+		goTarget = Instantiate (MyTarget, MyTarget.transform.position, MyTarget.transform.rotation) as GameObject;
 
 
-		Vector3 v = goOld.transform.position;
+		Vector3 v = goTarget.transform.position;
 		GameObject goCell = MyCells[iSideMid, iSideMid];
-		v = goOld.transform.position;
+		v = goTarget.transform.position;
 		v.x = goCell.transform.position.x;
 		v.y = goCell.transform.position.y;
-		goOld.transform.position = v;
+		goTarget.transform.position = v;
 
-		goOld.transform.Find ("sprite").localScale = Vector3.one * 5.0f;
+		goTarget.transform.Find ("sprite").localScale = Vector3.one * 5.0f;
 
-		goOld.transform.SetParent(goCell.transform.Find(BandOfBandits_GridCell.NAME_CONTAINER));
-		v = goOld.transform.localPosition;
+		goTarget.transform.SetParent(goCell.transform.Find(BandOfBandits_GridCell.NAME_CONTAINER));
+		v = goTarget.transform.localPosition;
 		v.z = -1.0f;
-		goOld.transform.localPosition = v;
+		goTarget.transform.localPosition = v;
 	} // fun
 
 	static private ArrayList GetEmptyCellList(GameObject[,] aCells){
 
 		ArrayList arrReturn = new ArrayList ();
 
-		for(int i0 = 0; i0 < MAX_SIDES; i0 += 1){
+		for(int iX = 0; iX < MAX_SIDES; iX += 1){
 
-			for(int i1 = 0; i1 < MAX_SIDES; i1 += 1){
+			for(int iY = 0; iY < MAX_SIDES; iY += 1){
 
-				bool b0 = aCells[i0,i1].GetComponent<BandOfBandits_GridCell>().IsCellOccupied();
-				if(b0){ continue; }
+				bool bOccupied = aCells[iX,iY].GetComponent<BandOfBandits_GridCell>().IsCellOccupied();
+				if(bOccupied){ continue; }
 
-				arrReturn.Add (string.Format("{0},{1}",""+i0,""+i1));
+				arrReturn.Add (string.Format("{0},{1}",""+iX,""+iY));
 			} // rof
 		} // rof 
 
@@ -244,11 +244,11 @@ public class BandOfBandits_Grid : BandOfBandits_MainCamera {
 		int[] a2PlayerA = GetString2dIntCoord(aPlayerA.transform.parent.parent.gameObject.name.Replace(string.Format("{0} {1} ", GetModuleName(), "Grid Cell"),"").Trim());
 		int[] a2PlayerB = GetString2dIntCoord(aPlayerB.transform.parent.parent.gameObject.name.Replace(string.Format("{0} {1} ", GetModuleName(), "Grid Cell"),"").Trim());
 
-		for(int i0 = -1; i0 < 2; i0 += 1){
+		for(int iDX = -1; iDX < 2; iDX += 1){
 
-			for(int i1 = -1; i1 < 2; i1 += 1){
+			for(int iDY = -1; iDY < 2; iDY += 1){
 
-				if(Mathf.Clamp(a2PlayerA[0]+i0, 0, iSide-1) == a2PlayerB[0] && Mathf.Clamp(a2PlayerA[1]+i1, 0, iSide-1) == a2PlayerB[1]){
+				if(Mathf.Clamp(a2PlayerA[0]+iDX, 0, iSide-1) == a2PlayerB[0] && Mathf.Clamp(a2PlayerA[1]+iDY, 0, iSide-1) == a2PlayerB[1]){
 					bReturn = true;
 					break;
 				} // fi
@@ -264,13 +264,13 @@ public class BandOfBandits_Grid : BandOfBandits_MainCamera {
 		int iSide0 = MAX_SIDES;
 		int iSide1 = MAX_SIDES;
 
-		for(int i0 = 0; i0 < iSide0; i0 += 1){
+		for(int iX = 0; iX < iSide0; iX += 1){
 
-			for(int i1 = 0; i1 < iSide1; i1 += 1){
+			for(int iY = 0; iY < iSide1; iY += 1){
 
-				if(!MyCells[i0,i1].GetComponent<BandOfBandits_GridCell>().IsCellOccupied()){ continue; }
-				if(!MyCells[i0,i1].transform.Find(BandOfBandits_GridCell.NAME_CONTAINER).GetChild(0).gameObject.GetComponent<BandOfBandits_Player>().MyPlayerType.Equals(aPlayerType)){ continue; }
-				arrReturn.Add (MyCells[i0,i1]);
+				if(!MyCells[iX,iY].GetComponent<BandOfBandits_GridCell>().IsCellOccupied()){ continue; }
+				if(!MyCells[iX,iY].transform.Find(BandOfBandits_GridCell.NAME_CONTAINER).GetChild(0).gameObject.GetComponent<BandOfBandits_Player>().MyPlayerType.Equals(aPlayerType)){ continue; }
+				arrReturn.Add (MyCells[iX,iY]);
 			} // rof 
 		} // rof
 
@@ -283,11 +283,11 @@ public class BandOfBandits_Grid : BandOfBandits_MainCamera {
 		int iSide = MAX_SIDES;
 		int[] a2Coord = GetString2dIntCoord(aCell.name.Replace(string.Format("{0} {1} ", GetModuleName(), "Grid Cell"),"").Trim());
 
-		for(int i0 = -1; i0 < 2; i0 += 1){
+		for(int iDX = -1; iDX < 2; iDX += 1){
 
-			for(int i1 = -1; i1 < 2; i1 += 1){
+			for(int iDY = -1; iDY < 2; iDY += 1){
 
-				string sInfo = string.Format("{0} {1} {2},{3}", GetModuleName(), "Grid Cell", Mathf.Clamp(a2Coord[0]+i0, 0, iSide-1), Mathf.Clamp(a2Coord[1]+i1, 0, iSide-1));
+				string sInfo = string.Format("{0} {1} {2},{3}", GetModuleName(), "Grid Cell", Mathf.Clamp(a2Coord[0]+iDX, 0, iSide-1), Mathf.Clamp(a2Coord[1]+iDY, 0, iSide-1));
 				GameObject goCell = MyMainCamera.GetComponent<BandOfBandits_MainCamera>().GetGridCurrent().transform.Find(sInfo).gameObject;
 				if(arrReturn.Contains(goCell)){ continue; }
 				arrReturn.Add (goCell);
@@ -311,11 +311,11 @@ public class BandOfBandits_Grid : BandOfBandits_MainCamera {
 		int[] a2CellA = GetString2dIntCoord(aCellA.name.Replace(string.Format("{0} {1} ", GetModuleName(), "Grid Cell"),"").Trim());
 		int[] a2CellB = GetString2dIntCoord(aCellB.name.Replace(string.Format("{0} {1} ", GetModuleName(), "Grid Cell"),"").Trim());
 
-		for(int i0 = -1; i0 < 2; i0 += 1){
+		for(int iDX = -1; iDX < 2; iDX += 1){
 
-			for(int i1 = -1; i1 < 2; i1 += 1){
+			for(int iDY = -1; iDY < 2; iDY += 1){
 
-				if(Mathf.Clamp(a2CellA[0]+i0, 0, iSide-1) == a2CellB[0] && Mathf.Clamp(a2CellA[1]+i1, 0, iSide-1) == a2CellB[1]){
+				if(Mathf.Clamp(a2CellA[0]+iDX, 0, iSide-1) == a2CellB[0] && Mathf.Clamp(a2CellA[1]+iDY, 0, iSide-1) == a2CellB[1]){
 					bReturn = true;
 					break;
 				} // fi
