@@ -43,8 +43,8 @@ public class BandOfBandits_GridCell : BandOfBandits_MainCamera {
 			c = Color.green;
 			c.g = UnityEngine.Random.Range(0.5f,0.75f);
 		Color[] cs = new Color[(int)(v2.x*v2.y)];
-			for (int i3 = 0; i3 < cs.Length; i3 += 1) {
-				cs [i3] = c;
+			for (int i = 0; i < cs.Length; i += 1) {
+				cs [i] = c;
 			} // rof
 		t2d.SetPixels(cs);
 			v2 = Vector2.zero;
