@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-//BandOfBandits_MainCamera
 public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 {
 	public const string GAMESTATE_PLAYERLOCATION = "playerlocation";
@@ -17,7 +16,6 @@ public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 	}
 }
 
-//BandOfBandits_MainCamera
 public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 {
 	protected GameObject MyGrid { get; set; }
@@ -37,7 +35,6 @@ public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 	protected GameObject MyPlayerTeamUI { get; set; }
 }
 
-//BandOfBandits_MainCamera
 public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 {
 	private void Start()
@@ -51,7 +48,6 @@ public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 	}
 }
 
-//BandOfBandits_MainCamera
 public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 {
 	//------------------
@@ -397,7 +393,6 @@ public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 	}
 }
 
-//BandOfBandits_MainCamera
 public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 {
 	//------------------
@@ -417,7 +412,6 @@ public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 	}
 }
 
-//BandOfBandits_MainCamera
 public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 {
 	//------------------
@@ -459,7 +453,6 @@ public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 	}
 }
 
-//BandOfBandits_MainCamera
 public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 {
 	//------------------
@@ -672,7 +665,6 @@ public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 	}
 }
 
-//BandOfBandits_MainCamera
 public partial class BandOfBandits_MainCamera : GameTemplate_MainCamera
 {
 	public GameObject GetGridCurrent()
