@@ -157,10 +157,10 @@ public partial class WordName_MainCamera : GameTemplate_MainCamera
         }
         else
         {
-            GameObject gameObject = this.MyPlayer;
-            if(gameObject != null)
+            GameObject gameObjectLocal = this.MyPlayer;
+            if(gameObjectLocal != null)
             {
-                gameObject.GetComponent<SpriteRenderer>().enabled = false;
+                gameObjectLocal.GetComponent<SpriteRenderer>().enabled = false;
             }
         }
     }

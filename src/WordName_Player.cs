@@ -236,19 +236,18 @@ public class WordName_Player : WordName_MainCamera
         Vector3 vector3Local;
         if(this.IsFired)
         {
-            GameObject gameObjectNext = this.MyProjectile;
-            gameObjectNext.transform.SetParent(null);
-            vector3Local = gameObjectNext.transform.position;
+            gameObjectLocal.transform.SetParent(null);
+            vector3Local = gameObjectLocal.transform.position;
             vector3Local.z = this.gameObject.transform.position.z - 0.1f;
-            gameObjectNext.transform.position = vector3Local;
+            gameObjectLocal.transform.position = vector3Local;
 
             if (this.IsFlipped)
             {
-                gameObjectNext.GetComponent<WordName_Projectile>().MyDirection = -1;
+                gameObjectLocal.GetComponent<WordName_Projectile>().MyDirection = -1;
             }
             else
             {
-                gameObjectNext.GetComponent<WordName_Projectile>().MyDirection = 1;
+                gameObjectLocal.GetComponent<WordName_Projectile>().MyDirection = 1;
             }
         }
         else

@@ -68,7 +68,7 @@ public class WordName_Projectile : WordName_MainCamera
         if (aCollider2D.gameObject.name.EndsWith(" Target(Clone)"))
         {
             Destroy (aCollider2D.gameObject, 0f);
-            (Camera.main.gameObject.GetComponent<WordName_MainCamera>() as WordName_MainCamera).SendMessage("SetPointsAdd", 10);
+            Camera.main.gameObject.GetComponent<WordName_MainCamera>().SendMessage("SetPointsAdd", 10);
         }
     }
 
