@@ -44,32 +44,30 @@ public class Joypad_Button : MonoBehaviour
 
             aClone.GetComponent<Image>().enabled = false;
 
-            aCanvas = aClone;
-
-            if(aCanvas.GetComponent <EventTrigger>() == null)
+            if(aClone.GetComponent <EventTrigger>() == null)
             { 
-                aCanvas.AddComponent <EventTrigger>(); 
+                aClone.AddComponent <EventTrigger>(); 
             }
 
             EventTrigger.Entry aEntry = new EventTrigger.Entry();
             aEntry.eventID = EventTriggerType.PointerDown;
             aEntry.callback.AddListener((arg0) => { SendMessage("OnPointerDownDelegate", arg0 as PointerEventData); });
-            aCanvas.GetComponent<EventTrigger>().triggers.Add(aEntry);
+            aClone.GetComponent<EventTrigger>().triggers.Add(aEntry);
 
             aEntry = new EventTrigger.Entry();
             aEntry.eventID = EventTriggerType.PointerUp;
             aEntry.callback.AddListener((arg0) => { SendMessage("OnPointerUpDelegate", arg0 as PointerEventData); });
-            aCanvas.GetComponent<EventTrigger>().triggers.Add(aEntry);
+            aClone.GetComponent<EventTrigger>().triggers.Add(aEntry);
 
             aEntry = new EventTrigger.Entry();
             aEntry.eventID = EventTriggerType.PointerEnter;
             aEntry.callback.AddListener((arg0) => { SendMessage("OnPointerEnterDelegate", arg0 as PointerEventData); });
-            aCanvas.GetComponent<EventTrigger>().triggers.Add(aEntry);
+            aClone.GetComponent<EventTrigger>().triggers.Add(aEntry);
 
             aEntry = new EventTrigger.Entry();
             aEntry.eventID = EventTriggerType.PointerExit;
             aEntry.callback.AddListener((arg0) => { SendMessage("OnPointerExitDelegate", arg0 as PointerEventData); });
-            aCanvas.GetComponent<EventTrigger>().triggers.Add(aEntry);
+            aClone.GetComponent<EventTrigger>().triggers.Add(aEntry);
         }
     }
 
