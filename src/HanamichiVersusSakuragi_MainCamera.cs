@@ -89,12 +89,12 @@ public class HanamichiVersusSakuragi_MainCamera:GameTemplate_MainCamera{
         {
             GameObject aGameObject = MyPlayer;
             aGameObject.transform.SetParent(MyStage.transform);
-            Vector3 aScale = Vector3.zero;
-            aScale.z = -10f;
-            aGameObject.transform.localPosition = aScale;
-            aScale = Vector3.one;
-            aScale *= 0.25f;
-            aGameObject.transform.localScale = aScale;
+            Vector3 aPos = Vector3.zero;
+            aPos.z = -10f;
+            aGameObject.transform.localPosition = aPos;
+            aPos = Vector3.one;
+            aPos *= 0.25f;
+            aGameObject.transform.localScale = aPos;
         }
         if (MyPlayerA != null)
         {

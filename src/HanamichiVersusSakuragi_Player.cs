@@ -331,7 +331,7 @@ public class HanamichiVersusSakuragi_Player : HanamichiVersusSakuragi_MainCamera
 							}//End if
 							if (MyActionStates [ACTIONSTATE_RIGHT].Value.Trim ().Equals (ACTIONSTATE_RIGHT)) {
 								Vector3 aPos = gameObject.transform.position;
-								aPos.x += 1f;
+								aPos.x += DIRECTION_RIGHT;
 								float aSmooth = Time.deltaTime * 2f;
 								gameObject.transform.position = Vector3.MoveTowards (gameObject.transform.position, aPos, aSmooth);
 							}//End if

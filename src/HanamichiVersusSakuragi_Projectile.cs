@@ -126,13 +126,13 @@ public class HanamichiVersusSakuragi_Projectile : HanamichiVersusSakuragi_MainCa
                         iObject.transform.position = iPos;
 
 
-                        if (MyParent.GetComponent<HanamichiVersusSakuragi_Player>().MyDirection == -1)
+                        if (MyParent.GetComponent<HanamichiVersusSakuragi_Player>().MyDirection == HanamichiVersusSakuragi_Player.DIRECTION_LEFT)
                         {
-                            MyShootingDirection = -1;
+                            MyShootingDirection = HanamichiVersusSakuragi_Player.DIRECTION_LEFT;
                         }
-                        if (MyParent.GetComponent<HanamichiVersusSakuragi_Player>().MyDirection == 1)
+                        if (MyParent.GetComponent<HanamichiVersusSakuragi_Player>().MyDirection == HanamichiVersusSakuragi_Player.DIRECTION_RIGHT)
                         {
-                            MyShootingDirection = 1;
+                            MyShootingDirection = HanamichiVersusSakuragi_Player.DIRECTION_RIGHT;
                         }
                     }
                 }
@@ -155,9 +155,9 @@ public class HanamichiVersusSakuragi_Projectile : HanamichiVersusSakuragi_MainCa
                 Quaternion iRotation;
                 Vector3 iEuler;
                 float iSpeed;
-                if (MyShootingDirection == -1)
+                if (MyShootingDirection == HanamichiVersusSakuragi_Player.DIRECTION_LEFT)
                 {
-                    iPos.x += -1;
+                    iPos.x += HanamichiVersusSakuragi_Player.DIRECTION_LEFT;
                     iPos.y -= this.gameObject.transform.position.y - MyBackground.transform.position.y;
                     iSpeed = Time.deltaTime * 10.0f;
                     this.gameObject.transform.position = Vector3.MoveTowards(this.gameObject.transform.position, iPos, iSpeed);
@@ -167,9 +167,9 @@ public class HanamichiVersusSakuragi_Projectile : HanamichiVersusSakuragi_MainCa
                     iRotation.eulerAngles = iEuler;
                     this.gameObject.transform.RotateAround(this.gameObject.transform.position, this.gameObject.transform.forward, MyShootingDirection * 10.0f);
                 }
-                if (MyShootingDirection == 1)
+                if (MyShootingDirection == HanamichiVersusSakuragi_Player.DIRECTION_RIGHT)
                 {
-                    iPos.x += 1;
+                    iPos.x += HanamichiVersusSakuragi_Player.DIRECTION_RIGHT;
                     iPos.y -= this.gameObject.transform.position.y - MyBackground.transform.position.y;
                     iSpeed = Time.deltaTime * 10.0f;
                     this.gameObject.transform.position = Vector3.MoveTowards(this.gameObject.transform.position, iPos, iSpeed);
