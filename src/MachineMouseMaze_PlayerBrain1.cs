@@ -131,7 +131,7 @@ public class MachineMouseMaze_PlayerBrain1 : MonoBehaviour {
 															_oJSONClass_Local[""+ _oCurrentColor.grayscale].AsInt++;
 													}
 
-													int _iDrak = 0;
+													int _iDark = 0;
 													int _iLuminous = 0;
 													foreach (KeyValuePair<string, JSONNode> _oKV in _oJSONClass_Local) 
 													{
@@ -139,7 +139,7 @@ public class MachineMouseMaze_PlayerBrain1 : MonoBehaviour {
 															{
 																	_iLuminous += _oJSONClass_Local[""+ _oKV.Key].AsInt;
 															} else {
-																	_iDrak += _oJSONClass_Local[""+ _oKV.Key].AsInt;
+																	_iDark += _oJSONClass_Local[""+ _oKV.Key].AsInt;
 															}
 													}
 
@@ -191,7 +191,7 @@ public class MachineMouseMaze_PlayerBrain1 : MonoBehaviour {
 															_oJSONClass_Local[""+ _oCurrentColor.grayscale].AsInt++;
 													}
 
-													int _iDrak = 0;
+													int _iDark = 0;
 													int _iLuminous = 0;
 													foreach (KeyValuePair<string, JSONNode> _oKV in _oJSONClass_Local) 
 													{
@@ -199,7 +199,7 @@ public class MachineMouseMaze_PlayerBrain1 : MonoBehaviour {
 															{
 																	_iLuminous += _oJSONClass_Local[""+ _oKV.Key].AsInt;
 															} else {
-																	_iDrak += _oJSONClass_Local[""+ _oKV.Key].AsInt;
+																	_iDark += _oJSONClass_Local[""+ _oKV.Key].AsInt;
 															}
 													}
 
@@ -308,7 +308,7 @@ public class MachineMouseMaze_PlayerBrain1 : MonoBehaviour {
 															_oJSONClass_Local[""+ _oCurrentColor.grayscale].AsInt++;
 													}
 
-													int _iDrak = 0;
+													int _iDark = 0;
 													int _iLuminous = 0;
 													foreach (KeyValuePair<string, JSONNode> _oKV in _oJSONClass_Local) 
 													{
@@ -316,7 +316,7 @@ public class MachineMouseMaze_PlayerBrain1 : MonoBehaviour {
 															{
 																	_iLuminous += _oJSONClass_Local[""+ _oKV.Key].AsInt;
 															} else {
-																	_iDrak += _oJSONClass_Local[""+ _oKV.Key].AsInt;
+																	_iDark += _oJSONClass_Local[""+ _oKV.Key].AsInt;
 															}
 													}
 
