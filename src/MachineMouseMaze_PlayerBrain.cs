@@ -223,35 +223,34 @@ public class MachineMouseMaze_PlayerBrain : MonoBehaviour
         string aString = string.Empty;
 
         int aShadeMatch  = 0;
-        int aShadeFuture = 0;
+        int aShadeTotal  = 0;
 
         JSONClass aJsonClass = MyDatasetTargetCloser;
-        float bFloat;
-        float xFloat = -1;
-        float yCount = SIZE_SAMPLEBOUND;
-        if(aJsonClass.Count < yCount) {
-            return xFloat;
+        float aRandom;
+        float aLikelihood = -1;
+        if(aJsonClass.Count < SIZE_SAMPLEBOUND) {
+            return aLikelihood;
         }
         foreach(KeyValuePair<string, JSONNode> pair in aJsonClass) {
             if(pair.Key.Equals(string.Empty + GetTruncatedInt(MyLastShades, SIZE_TRUNCATEINT))) {
                 aShadeMatch += aJsonClass[string.Empty + pair.Key].AsInt;
             }
-            aShadeFuture += aJsonClass[string.Empty + pair.Key].AsInt;
+            aShadeTotal += aJsonClass[string.Empty + pair.Key].AsInt;
         }
 
-        if(aShadeFuture <= 0) {
-            return xFloat;
+        if(aShadeTotal <= 0) {
+            return aLikelihood;
         }
-        if(aShadeMatch > aShadeFuture) {
-            return xFloat;
+        if(aShadeMatch > aShadeTotal) {
+            return aLikelihood;
         }
-        xFloat = (float)aShadeMatch / (float)aShadeFuture;
-        bFloat = Random.value;
-        if(bFloat <= xFloat) {
+        aLikelihood = (float)aShadeMatch / (float)aShadeTotal;
+        aRandom = Random.value;
+        if(aRandom <= aLikelihood) {
             aString = MachineMouseMaze_Player.ACTION_FORGE;
         }
 
-        return xFloat;
+        return aLikelihood;
     }
 
     ///////////////////////////////////////////////////////////////////////
@@ -260,35 +259,34 @@ public class MachineMouseMaze_PlayerBrain : MonoBehaviour
         string aString = string.Empty;
 
         int aShadeMatch  = 0;
-        int aShadeFuture = 0;
+        int aShadeTotal  = 0;
 
         JSONClass aJsonClass = MyDatasetWallCloser;
-        float bFloat;
-        float xFloat = -1;
-        float yCount = SIZE_SAMPLEBOUND;
-        if(aJsonClass.Count < yCount) {
-            return xFloat;
+        float aRandom;
+        float aLikelihood = -1;
+        if(aJsonClass.Count < SIZE_SAMPLEBOUND) {
+            return aLikelihood;
         }
         foreach(KeyValuePair<string, JSONNode> pair in aJsonClass) {
             if(pair.Key.Equals(string.Empty + GetTruncatedInt(MyLastTwoShadesDifference, SIZE_TRUNCATEINT))) {
                 aShadeMatch += aJsonClass[string.Empty + pair.Key].AsInt;
             }
-            aShadeFuture += aJsonClass[string.Empty + pair.Key].AsInt;
+            aShadeTotal += aJsonClass[string.Empty + pair.Key].AsInt;
         }
 
-        if(aShadeFuture <= 0) {
-            return xFloat;
+        if(aShadeTotal <= 0) {
+            return aLikelihood;
         }
-        if(aShadeMatch > aShadeFuture) {
-            return xFloat;
+        if(aShadeMatch > aShadeTotal) {
+            return aLikelihood;
         }
-        xFloat = (float)aShadeMatch / (float)aShadeFuture;
-        bFloat = Random.value;
-        if(bFloat <= xFloat) {
+        aLikelihood = (float)aShadeMatch / (float)aShadeTotal;
+        aRandom = Random.value;
+        if(aRandom <= aLikelihood) {
             aString = MachineMouseMaze_Player.ACTION_TURNCLOCKWISE;
         }
 
-        return xFloat;
+        return aLikelihood;
     }
 
     ///////////////////////////////////////////////////////////////////////
