@@ -11,7 +11,7 @@ using SimpleJSON;
 public class MachineMouseMaze_Player1 : MachineMouseMaze_MainCamera
 {
     private const string ACTION_FORGE = "forge";
-    private const string ACTION_TURN  = "turn";
+    private const string ACTION_TURNCLOCKWISE = "turn";
     private const float DELAY_SECONDS = 0.01f;
 
     public bool MyWalk { get; set; }
@@ -156,7 +156,7 @@ public class MachineMouseMaze_Player1 : MachineMouseMaze_MainCamera
                         }
                     }
 
-                    string[] aStrings = new string[3] { ACTION_TURN, ACTION_FORGE, ACTION_FORGE };
+                    string[] aStrings = new string[3] { ACTION_TURNCLOCKWISE, ACTION_FORGE, ACTION_FORGE };
                     int      aInt     = UnityEngine.Random.Range(0, aStrings.Length) % aStrings.Length;
                     if(aInt == 0) {
                         SetTurnInit();
@@ -168,7 +168,7 @@ public class MachineMouseMaze_Player1 : MachineMouseMaze_MainCamera
                     }
                 }
 
-                if(MyActions[ACTION_TURN] != null) {
+                if(MyActions[ACTION_TURNCLOCKWISE] != null) {
                     SetTurnGo();
                 } else if(MyActions[ACTION_FORGE] != null) {
                     SetForgeGo();
@@ -215,11 +215,11 @@ public class MachineMouseMaze_Player1 : MachineMouseMaze_MainCamera
     {
         float   aFloat       = Time.deltaTime * 100;
         Vector3 aEulerAngles = gameObject.transform.rotation.eulerAngles;
-        if(Mathf.Abs(aEulerAngles.y - MyActions[ACTION_TURN].AsFloat) <= 1) {
+        if(Mathf.Abs(aEulerAngles.y - MyActions[ACTION_TURNCLOCKWISE].AsFloat) <= 1) {
             gameObject.transform.rotation = Quaternion.Euler(GetFixAngle(gameObject.transform.eulerAngles));
             MyActions = JSON.Parse("{}") as JSONClass;
         } else {
-            aEulerAngles.y                = MyActions[ACTION_TURN].AsFloat;
+            aEulerAngles.y                = MyActions[ACTION_TURNCLOCKWISE].AsFloat;
             Quaternion aRotation          = Quaternion.Euler(aEulerAngles);
             gameObject.transform.rotation = Quaternion.RotateTowards(gameObject.transform.rotation, aRotation, aFloat);
         }
@@ -232,7 +232,7 @@ public class MachineMouseMaze_Player1 : MachineMouseMaze_MainCamera
         aVector3.y += 90;
         aVector3.y %= 360;
 
-        MyActions[ACTION_TURN].AsFloat = aVector3.y;
+        MyActions[ACTION_TURNCLOCKWISE].AsFloat = aVector3.y;
     }
 
     ///////////////////////////////////////////////////////////////////////
@@ -271,17 +271,17 @@ public class MachineMouseMaze_Player1 : MachineMouseMaze_MainCamera
         aVector3.x = MyActions[ACTION_FORGE]["x"].AsFloat;
         aVector3.z = MyActions[ACTION_FORGE]["z"].AsFloat;
 
-        float aFloatA = Mathf.Abs(Vector3.Distance(gameObject.transform.localPosition, aVector3));
-        float aFloatB = Time.deltaTime * 0.1f;
+        float aDistance = Mathf.Abs(Vector3.Distance(gameObject.transform.localPosition, aVector3));
+        float aSpeedRatio = Time.deltaTime * 0.1f;
         
         aVector3 = gameObject.transform.localPosition;
-        if(aFloatA <= DELAY_SECONDS) {
+        if(aDistance <= DELAY_SECONDS) {
             MyActions = JSON.Parse("{}") as JSONClass;
         } else {
             aVector3.x = MyActions[ACTION_FORGE]["x"].AsFloat;
             aVector3.z = MyActions[ACTION_FORGE]["z"].AsFloat;
 
-            gameObject.transform.localPosition = Vector3.MoveTowards(gameObject.transform.localPosition, aVector3, aFloatB);
+            gameObject.transform.localPosition = Vector3.MoveTowards(gameObject.transform.localPosition, aVector3, aSpeedRatio);
         }
     }
     ///////////////////////////////////////////////////////////////////////
