@@ -111,13 +111,13 @@ public class MachineMouseMaze_MainCamera : GameTemplate_MainCamera {
             return;
         }
       
-        string[] sStringss = {
+        string[] sStrings = {
             string.Format("{0} {1}", this.GetModuleName(), SUFFIX_BUTTON),
         };
-        foreach (string sTemp1 in sStringss) {
-            MiniArcadeThree_MainCamera.DestroyByPrefix(sTemp1);
+        foreach (string sName in sStrings) {
+            MiniArcadeThree_MainCamera.DestroyByPrefix(sName);
             oCanvas = GameObject.Instantiate(oButton);
-            oCanvas.name = sTemp1;
+            oCanvas.name = sName;
           
             oCanvas.transform.SetParent(oCanvasOriginal.transform.Find(sTemp).parent);
           
@@ -136,7 +136,7 @@ public class MachineMouseMaze_MainCamera : GameTemplate_MainCamera {
             oCanvas.GetComponent<RectTransform>().sizeDelta = v2Temp;
           
             oCanvas.transform.Find("Text").gameObject.GetComponent<Text>().fontSize = (int)(v2Temp.y * 0.5f);
-            if (sTemp1.Trim().Equals(string.Format("{0} {1}", GetModuleName(), SUFFIX_BUTTON))) {
+            if (sName.Trim().Equals(string.Format("{0} {1}", GetModuleName(), SUFFIX_BUTTON))) {
                 oCanvas.transform.Find("Text").gameObject.GetComponent<Text>().text = "M";
             }
             oCanvas.transform.Find("Text").gameObject.GetComponent<Text>().text = "↺";
@@ -146,7 +146,7 @@ public class MachineMouseMaze_MainCamera : GameTemplate_MainCamera {
             oCanvas.transform.Find("Text").gameObject.GetComponent<Text>().font = MyFont;
           
             v2Temp = oCanvas.GetComponent<RectTransform>().anchorMax;
-            if (sTemp1.Trim().Equals(string.Format("{0} {1}", GetModuleName(), SUFFIX_BUTTON))) {
+            if (sName.Trim().Equals(string.Format("{0} {1}", GetModuleName(), SUFFIX_BUTTON))) {
                 v2Temp = Vector2.one * 0.5f;
             }
             oCanvas.GetComponent<RectTransform>().anchorMax = v2Temp;
@@ -173,7 +173,7 @@ public class MachineMouseMaze_MainCamera : GameTemplate_MainCamera {
     }
     
     public override void SetScoreDeduct() {
-        MyScore = 0;
+        MyScore = SCORE_MIN;
     }
     
     public int GetScore() {

@@ -151,12 +151,12 @@ public class MachineMouseMaze_Player : MachineMouseMaze_MainCamera {
                 }
             }
             
-            string[] sStringss = {
+            string[] sStrings = {
                 ACTION_TURNCLOCKWISE,
                 ACTION_FORGE,
                 ACTION_FORGE,
             };
-            int iTemp = UnityEngine.Random.Range(0, sStringss.Length) % sStringss.Length;
+            int iTemp = UnityEngine.Random.Range(0, sStrings.Length) % sStrings.Length;
             if (iTemp == 0) {
                     SetTurnInit();
                     continue;
@@ -208,17 +208,17 @@ public class MachineMouseMaze_Player : MachineMouseMaze_MainCamera {
   }
   
   private void SetTurnGo() {
-      Vector3 v3TempDummy;
+      Vector3 v3Euler;
       float fSpeedRatio = Time.deltaTime * 100f;
       
       Quaternion qTurn = this.gameObject.transform.rotation;
-      v3TempDummy = qTurn.eulerAngles;
-      if (Mathf.Abs(v3TempDummy.y - MyActions[ACTION_TURNCLOCKWISE].AsFloat) <= 1f) {
+      v3Euler = qTurn.eulerAngles;
+      if (Mathf.Abs(v3Euler.y - MyActions[ACTION_TURNCLOCKWISE].AsFloat) <= 1f) {
           this.gameObject.transform.rotation = Quaternion.Euler(GetFixAngle(this.gameObject.transform.eulerAngles));
           MyActions = SimpleJSON.JSON.Parse("{}") as SimpleJSON.JSONClass;
       } else {
-            v3TempDummy.y = MyActions[ACTION_TURNCLOCKWISE].AsFloat;
-            qTurn = Quaternion.Euler(v3TempDummy);
+            v3Euler.y = MyActions[ACTION_TURNCLOCKWISE].AsFloat;
+            qTurn = Quaternion.Euler(v3Euler);
             this.gameObject.transform.rotation = Quaternion.RotateTowards(this.gameObject.transform.rotation, qTurn, fSpeedRatio);
       }
   }
