@@ -239,8 +239,8 @@ public class Hermit_MainCamera : GameTemplate_MainCamera
         XmlNodeList iXmlNodeList = iXmlDocument.SelectNodes(iXPath);
         foreach (XmlNode iXmlNode in iXmlNodeList)
         {
-            XmlNode iXmlNode02 = iXmlNode.FirstChild;
-            Rdata = string.Format("{0}",iXmlNode02.InnerText);
+            XmlNode iTextNode = iXmlNode.FirstChild;
+            Rdata = string.Format("{0}",iTextNode.InnerText);
 
             break;
         }
@@ -277,13 +277,9 @@ public class Hermit_MainCamera : GameTemplate_MainCamera
         Ray iRay = GetComponent<Camera>().ScreenPointToRay(iPos);
 
 
-        RaycastHit iRaycastHit;
         RaycastHit[] iRaycastHitAll = Physics.RaycastAll(iRay);
-        foreach (RaycastHit iRaycastHit02 in iRaycastHitAll)
+        foreach (RaycastHit iRaycastHit in iRaycastHitAll)
         {
-            iRaycastHit = iRaycastHit02;
-
-
             GameObject iGameObject = iRaycastHit.collider.gameObject;
 
 
@@ -435,7 +431,7 @@ public class Hermit_MainCamera : GameTemplate_MainCamera
         int iCount;
 
 
-        string iKey02;
+        string iMaxKey;
 
 
         foreach (KeyValuePair<string, JSONNode> iKeyValuePair in MyWords)
@@ -443,7 +439,7 @@ public class Hermit_MainCamera : GameTemplate_MainCamera
             iCount = 0;
 
 
-            iKey02 = string.Empty;
+            iMaxKey = string.Empty;
 
 
             if (iKeyValuePair.Key.Equals(iKeyValuePair.Key) == true)
@@ -452,27 +448,27 @@ public class Hermit_MainCamera : GameTemplate_MainCamera
             }
 
 
-            foreach (KeyValuePair<string, JSONNode> iKeyValuePair02 in MyWords)
+            foreach (KeyValuePair<string, JSONNode> iCandidate in MyWords)
             {
-                if (Rdata.Contains(iKeyValuePair02.Key) == true)
+                if (Rdata.Contains(iCandidate.Key) == true)
                 {
                     continue;
                 }
 
 
-                if (MyWords[string.Empty + iKeyValuePair02.Key]["count"].AsInt > iCount)
+                if (MyWords[string.Empty + iCandidate.Key]["count"].AsInt > iCount)
                 {
-                    iCount = MyWords[string.Empty + iKeyValuePair02.Key]["count"].AsInt;
+                    iCount = MyWords[string.Empty + iCandidate.Key]["count"].AsInt;
 
 
-                    iKey02 = iKeyValuePair02.Key;
+                    iMaxKey = iCandidate.Key;
                 }
             }
 
 
-            if (iKey02.Trim().Equals(string.Empty) == false)
+            if (iMaxKey.Trim().Equals(string.Empty) == false)
             {
-                Rdata.Add(iKey02);
+                Rdata.Add(iMaxKey);
             }
         }
 
