@@ -78,7 +78,6 @@ public class TurnNJump_MainCamera : GameTemplate_MainCamera
 		// Background
 		if(MyBackground != null)
 		{
-			GameObject go = MyBackground;
 			MyBackground.SetActive(false);
 		}
 		if(MyTargets != null)
@@ -248,7 +247,7 @@ public class TurnNJump_MainCamera : GameTemplate_MainCamera
 
 	public override void SetScoreAdd ()
 	{
-		MyScore = Mathf.Clamp(MyScore + 1,0,GetScoreMax());
+		MyScore = Mathf.Clamp(MyScore + 1,SCORE_MIN,GetScoreMax());
 	}
 
 	private void SetEnded ()
@@ -362,18 +361,18 @@ public class TurnNJump_MainCamera : GameTemplate_MainCamera
 		{
 			return;
 		}
-		float viewportX =  -1 * Mathf.Abs(xOffset);
+		float shiftX =  -1 * Mathf.Abs(xOffset);
 		for(int i = 0; i < instanceList.Count; i++)
 		{
 			go = instanceList[i] as GameObject;
 			point = go.transform.position;
-			point.x += viewportX; 
+			point.x += shiftX; 
 			go.transform.position = point;
 		}
 	}
 	// Override
 	protected override int GetScoreMax ()
 	{
-		return 100;
+		return SCORE_MAX;
 	}
 }
