@@ -28,7 +28,7 @@ public class CoverMe_MainCamera
 	protected override string GetModuleName ()
 	{
 		string aReturn = CoverMe_MainCamera.GAMEITEM_COVERME ;
-		return ( string ) aReturn ;
+		return aReturn ;
 	}
 
 	protected override void SetReset ()
@@ -153,7 +153,7 @@ public class CoverMe_MainCamera
 	protected override int GetScoreMax ()
 	{
 		int aReturn = CoverMe_MainCamera.SCORE_MAX ;
-		return ( int ) aReturn ;
+		return aReturn ;
 	}
 
 	protected override void SetUpdate ()
@@ -181,7 +181,7 @@ public class CoverMe_MainCamera
 	protected override int GetTimerMax ()
 	{
 		int aReturn = 10 ;
-		return ( int ) aReturn ;
+		return aReturn ;
 	}
 	
 	protected override string GetGameStatus ()
@@ -311,6 +311,6 @@ public class CoverMe_MainCamera
 			this.MyTimer += 1 ;
 			yield return new WaitForSeconds (aSeconds) ;
 		}
-		yield return ( WaitForEndOfFrame ) null ;
+		yield return null ;
 	}
 }

@@ -52,7 +52,7 @@ public class TripodSpinning_Target : TripodSpinning_MainCamera
 			go.GetComponent<BoxCollider2D>().isTrigger = false;
 			go.GetComponent<BoxCollider2D>().enabled = true;
 			Vector3 scale = go.transform.localScale;
-			scale.x *= (float)(MyBase.GetComponent<SpriteRenderer>().bounds.size.x/go.GetComponent<SpriteRenderer>().bounds.size.x);
+			scale.x *= MyBase.GetComponent<SpriteRenderer>().bounds.size.x/go.GetComponent<SpriteRenderer>().bounds.size.x;
 			scale.y *= 2;
 			go.transform.localScale = scale;
 			MyScaleCatch = scale;
