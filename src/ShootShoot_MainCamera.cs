@@ -368,11 +368,11 @@ public class ShootShoot_MainCamera : GameTemplate_MainCamera
 
         for (int i = 0; i < MyTargetList.Count; i++) {
             if (aGameObject.transform.Find ("Id").gameObject.GetComponent<TextMesh> ().text.Trim ().Equals (string.Empty + i) == true) {
-                MyScore = Mathf.Clamp (MyScore + (MyTargetList [i] as JSONClass) ["gsx$points"] ["$t"].AsInt, 0, GetScoreMax());
+                MyScore = Mathf.Clamp (MyScore + (MyTargetList [i] as JSONClass) ["gsx$points"] ["$t"].AsInt, SCORE_MIN, GetScoreMax());
                 return;
             }
         }
-        MyScore = Mathf.Clamp (MyScore + 10, 0, GetScoreMax());
+        MyScore = Mathf.Clamp (MyScore + SCORE_STEP, SCORE_MIN, GetScoreMax());
     }
 
     protected string GetGameStatus2()
