@@ -69,16 +69,16 @@ public class NewsHunt_MainCamera : GameTemplate_MainCamera {
 
         MyAttempts = new char[]{};
 
-        GameObject target;
+        GameObject aGameObject;
         if(MyLayerTargets != null) {
-            target = MyLayerTargets;
-            target.transform.SetParent(MyStage.transform);
+            aGameObject = MyLayerTargets;
+            aGameObject.transform.SetParent(MyStage.transform);
         }
 
         if(MyTarget != null) {
-            target = MyTarget;
-            target.transform.SetParent(MyMainCamera.transform);
-            target.transform.localPosition = Vector3.zero;
+            aGameObject = MyTarget;
+            aGameObject.transform.SetParent(MyMainCamera.transform);
+            aGameObject.transform.localPosition = Vector3.zero;
         }
     }
 
@@ -134,10 +134,10 @@ public class NewsHunt_MainCamera : GameTemplate_MainCamera {
 
                 if(MyGameState.Trim().Equals(GAMESTATE_PLAYING)) {
                     if(Event.current.type.Equals(EventType.MouseDown)) {
-                        Camera aactiveCamera;
-                        aactiveCamera = MyMainCamera.GetComponent<Camera>();
+                        Camera aCamera;
+                        aCamera = MyMainCamera.GetComponent<Camera>();
                         Vector3 aPoint;
-                        aPoint = aactiveCamera.ScreenToWorldPoint(Input.mousePosition);
+                        aPoint = aCamera.ScreenToWorldPoint(Input.mousePosition);
                         RaycastHit2D[] aRaycastHit2Ds;
                         aRaycastHit2Ds = Physics2D.RaycastAll((Vector2)aPoint, Vector2.zero, Mathf.Infinity);
 

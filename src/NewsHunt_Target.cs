@@ -157,12 +157,12 @@ public class NewsHunt_Target : NewsHunt_MainCamera {
             aGameObjectSet.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         }
 
-        GameObject target;
-        target = aGameObjectSet.transform.Find(@"Id").gameObject;
+        GameObject aId;
+        aId = aGameObjectSet.transform.Find(@"Id").gameObject;
         Destroy(aGameObjectSet, 1.0f);
 
         string text;
-        text = target.GetComponent<TextMesh>().text.Trim();
+        text = aId.GetComponent<TextMesh>().text.Trim();
 
         MyMainCamera.GetComponent<NewsHunt_MainCamera>().SetAttempt(string.Empty + text);
     }
