@@ -259,8 +259,8 @@ public class SabreLight_MainCamera : GameTemplate_MainCamera {
 
 	protected override int GetScoreMax() {
 
-		int anScoreMax = SabreLight_MainCamera.SCORE_MAX;
-		return anScoreMax;
+		int aScoreMax = SabreLight_MainCamera.SCORE_MAX;
+		return aScoreMax;
 
 	}
 
@@ -274,20 +274,20 @@ public class SabreLight_MainCamera : GameTemplate_MainCamera {
 
 	protected override int GetTimerMax() {
 
-		int anTimerMax = 10;
-		return anTimerMax;
+		int aTimerMax = 10;
+		return aTimerMax;
 
 	}
 
 	// Miscellaneous -------------------
 	protected string GetGameStatus1() {
 
-		string anGameStatus = base.GetGameStatus ();
+		string aGameStatus = base.GetGameStatus ();
 		if (MyGameState.Trim ().Equals (GAMESTATE_READY) == true) {
 
 			if (GameMenuTwo_MainCamera.GetPrefLang ().Trim ().Equals ("english")) {
 
-				anGameStatus += string.Format ("{0}{1}", 
+				aGameStatus += string.Format ("{0}{1}", 
 				                               "Goal: Swipe over Targets.", 
 				                               "\r\n");
 
@@ -295,7 +295,7 @@ public class SabreLight_MainCamera : GameTemplate_MainCamera {
 
 			if (GameMenuTwo_MainCamera.GetPrefLang ().Trim ().Equals ("chinese")) {
 
-				anGameStatus += string.Format ("{0}{1}", 
+				aGameStatus += string.Format ("{0}{1}", 
 				                               "目的：掃過目標。", 
 				                               "\r\n");
 
@@ -303,7 +303,7 @@ public class SabreLight_MainCamera : GameTemplate_MainCamera {
 
 			if (GameMenuTwo_MainCamera.GetPrefLang ().Trim ().Equals ("spanish")) {
 
-				anGameStatus += string.Format ("{0}{1}", 
+				aGameStatus += string.Format ("{0}{1}", 
 				                               "Objetivo: barrer sobre objetivos.", 
 				                               "\r\n");
 
@@ -311,9 +311,9 @@ public class SabreLight_MainCamera : GameTemplate_MainCamera {
 
 		}
 
-		anGameStatus += string.Empty;
+		aGameStatus += string.Empty;
 
-		return anGameStatus;
+		return aGameStatus;
 
 	}
 
@@ -325,13 +325,13 @@ public class SabreLight_MainCamera : GameTemplate_MainCamera {
 		if (c != null) { return; }
 		
 		// /////////////////////
-		GameObject aT;
-		aT = (GameObject)Instantiate (MyTarget);
+		GameObject aTarget;
+		aTarget = (GameObject)Instantiate (MyTarget);
 		
 		// /////////////////////////
-		if (aT.GetComponent<SabreLight_Target>() == null){
+		if (aTarget.GetComponent<SabreLight_Target>() == null){
 			
-			aT.AddComponent<SabreLight_Target>();
+			aTarget.AddComponent<SabreLight_Target>();
 			
 		}
 
@@ -339,7 +339,7 @@ public class SabreLight_MainCamera : GameTemplate_MainCamera {
 		if (((MyBodyCount + 1) % INTERVAL_SPECIALBOSS == 0)) {
 
 			// /////////////////////
-			aT.GetComponent<SabreLight_Target> ().MySpecialBoss = true;
+			aTarget.GetComponent<SabreLight_Target> ().MySpecialBoss = true;
 
 		}
 

@@ -48,8 +48,8 @@ public class SabreLight_Target : SabreLight_MainCamera {
 	// Miscellaneous -------------------
 	protected override string GetGameStatus() {
 
-		string anGameStatus = string.Empty;
-		return anGameStatus;
+		string aGameStatus = string.Empty;
+		return aGameStatus;
 
 	}
 
@@ -236,12 +236,12 @@ public class SabreLight_Target : SabreLight_MainCamera {
 			c.GetComponent<BoxCollider2D> ().isTrigger = true;
 
 			// /////////////////////
-			GameObject aI = c.transform.Find("Id").gameObject;
-			aI.GetComponent<TextMesh>().text = string.Empty + MyDirection;
-			aI.GetComponent<TextMesh>().fontSize = (int)(Screen.height * 0.05f);
-			aI.GetComponent<TextMesh>().alignment = TextAlignment.Center;
-			aI.GetComponent<TextMesh>().anchor = TextAnchor.MiddleCenter;
-			aI.GetComponent<Renderer>().enabled = false;
+			GameObject aId = c.transform.Find("Id").gameObject;
+			aId.GetComponent<TextMesh>().text = string.Empty + MyDirection;
+			aId.GetComponent<TextMesh>().fontSize = (int)(Screen.height * 0.05f);
+			aId.GetComponent<TextMesh>().alignment = TextAlignment.Center;
+			aId.GetComponent<TextMesh>().anchor = TextAnchor.MiddleCenter;
+			aId.GetComponent<Renderer>().enabled = false;
 
 			// /////////////////////
 			v = c.transform.localScale;
