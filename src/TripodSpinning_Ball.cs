@@ -72,7 +72,7 @@ public class TripodSpinning_Ball : TripodSpinning_MainCamera
 
     }
 
-    void OnCollisionEnter2D(Collision2D aCollider2D)
+    void OnCollisionEnter2D(Collision2D aCollision2D)
     {    
     }
 

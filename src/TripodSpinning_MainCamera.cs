@@ -132,17 +132,17 @@ public class TripodSpinning_MainCamera : GameTemplate_MainCamera{
             aGameObject.transform.SetParent (MyMainCamera.transform);
             Vector3 aVector3 = Vector3.zero;
             aGameObject.transform.localPosition = aVector3;
-            GameObject aGameObject2;
+            GameObject aTarget;
 
             string aName = string.Format ("{0} {1}", GetModuleName (), "Target");
             MiniArcadeThree_MainCamera.DestroyByPrefix (string.Empty + aName);
 
             string[] someStrings = { COLOURTYPE_RED, COLOURTYPE_GREEN, COLOURTYPE_BLUE };
             foreach (var aString in someStrings) {
-                aGameObject2 = GameObject.Instantiate (aGameObject) as GameObject;
-                aGameObject2.name = string.Format ("{0} {1}", string.Empty + aName, string.Empty + aString);
-                if (aGameObject2.GetComponent<TripodSpinning_Target> () == null) {
-                    aGameObject2.AddComponent<TripodSpinning_Target> ();
+                aTarget = GameObject.Instantiate (aGameObject) as GameObject;
+                aTarget.name = string.Format ("{0} {1}", string.Empty + aName, string.Empty + aString);
+                if (aTarget.GetComponent<TripodSpinning_Target> () == null) {
+                    aTarget.AddComponent<TripodSpinning_Target> ();
                 }
             }
         }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class TripodSpinning_Target : TripodSpinning_MainCamera
 {
-	// Methods,Štable/Events/Delegates
+	// Properties
 	protected Vector3 MyScaleCatch
 	{
 		get;
