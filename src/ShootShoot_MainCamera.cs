@@ -8,7 +8,7 @@ using SimpleJSON;
 public class ShootShoot_MainCamera : GameTemplate_MainCamera
 {
 
-#region ShootShoot simple Targetics
+#region ShootShoot simple Components
 
     protected GameObject MyTarget{ get; set; }
     protected GameObject MyLayerTargets{ get; set; }
