@@ -30,15 +30,15 @@ public class CoverMe_Cover : CoverMe_MainCamera {
             theObj.transform.localPosition = newPos;
 
             Texture2D aTexture = Texture2D.whiteTexture;
-            Rect tex_rect = new Rect(0, 0, aTexture.width, aTexture.height);
-            tex_rect = new Rect(0, 0, 1, aTexture.height);
-            theObj.GetComponent<SpriteRenderer>().sprite = Sprite.Create(aTexture, tex_rect, Vector2.one * 0.5f);
+            Rect aRect = new Rect(0, 0, aTexture.width, aTexture.height);
+            aRect = new Rect(0, 0, 1, aTexture.height);
+            theObj.GetComponent<SpriteRenderer>().sprite = Sprite.Create(aTexture, aRect, Vector2.one * 0.5f);
             theObj.GetComponent<SpriteRenderer>().color = Color.green;
 
             SetSpriteScreenFit(theObj);
-            var obj_localScaleTx = theObj.transform.localScale;
-            obj_localScaleTx.x = obj_localScaleTx.x * theObj.GetComponent<SpriteRenderer>().bounds.size.y / theObj.GetComponent<SpriteRenderer>().bounds.size.x;
-            theObj.transform.localScale = obj_localScaleTx;
+            var aScale = theObj.transform.localScale;
+            aScale.x = aScale.x * theObj.GetComponent<SpriteRenderer>().bounds.size.y / theObj.GetComponent<SpriteRenderer>().bounds.size.x;
+            theObj.transform.localScale = aScale;
 
             newPos = theObj.transform.position;
             newPos = MyMainCamera.GetComponent<Camera>().WorldToViewportPoint(newPos);
@@ -69,9 +69,9 @@ public class CoverMe_Cover : CoverMe_MainCamera {
             var theObj = gameObject;
 
             if (MyMainCamera.GetComponent<CoverMe_MainCamera>().GetGameState().Equals(GAMESTATE_PLAYING) && MyFlagExpand) {
-                var obj_localScaleTx = theObj.transform.localScale;
-                obj_localScaleTx.x += 0.005f;
-                theObj.transform.localScale = obj_localScaleTx;    
+                var aScale = theObj.transform.localScale;
+                aScale.x += 0.005f;
+                theObj.transform.localScale = aScale;    
             }
         }
 	}
@@ -100,13 +100,11 @@ public class CoverMe_Cover : CoverMe_MainCamera {
             } else {
                 aTexture = new Texture2D(Mathf.Abs(Screen.width - Screen.height), Screen.height, TextureFormat.RGB24, false);
             }
-            Rect tex_rect = new Rect(0, 0, aTexture.width, aTexture.height);
-            theObj.GetComponent<SpriteRenderer>().sprite = Sprite.Create(aTexture, tex_rect, Vector2.one * 0.5f);
+            Rect aRect = new Rect(0, 0, aTexture.width, aTexture.height);
+            theObj.GetComponent<SpriteRenderer>().sprite = Sprite.Create(aTexture, aRect, Vector2.one * 0.5f);
             theObj.GetComponent<SpriteRenderer>().color = Color.green;
 
             SetSpriteScreenFit(theObj);
-            var obj_localScaleTx = theObj.transform.localScale;
-            theObj.transform.localScale = obj_localScaleTx;
 
             newPos = theObj.transform.position;
             newPos = MyMainCamera.GetComponent<Camera>().WorldToViewportPoint(newPos);

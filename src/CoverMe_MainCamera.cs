@@ -258,14 +258,14 @@ public class CoverMe_MainCamera
 		MiniArcadeThree_MainCamera.DestroyByPrefix (string.Empty + string.Format ("{0} {1} ", this.GetModuleName (), "Cover")) ;
 
 		GameObject aGameObject ;
-		GameObject thisObject = this.MyCover ;
-		if (thisObject == null)
+		GameObject aCover = this.MyCover ;
+		if (aCover == null)
 		{
 			return ;
 		}
 		foreach (string aSuffix in new string[] {CoverMe_MainCamera.LAYERCOVERS_COVERSUFFIXWEST, CoverMe_MainCamera.LAYERCOVERS_COVERSUFFIXEAST})
 		{
-			aGameObject = (GameObject) GameObject.Instantiate (thisObject) ;
+			aGameObject = (GameObject) GameObject.Instantiate (aCover) ;
 			aGameObject.name = string.Empty + string.Format ("{0} {1} {2}", this.GetModuleName (), "Cover", string.Empty + aSuffix) ;
 			if (aGameObject.GetComponent <CoverMe_Cover> () == null)
 			{
