@@ -5,7 +5,7 @@ using UnityEngine;
 public class TurnNJump_MainCamera : GameTemplate_MainCamera
 {
 	public const int MAX_TARGETS = 3;
-	// Methods, Štable/Events/Delegates
+	// Properties
 	private GameObject MyTarget 
 	{
 		get;
