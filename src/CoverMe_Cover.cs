@@ -8,9 +8,6 @@ using SimpleJSON;
 
 public class CoverMe_Cover : CoverMe_MainCamera {
 
-    public const string COVER_SUFFIXWEST                              = "west";
-    public const string COVER_SUFFIXEAST                              = "east";
-
     public bool MyFlagExpand                                          { get; set; }
 										   							  
 	private void Start () 											  {
@@ -42,8 +39,8 @@ public class CoverMe_Cover : CoverMe_MainCamera {
 
             newPos = theObj.transform.position;
             newPos = MyMainCamera.GetComponent<Camera>().WorldToViewportPoint(newPos);
-            if (theObj.name.StartsWith(string.Empty + string.Format("{0} {1} {2}", GetModuleName(), "Cover", COVER_SUFFIXWEST))) { newPos.x = 0f; }
-            if (theObj.name.StartsWith(string.Empty + string.Format("{0} {1} {2}", GetModuleName(), "Cover", COVER_SUFFIXEAST))) { newPos.x = 1f; }
+            if (theObj.name.StartsWith(string.Empty + string.Format("{0} {1} {2}", GetModuleName(), "Cover", LAYERCOVERS_COVERSUFFIXWEST))) { newPos.x = 0f; }
+            if (theObj.name.StartsWith(string.Empty + string.Format("{0} {1} {2}", GetModuleName(), "Cover", LAYERCOVERS_COVERSUFFIXEAST))) { newPos.x = 1f; }
             newPos = MyMainCamera.GetComponent<Camera>().ViewportToWorldPoint(newPos);
             theObj.transform.position = newPos;
         }	
@@ -109,8 +106,8 @@ public class CoverMe_Cover : CoverMe_MainCamera {
             newPos = theObj.transform.position;
             newPos = MyMainCamera.GetComponent<Camera>().WorldToViewportPoint(newPos);
 
-            if (theObj.name.StartsWith(string.Empty + string.Format("{0} {1} {2}", GetModuleName(), "Cover", COVER_SUFFIXWEST))) { newPos.x = 0f; }
-            if (theObj.name.StartsWith(string.Empty + string.Format("{0} {1} {2}", GetModuleName(), "Cover", COVER_SUFFIXEAST))) { newPos.x = 1f; }
+            if (theObj.name.StartsWith(string.Empty + string.Format("{0} {1} {2}", GetModuleName(), "Cover", LAYERCOVERS_COVERSUFFIXWEST))) { newPos.x = 0f; }
+            if (theObj.name.StartsWith(string.Empty + string.Format("{0} {1} {2}", GetModuleName(), "Cover", LAYERCOVERS_COVERSUFFIXEAST))) { newPos.x = 1f; }
 
             newPos = MyMainCamera.GetComponent<Camera>().ViewportToWorldPoint(newPos);
 
